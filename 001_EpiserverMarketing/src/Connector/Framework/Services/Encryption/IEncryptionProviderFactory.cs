@@ -1,0 +1,7 @@
+namespace Episerver.Marketing.Connector.Framework.Services.Encryption
+{
+    public interface IEncryptionProviderFactory
+    {
+        IEncryptionProvider GetEncrytpionProvider(string providerName);
+    }
+}

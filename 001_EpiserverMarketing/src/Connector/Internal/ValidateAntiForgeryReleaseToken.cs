@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Mvc;
+
+namespace Episerver.Marketing.Connector.Internal
+{
+    public class ValidateAntiForgeryReleaseToken : ValidateAntiForgeryTokenAttribute
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Episerver.Marketing.Connector.Marketo.Services.REST.Responses.Results
+{
+    public class CampaignResult
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string ProgramName { get; set; }
+        public DateTime CreatedAt { get; set; }
+        public DateTime UpdatedAt { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+using Episerver.Marketing.Connector.Silverpop.Enums;
+using System.Xml.Serialization;
+
+namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
+{
+    [XmlRoot("CreateContactList")]
+    public class AddContactListRequest : RequestBase
+    {
+        [XmlElement("VISIBILITY")]
+        public int VisibilityInt
+        {
+            get
+            {
+                return (int)Visibility;
+            }
+            set
+            {
+                Visibility = (Visibility)value;
+            }
+        }
+
+        public Visibility Visibility { get; set; }
+
+        [XmlElement("DATABASE_ID")]
+        public int DatabaseID { get; set; }
+
+        [XmlElement("CONTACT_LIST_NAME")]
+        public string ContactListName { get; set; }
+
+        [XmlElement("PARENT_FOLDER_PATH")]
+        public string ParentFolderPath { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace Episerver.Marketing.Connector.Silverpop.APIs.Responses
+{
+    [XmlRoot("RESULT")]
+    public class AddContactToProgramResponse : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+namespace Episerver.Marketing.Connector.Silverpop.APIs.Responses
+{
+    [XmlRoot("RESULT")]
+    public class LoginResponse : ResponseBase
+    {
+        public string SESSIONID { get; set; }
+
+        public string SESSION_ENCODING { get; set; }
+
+    }
+}

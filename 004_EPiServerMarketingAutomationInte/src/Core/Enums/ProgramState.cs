@@ -1,0 +1,10 @@
+namespace EPiServer.MarketingAutomationIntegration.Core.Enums
+{
+    public enum ProgramState
+    {
+        Running,
+        Scheduled,
+        Complete,
+        Inactive
+    }
+}

@@ -1,0 +1,8 @@
+namespace EPiServer.MarketingAutomationIntegration.Core.Enums
+{
+    public enum ProgramStatus
+    {
+        Active,
+        Inactive
+    }
+}

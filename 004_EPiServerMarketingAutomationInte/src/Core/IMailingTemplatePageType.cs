@@ -1,0 +1,7 @@
+namespace EPiServer.MarketingAutomationIntegration.Core
+{
+    public interface IMailingTemplatePageType
+    {
+        int MailingTemplateID { get; set; }
+    }
+}

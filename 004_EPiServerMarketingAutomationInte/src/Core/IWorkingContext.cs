@@ -1,0 +1,9 @@
+using EPiServer.Data;
+
+namespace EPiServer.MarketingAutomationIntegration.Core
+{
+    public interface IWorkingContext
+    {
+        IProvider ActiveProvider { get; }
+    }
+}

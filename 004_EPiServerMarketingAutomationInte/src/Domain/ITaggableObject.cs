@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace EPiServer.MarketingAutomationIntegration.Domain
+{
+    public interface ITaggableObject
+    {
+        IList<string> Tags { get; set; }
+    }
+}

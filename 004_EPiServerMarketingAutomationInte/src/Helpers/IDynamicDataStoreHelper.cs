@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace EPiServer.MarketingAutomationIntegration.Helpers
+{
+    public interface IDynamicDataStoreHelper
+    {
+        IEnumerable<T> GetStore<T>(string storeName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace EPiServer.MarketingAutomationIntegration.Services
+{
+    public interface IAuthenticationService
+    {
+        string GetOAuthToken(bool ignoreCache);
+    }
+}

@@ -1,0 +1,11 @@
+namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Criteria.Scoring
+{
+    public enum CompareCondition
+    {
+        Less,
+        LessOrEqual,
+        Equal,
+        MoreOrEqual,
+        More
+    }
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Responses
+{
+    [XmlRoot("RESULT")]
+    public class AddContactToContactListResponse : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Responses
+{
+    [XmlRoot("RESULT")]
+    public class CreateTableResponse : ResponseBase
+    {
+        [XmlElement("TABLE_ID")]
+        public int TableId;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Responses
+{
+    [XmlRoot("RESULT")]
+    public class PurgeTableResponse : ResponseBase
+    {
+        [XmlElement("JOB_ID")]
+        public int JobId;
+    }
+}

@@ -1,0 +1,12 @@
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.Enums
+{
+    /// <summary>
+    /// Specifies engage validation types.
+    /// </summary>
+    public enum EngageValidationType
+    {
+        NUMBER,
+
+        EMAIL
+    }
+}

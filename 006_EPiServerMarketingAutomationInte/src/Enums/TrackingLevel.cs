@@ -1,0 +1,10 @@
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.Enums
+{
+	public enum TrackingLevel
+	{
+		None = 1,
+		OpensOnly,
+		Aggregate,
+		Unique,
+	}
+}

@@ -1,0 +1,8 @@
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.Enums
+{
+	public enum Visibility
+	{
+		Private = 0,
+		Shared,
+	}
+}

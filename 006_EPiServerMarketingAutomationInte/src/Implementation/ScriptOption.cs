@@ -1,0 +1,9 @@
+namespace EPiServer.MarketingAutomationIntegration.Silverpop.Implementation
+{
+	public enum ScriptOption
+	{
+		DefaultScripts,
+		NoScripts,
+		CustomScripts
+	}
+}
