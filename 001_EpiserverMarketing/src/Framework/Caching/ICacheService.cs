@@ -5,7 +5,7 @@ namespace Episerver.Marketing.Framework.Caching
     /// <summary>
     /// Defines an interface for cache service.
     /// </summary>
-    public interface ICacheService
+    public partial interface ICacheService
     {
         /// <summary>Gets CacheKeys</summary>
         System.Collections.Generic.List<string> CacheKeys { get; }

@@ -89,7 +89,7 @@ namespace Episerver.Marketing.Connector.Framework.Services
         public bool UpdateData<TResult>(string storeName, Guid externalId, IDynamicData data)
         {
             bool retval = default(bool);
-            DynamicDataStore store = _ddsInstance.GetStore(typeof(TResult));
+            DynamicDataStore store = _ddsInstance.GetStore(storeName);
 
             if (store != null)
             {

@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 using EPiServer.Core;
 using EPiServer.Framework.Localization;
 using EPiServer.Security;
+using EPiServer.ServiceLocation;
 using Episerver.Marketing.Connector.Framework.Data;
 
 namespace Episerver.Marketing.Connector.Framework.UI
@@ -207,7 +208,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
         /// <param name="e"></param>
         public virtual void RemoveClick(object sender, EventArgs e)
         {
-            MarketingConnectorManager mgr = new MarketingConnectorManager();
+            MarketingConnectorManager mgr = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
             if (mgr.GetConnectorCredentials(this.Connector.Id.ToString(), this.Connector.InstanceId.ToString()) != null)
             {
                 if (mgr.RemoveCredentials(this.Connector.Id.ToString(), this.Connector.InstanceId.ToString()))
@@ -234,7 +235,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
 
             if (proposedName.Trim() != GetCurrentConnectorName().Trim())
             {
-                MarketingConnectorManager cMan = new MarketingConnectorManager();
+                MarketingConnectorManager cMan = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
                 // if not empty, then check to see if there are any matching connecter names
                 if (cMan.GetActiveConnectors().FindIndex(con => con.Name == proposedName.Trim()) != -1)
                 {
@@ -252,7 +253,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
         /// <returns>Name of the current connector</returns>
         private string GetCurrentConnectorName()
         {
-            MarketingConnectorManager mgr = new MarketingConnectorManager();
+            MarketingConnectorManager mgr = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
             ConnectorCredentials creds = mgr.GetConnectorCredentials(this.Connector.Id.ToString(), this.Connector.InstanceId.ToString());
             if (creds == null)
             {

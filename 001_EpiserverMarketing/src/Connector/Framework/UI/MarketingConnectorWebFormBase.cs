@@ -8,6 +8,7 @@ using EPiServer.Core;
 using EPiServer.Framework.Localization;
 using EPiServer.Shell.WebForms;
 using EPiServer.Security;
+using EPiServer.ServiceLocation;
 
 namespace Episerver.Marketing.Connector.Framework.UI
 {
@@ -270,7 +271,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
         /// <returns>a generic type collection</returns>
         private List<IMarketingConnector> GetConnectorList()
         {
-            var mgr = new MarketingConnectorManager();
+            var mgr = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
             return mgr.GetActiveConnectors().FindAll(connector => connector.Id == Activator.CreateInstance<TConnector>().Id);
         }
     }

@@ -114,16 +114,16 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Profile
         private readonly Injected<IVGRepository> _vgRepo;
 
         ///<inheritdoc/>
-        IEnumerable<SelectListItem> ISelectionFactory.GetSelectListItems(Type propertyType)
+        IEnumerable<System.Web.Mvc.SelectListItem> ISelectionFactory.GetSelectListItems(Type propertyType)
         {
             var connectors = _vgRepo.Service.GetConnectors();
 
             if (connectors == null)
             {
-                return new List<SelectListItem>();
+                return new List<System.Web.Mvc.SelectListItem>();
             }
 
-            return connectors.OrderBy(c => c.Name).Select(c => new SelectListItem(c.Name, _vgRepo.Service.GetConnectorIdenitifer(c)));
+            return connectors.OrderBy(c => c.Name).Select(c => new System.Web.Mvc.SelectListItem { Text = c.Name, Value = _vgRepo.Service.GetConnectorIdenitifer(c) });
         }
     }
 }

@@ -53,13 +53,13 @@ namespace Episerver.Marketing.Connector.Framework.Views.Admin
 
         private ILogger Log => _log ?? (_log = LogManager.GetLogger());
 
-        private IDataStoreService DataStoreService => _dataStoreService ?? (_dataStoreService = new DynamicDataStoreService());
+        private IDataStoreService DataStoreService => _dataStoreService ?? (_dataStoreService = ServiceLocator.Current.GetInstance<IDataStoreService>());
 
-        private MarketingConnectorManager MCManager => _mcManager ?? (_mcManager = new MarketingConnectorManager());
+        private MarketingConnectorManager MCManager => _mcManager ?? (_mcManager = ServiceLocator.Current.GetInstance<MarketingConnectorManager>());
 
         private IDynamicDataStoreHelper DynamicDataStoreHelper => _dynamicStoreHelper ?? (_dynamicStoreHelper = new DynamicDataStoreHelper());
 
-        private ICacheHelper CacheHelper => _cacheHelper ?? (_cacheHelper = new CacheHelper());
+        private ICacheHelper CacheHelper => _cacheHelper ?? (_cacheHelper = ServiceLocator.Current.GetInstance<ICacheHelper>());
 
         private MarketingConnectorEvents MarketingConnectorEvents => _marketingConnectorEvents ?? (_marketingConnectorEvents = ServiceLocator.Current.GetInstance<MarketingConnectorEvents>());
 
@@ -147,7 +147,7 @@ namespace Episerver.Marketing.Connector.Framework.Views.Admin
                     this.globalSettings.FormSubmissionFailureMessage = uxFormSubmissionFailureMessage.Text;
                     this.globalSettings.LastUpdated = DateTime.UtcNow;
 
-                    DataStoreService.UpdateData(
+                    DataStoreService.UpdateData<GlobalSettings>(
                         MCManager.GlobalSettingsStoreName,
                         DynamicDataStoreHelper.GetExternalId(this.globalSettings),
                         this.globalSettings);

@@ -1,0 +1,46 @@
+// Stand-in for Episerver CMS: the services the CMS itself registers in the container before the add-ons' modules run.
+using System;
+using System.Linq;
+using EPiServer.Data;
+using EPiServer.Data.Dynamic;
+using EPiServer.Data.Dynamic.Internal;
+using EPiServer.Data.SchemaUpdates;
+using EPiServer.DataAbstraction;
+using EPiServer.Framework.Cache;
+using EPiServer.Framework.Localization;
+using EPiServer.Personalization;
+using EPiServer.Scheduler;
+using EPiServer.Shell.Profile.Internal;
+using Microsoft.AspNetCore.DataProtection;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+
+namespace EPiServer.Framework.Initialization
+{
+    public static class CmsHostServices
+    {
+        /// <summary>Registers the CMS's own services; the database is the connection string EPiServerDB of the configuration.</summary>
+        public static IServiceCollection AddCmsHost(this IServiceCollection services, IConfiguration configuration)
+        {
+            var connection = new ConnectionStringOptions { Name = "EPiServerDB", ConnectionString = configuration.GetConnectionString("EPiServerDB") };
+            services.TryAddSingleton(configuration);
+            services.AddSingleton(connection);
+            services.AddSingleton<IDatabaseExecutor, DatabaseExecutor>();
+            services.AddSingleton<ScriptExecutor>();
+            services.AddSingleton<DynamicDataStoreFactory, EPiServerDynamicDataStoreFactory>();
+            services.AddSingleton<ISynchronizedObjectInstanceCache, ObjectInstanceCache>();
+            services.AddSingleton<IObjectInstanceCache>(s => s.GetRequiredService<ISynchronizedObjectInstanceCache>());
+            services.AddSingleton(s => new LocalizationService());
+            services.AddSingleton<ICurrentUiCulture, CurrentUiCulture>();
+            services.AddSingleton<IScheduledJobRepository, ScheduledJobRepository>();
+            services.AddSingleton<ScheduledJobExecutor>();
+            services.AddSingleton<IAggregatedPersonalizationEvaluator, AggregatedPersonalizationEvaluator>();
+            services.TryAddSingleton<IHttpContextAccessor, HttpContextAccessor>();
+            services.AddDataProtection();
+            services.AddOptions();
+            return services;
+        }
+    }
+}

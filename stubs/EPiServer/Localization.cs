@@ -1,0 +1,135 @@
+// Stand-in for Episerver CMS: localization (EPiServer.Framework.Localization, EPiServer.Shell.Profile.Internal).
+// Reads the add-ons' language XML files (embedded resources named *.lang.*.xml, or files in given folders).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+using EPiServer.ServiceLocation;
+
+namespace EPiServer.Framework.Localization
+{
+    public class ResourceItem
+    {
+        public ResourceItem(string key, string value, CultureInfo culture)
+        {
+            Key = key;
+            Value = value;
+            SourceCulture = culture;
+        }
+
+        public string Key { get; }
+        public string Value { get; }
+        public CultureInfo SourceCulture { get; }
+    }
+
+    public class ResourceKeyHandler
+    {
+        /// <summary>Turns a dotted type name such as "episerver.marketing" into the resource key "/episerver/marketing".</summary>
+        public virtual string TransformResourceKey(string resourceKey)
+        {
+            if (string.IsNullOrEmpty(resourceKey))
+                return "/";
+            var key = resourceKey.Replace('.', '/').ToLowerInvariant();
+            return key.StartsWith("/") ? key : "/" + key;
+        }
+    }
+
+    public class LocalizationService
+    {
+        private readonly Dictionary<string, Dictionary<string, string>> _strings =
+            new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Loads the language files embedded in the loaded assemblies.</summary>
+        public LocalizationService() : this(AppDomain.CurrentDomain.GetAssemblies(), new string[0]) { }
+
+        public LocalizationService(IEnumerable<Assembly> assemblies, IEnumerable<string> folders)
+        {
+            foreach (var assembly in assemblies.Where(a => !a.IsDynamic))
+                foreach (var name in assembly.GetManifestResourceNames().Where(n => n.IndexOf(".lang.", StringComparison.OrdinalIgnoreCase) >= 0 && n.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)))
+                    using (var stream = assembly.GetManifestResourceStream(name))
+                        Load(XDocument.Load(stream));
+            foreach (var folder in folders.Where(Directory.Exists))
+                foreach (var file in Directory.GetFiles(folder, "*.xml", SearchOption.AllDirectories))
+                    Load(XDocument.Load(file));
+        }
+
+        public static LocalizationService Current => ServiceLocator.Current.GetInstance<LocalizationService>();
+
+        public CultureInfo FallbackCulture { get; set; } = CultureInfo.GetCultureInfo("en");
+
+        public IEnumerable<CultureInfo> AvailableLocalizations => _strings.Keys.Select(CultureInfo.GetCultureInfo);
+
+        public string GetString(string resourceKey) => GetStringByCulture(resourceKey, CultureInfo.CurrentUICulture);
+
+        public string GetString(string resourceKey, string fallback) => GetStringByCulture(resourceKey, fallback, CultureInfo.CurrentUICulture);
+
+        public string GetStringByCulture(string resourceKey, CultureInfo culture) =>
+            GetStringByCulture(resourceKey, $"[Missing text '{resourceKey}' for '{culture.EnglishName}']", culture);
+
+        public string GetStringByCulture(string resourceKey, string fallback, CultureInfo culture) =>
+            Find(resourceKey, culture) ?? Find(resourceKey, FallbackCulture) ?? fallback;
+
+        public IEnumerable<ResourceItem> GetAllStrings(string keyPrefix) => GetAllStringsByCulture(keyPrefix, CultureInfo.CurrentUICulture);
+
+        public IEnumerable<ResourceItem> GetAllStringsByCulture(string keyPrefix, CultureInfo culture)
+        {
+            var prefix = (keyPrefix ?? "/").TrimEnd('/') + "/";
+            for (var c = culture; c != null; c = c.Parent)
+            {
+                if (_strings.TryGetValue(c.Name, out var strings))
+                    return strings.Where(s => s.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                        .Select(s => new ResourceItem(s.Key, s.Value, c)).ToList();
+                if (c.Equals(CultureInfo.InvariantCulture))
+                    break;
+            }
+            return Enumerable.Empty<ResourceItem>();
+        }
+
+        private string Find(string resourceKey, CultureInfo culture)
+        {
+            if (string.IsNullOrEmpty(resourceKey))
+                return null;
+            for (var c = culture; c != null; c = c.Parent)
+            {
+                if (_strings.TryGetValue(c.Name, out var strings) && strings.TryGetValue(resourceKey, out var value))
+                    return value;
+                if (c.Equals(CultureInfo.InvariantCulture))
+                    break;
+            }
+            return null;
+        }
+
+        private void Load(XDocument document)
+        {
+            foreach (var language in document.Root.Elements("language"))
+            {
+                var id = (string)language.Attribute("id") ?? "en";
+                if (!_strings.TryGetValue(id, out var strings))
+                    _strings[id] = strings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                foreach (var element in language.Descendants().Where(e => !e.HasElements))
+                {
+                    var path = element.AncestorsAndSelf().TakeWhile(e => e != language).Reverse()
+                        .Select(e => ((string)e.Attribute("name") ?? e.Name.LocalName).ToLowerInvariant());
+                    strings["/" + string.Join("/", path)] = element.Value;
+                }
+            }
+        }
+    }
+}
+
+namespace EPiServer.Shell.Profile.Internal
+{
+    public interface ICurrentUiCulture
+    {
+        CultureInfo Get(string userName);
+    }
+
+    /// <summary>Every user has the thread's UI culture: the stand-in keeps no user profiles.</summary>
+    public class CurrentUiCulture : ICurrentUiCulture
+    {
+        public CultureInfo Get(string userName) => CultureInfo.CurrentUICulture;
+    }
+}

@@ -1,0 +1,104 @@
+// Stand-in for Episerver CMS 11: WebForms admin pages and plug-ins (EPiServer.Shell.WebForms, EPiServer.PlugIn),
+// access checks (EPiServer.Security, EPiServer.Core), events (EPiServer.Events*) and the site definition (EPiServer.Web).
+using System;
+using System.Collections.Concurrent;
+using System.Security.Principal;
+using System.Web;
+using EPiServer.Framework.Localization;
+
+namespace EPiServer.Shell.WebForms
+{
+    public class WebFormsBase : System.Web.UI.Page
+    {
+        protected virtual string Translate(string key) => LocalizationService.Current.GetString(key);
+    }
+}
+
+namespace EPiServer.PlugIn
+{
+    public enum PlugInArea { None, AdminMenu, AdminConfigMenu, ActionWindow, EditPanel, SidSettingsArea, ReportMenu }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class GuiPlugInAttribute : Attribute
+    {
+        public PlugInArea Area { get; set; }
+        public string DisplayName { get; set; }
+        public string Description { get; set; }
+        public string LanguagePath { get; set; }
+        public string Url { get; set; }
+        public string UrlFromModuleFolder { get; set; }
+        public string RequiredAccess { get; set; }
+        public int SortIndex { get; set; }
+    }
+}
+
+namespace EPiServer.Security
+{
+    public static class PrincipalInfo
+    {
+        /// <summary>The site signs its administrator in with the role Administrators.</summary>
+        public static IPrincipal CurrentPrincipal => HttpContext.Current?.User ?? System.Threading.Thread.CurrentPrincipal;
+
+        public static bool HasAdminAccess => CurrentPrincipal != null && (CurrentPrincipal.IsInRole("Administrators") || CurrentPrincipal.IsInRole("WebAdmins"));
+
+        public static string CurrentUserName => CurrentPrincipal?.Identity?.Name;
+    }
+}
+
+namespace EPiServer.Core
+{
+    public class AccessDeniedException : Exception
+    {
+        public AccessDeniedException() : base("Access denied") { }
+    }
+}
+
+namespace EPiServer.Events
+{
+    public class EventNotificationEventArgs : EventArgs
+    {
+        public EventNotificationEventArgs(Guid raiserId, Guid eventId, object param)
+        {
+            RaiserId = raiserId;
+            EventId = eventId;
+            Param = param;
+        }
+
+        public Guid RaiserId { get; }
+        public Guid EventId { get; }
+        public object Param { get; }
+    }
+
+    public delegate void EventNotificationHandler(object sender, EventNotificationEventArgs e);
+}
+
+namespace EPiServer.Events.Clients
+{
+    /// <summary>A remote event; with one server, raising it notifies the handlers of this process.</summary>
+    public class Event
+    {
+        private static readonly ConcurrentDictionary<Guid, Event> Events = new ConcurrentDictionary<Guid, Event>();
+
+        private Event(Guid id) { Id = id; }
+
+        public Guid Id { get; }
+
+        public event EPiServer.Events.EventNotificationHandler Raised;
+
+        public static Event Get(Guid eventId) => Events.GetOrAdd(eventId, id => new Event(id));
+
+        public void Raise(Guid raiserId, object param) => Raised?.Invoke(this, new EPiServer.Events.EventNotificationEventArgs(raiserId, Id, param));
+    }
+}
+
+namespace EPiServer.Web
+{
+    public class SiteDefinition
+    {
+        public static SiteDefinition Current { get; set; } = new SiteDefinition { Id = Guid.Empty, Name = "Site", SiteUrl = new Uri("http://127.0.0.1/") };
+
+        public Guid Id { get; set; }
+        public string Name { get; set; }
+        public Uri SiteUrl { get; set; }
+    }
+}
