@@ -3,7 +3,7 @@ namespace EPiServer.MarketingAutomationIntegration
     public static class Constants
     {
         public const string FormFolderNamePrefix = "MA DB:";
-        public const string FormMAListPrefix = "http://www.marketinglist.example?MAList=";
+        public const string FormMAListPrefix = "http://www.episerver.com?MAList=";
 
         public const string MAIPageTypeTabs = "Connect for Marketing Automation";
 

@@ -22,7 +22,7 @@ namespace EPiServer.MarketingAutomationIntegration
 	{
 		private static readonly ILogger _logger = LogManager.GetLogger();
 
-		private IServiceLocator _locator;
+		private IServiceProvider _locator;
 
 		private bool _stopSignaled;
 
@@ -32,7 +32,7 @@ namespace EPiServer.MarketingAutomationIntegration
 			_locator = ServiceLocator.Current;
 		}
 
-		internal FetchDataFromMAIConnector(IServiceLocator locator)
+		internal FetchDataFromMAIConnector(IServiceProvider locator)
 		{
 			_locator = locator;
 		}
@@ -80,7 +80,7 @@ namespace EPiServer.MarketingAutomationIntegration
 							var columns = provider.Services.ListService.GetListColumns(database.Id);
 							if (columns != null && columns.Any())
 							{
-								dataColumnsKey = string.Format("forms_MAI_Integration_DataColumns_{0}_{1}", provider.Name, database.Id);
+								dataColumnsKey = string.Format("forms_MAI_Integration_DataColumns_{0}_{1}", provider.GetType().Name.Replace("Provider", string.Empty), database.Id);
 								helper.Insert(dataColumnsKey, columns, cacheDuration, null);
 							}
 						}

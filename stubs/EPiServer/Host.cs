@@ -36,7 +36,10 @@ namespace EPiServer.Framework.Initialization
             services.AddSingleton<ICurrentUiCulture, CurrentUiCulture>();
             services.AddSingleton<IScheduledJobRepository, ScheduledJobRepository>();
             services.AddSingleton<ScheduledJobExecutor>();
+            services.AddSingleton<EPiServer.Framework.Serialization.IObjectSerializerFactory, EPiServer.Framework.Serialization.ObjectSerializerFactory>();
+            services.AddSingleton<EPiServer.Web.Routing.IPageRouteHelper, EPiServer.Web.Routing.PageRouteHelper>();
             services.AddSingleton<IAggregatedPersonalizationEvaluator, AggregatedPersonalizationEvaluator>();
+            services.AddCmsContent();
             services.TryAddSingleton<IHttpContextAccessor, HttpContextAccessor>();
             services.AddDataProtection();
             services.AddOptions();

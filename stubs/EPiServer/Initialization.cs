@@ -18,7 +18,7 @@ namespace EPiServer.Framework
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class ModuleDependencyAttribute : Attribute
+    public class ModuleDependencyAttribute : InitializableModuleAttribute
     {
         public ModuleDependencyAttribute(params Type[] dependencies) { Dependencies = dependencies; }
 

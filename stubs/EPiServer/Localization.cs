@@ -69,36 +69,35 @@ namespace EPiServer.Framework.Localization
         public string GetStringByCulture(string resourceKey, CultureInfo culture) =>
             GetStringByCulture(resourceKey, $"[Missing text '{resourceKey}' for '{culture.EnglishName}']", culture);
 
-        public string GetStringByCulture(string resourceKey, string fallback, CultureInfo culture) =>
-            Find(resourceKey, culture) ?? Find(resourceKey, FallbackCulture) ?? fallback;
+        public string GetStringByCulture(string resourceKey, string fallback, CultureInfo culture) => Find(resourceKey, culture) ?? fallback;
 
         public IEnumerable<ResourceItem> GetAllStrings(string keyPrefix) => GetAllStringsByCulture(keyPrefix, CultureInfo.CurrentUICulture);
 
         public IEnumerable<ResourceItem> GetAllStringsByCulture(string keyPrefix, CultureInfo culture)
         {
             var prefix = (keyPrefix ?? "/").TrimEnd('/') + "/";
-            for (var c = culture; c != null; c = c.Parent)
-            {
+            foreach (var c in Cultures(culture))
                 if (_strings.TryGetValue(c.Name, out var strings))
                     return strings.Where(s => s.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                         .Select(s => new ResourceItem(s.Key, s.Value, c)).ToList();
-                if (c.Equals(CultureInfo.InvariantCulture))
-                    break;
-            }
             return Enumerable.Empty<ResourceItem>();
+        }
+
+        /// <summary>The culture, its parents, then the fallback culture.</summary>
+        private IEnumerable<CultureInfo> Cultures(CultureInfo culture)
+        {
+            for (var c = culture; c != null && !c.Equals(CultureInfo.InvariantCulture); c = c.Parent)
+                yield return c;
+            yield return FallbackCulture;
         }
 
         private string Find(string resourceKey, CultureInfo culture)
         {
             if (string.IsNullOrEmpty(resourceKey))
                 return null;
-            for (var c = culture; c != null; c = c.Parent)
-            {
+            foreach (var c in Cultures(culture))
                 if (_strings.TryGetValue(c.Name, out var strings) && strings.TryGetValue(resourceKey, out var value))
                     return value;
-                if (c.Equals(CultureInfo.InvariantCulture))
-                    break;
-            }
             return null;
         }
 

@@ -24,6 +24,7 @@ namespace EPiServer.PlugIn
         public ScheduledIntervalType IntervalType { get; set; }
         public string GUID { get; set; }
         public int SortIndex { get; set; }
+        public string InitialTime { get; set; }
     }
 }
 

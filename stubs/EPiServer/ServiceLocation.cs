@@ -21,6 +21,8 @@ namespace EPiServer.ServiceLocation
         public static object GetInstance(this IServiceProvider provider, Type type)
         {
             var instance = provider.GetService(type);
+            if (instance == null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(ServiceAccessor<>))
+                instance = ServiceAccessors.Create(provider, type);
             if (instance == null && !type.IsAbstract && !type.IsInterface)
                 instance = ActivatorUtilities.CreateInstance(provider, type);
             if (instance == null)

@@ -14,6 +14,9 @@ namespace EPiServer.Shell
         public static string ToResource(Type typeInModule, string moduleRelativeResourcePath) =>
             ToResource(typeInModule.Assembly.GetName().Name, moduleRelativeResourcePath);
 
+        public static string ToClientResource(Type typeInModule, string moduleRelativeResourcePath) =>
+            ToResource(typeInModule, "ClientResources/" + (moduleRelativeResourcePath ?? "").TrimStart('/'));
+
         public static string ToResource(string moduleName, string moduleRelativeResourcePath) =>
             ProtectedRootPath + moduleName + "/" + (moduleRelativeResourcePath ?? "").TrimStart('/');
     }

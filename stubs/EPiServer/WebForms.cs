@@ -16,7 +16,7 @@ namespace EPiServer.Shell.WebForms
 
 namespace EPiServer.PlugIn
 {
-    public enum PlugInArea { None, AdminMenu, AdminConfigMenu, ActionWindow, EditPanel, SidSettingsArea, ReportMenu }
+    public enum PlugInArea { None, AdminMenu, AdminConfigMenu, ActionWindow, EditPanel, SidSettingsArea, ReportMenu, InpageEditDynamicContentBundle }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class GuiPlugInAttribute : Attribute

@@ -160,7 +160,8 @@ namespace MarketingServices
         {
             var seed = _options.SeedFile;
             if (string.IsNullOrEmpty(seed))
-                seed = Path.Combine(Path.GetDirectoryName(typeof(ServiceHost).Assembly.Location) ?? ".", "seed.json");
+                seed = new[] { Path.GetDirectoryName(typeof(ServiceHost).Assembly.Location), AppDomain.CurrentDomain.BaseDirectory }
+                    .Select(d => Path.Combine(d ?? ".", "seed.json")).FirstOrDefault(File.Exists) ?? "seed.json";
             State = ServiceState.Load(seed);
             _rest = new MarketoRest(State.Marketo, _options, MarketoTokens);
             _soap = new MarketoSoap(State.Marketo, _options);

@@ -4,7 +4,7 @@ using System;
 
 namespace EPiServer.MarketingAutomationIntegration.Core
 {
-    [EPiServerDataStore(AutomaticallyCreateStore = true, AutomaticallyRemapStore = true)]
+    [EPiServerDataStore(AutomaticallyCreateStore = true, AutomaticallyRemapStore = true, StoreName = Constants.GlobalSettingsStoreName)]
     public class GlobalSettings: IProviderSettings, IDynamicData
     {
         public Identity Id { get; set; }

@@ -1,5 +1,4 @@
 using EPiServer.Data;
-using EPiServer.Licensing;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using EPiServer.ServiceLocation;

@@ -16,7 +16,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Forms
     public class XFormSelectIntercept
     {
         private static readonly WorkingContext _workingContext = ServiceLocator.Current.GetInstance<WorkingContext>();
-        private static readonly string _formFolderValuePrefix = string.Format("/{0}", "Engage DB:");
+        private static readonly string _formFolderValuePrefix = string.Format("/{0}", Constants.FormFolderNamePrefix);
 
         internal static void Setup(XFormSelectPage XFormSelectPage)
         {
@@ -32,7 +32,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Forms
             if (!xformSelectPage.IsPostBack)
             {
                 var translateControl = xformSelect.FindControl<Translate>("Translate1");
-                translateControl.Text = string.Format("{0} / {1}", EPiServer.Framework.Localization.LocalizationService.Current.GetString(translateControl.Text), "Engage DB:");
+                translateControl.Text = string.Format("{0} / {1}", EPiServer.Framework.Localization.LocalizationService.Current.GetString(translateControl.Text), Constants.FormFolderNamePrefix);
             }
 
             var formFolders = xformSelect.FindControl<ListBox>("FormFolders");
@@ -55,17 +55,17 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Forms
 
                 var formFolders = XFormFolder.GetFolders().Select(folder => folder.Name);
 
-                var databases = provider.Service.ListService.GetDatabaseLists();
+                var databases = provider.Services.ListService.GetDatabases();
 
                 if (databases != null)
                 {
                     foreach (var item in databases)
                     {
-                        if (formFolders.Where(folder => folder.StartsWith(string.Format("{0} [{1}]", "Engage DB:", item.Id))).FirstOrDefault() == null)
+                        if (formFolders.Where(folder => folder.StartsWith(string.Format("{0} [{1}]", Constants.FormFolderNamePrefix, item.Id))).FirstOrDefault() == null)
                         {
                             var rgx = new Regex("[^a-zA-Z0-9 -]");
                             var name = rgx.Replace(item.Name, "-");
-                            XFormFolder.Create(string.Format("{0} [{1}] {2}", "Engage DB:", item.Id, name));
+                            XFormFolder.Create(string.Format("{0} [{1}] {2}", Constants.FormFolderNamePrefix, item.Id, name));
                         }
                     }
                 }

@@ -83,7 +83,7 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
                 : frameworkSection.VirtualPathProviders["ProtectedAddons"];
             ProviderSettings ps = providerSettingsElement;
             return string.Format(HttpRuntime.AppDomainAppPath +
-                ps.ElementInformation.Properties["physicalPath"].Value.ToString() + "\\{0}", virtualpath).Replace('/', '\\');
+                ps.Parameters["physicalPath"] + "\\{0}", virtualpath).Replace('/', '\\');
         }
 
         private static string ToPhysicalResource(string relativePath, string virtualPath)

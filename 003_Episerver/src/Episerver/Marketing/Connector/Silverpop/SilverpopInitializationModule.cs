@@ -22,8 +22,8 @@ namespace Episerver.Marketing.Connector.Silverpop
 	public class SilverpopInitializationModule : IConfigurableModule
 	{
         private ICacheHelper _cacheHelper;
-		private IServiceLocator _locator { get; set; }
-		private IServiceLocator Locator
+		private IServiceProvider _locator { get; set; }
+		private IServiceProvider Locator
 		{
 			get
 			{
@@ -48,7 +48,7 @@ namespace Episerver.Marketing.Connector.Silverpop
         /// Initializes a new instance of the <see cref="SilverpopInitializationModule"/> class.
         /// </summary>
         /// <param name="locator">The locator.</param>
-        internal SilverpopInitializationModule(IServiceLocator locator)
+        internal SilverpopInitializationModule(IServiceProvider locator)
         {
             Locator = locator;
             _logger = locator.GetInstance<ILoggingHelper>();
@@ -77,7 +77,7 @@ namespace Episerver.Marketing.Connector.Silverpop
 
 			if (_cacheHelper == null)
 			{
-				_cacheHelper = new CacheHelper();
+				_cacheHelper = Locator.GetInstance<ICacheHelper>();
 			}
 		}
 

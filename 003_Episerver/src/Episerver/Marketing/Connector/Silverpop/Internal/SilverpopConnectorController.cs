@@ -1,6 +1,5 @@
 using EPiServer.Framework.DataAnnotations;
 using Episerver.Marketing.Connector.Framework;
-using Episerver.Marketing.Connector.Framework.Attributes;
 using Episerver.Marketing.Connector.Framework.Data;
 using Episerver.Marketing.Connector.Internal;
 using Episerver.Marketing.Connector.Silverpop.Services;

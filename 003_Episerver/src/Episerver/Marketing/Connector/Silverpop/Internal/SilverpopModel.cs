@@ -1,5 +1,4 @@
 using Episerver.Marketing.Connector.Framework;
-using Episerver.Marketing.Connector.Framework.Attributes;
 using Episerver.Marketing.Connector.Silverpop.Services.Apis;
 
 namespace Episerver.Marketing.Connector.Silverpop.Internal

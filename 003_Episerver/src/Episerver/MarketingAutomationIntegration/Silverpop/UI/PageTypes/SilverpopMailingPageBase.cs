@@ -74,7 +74,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.UI.PageTypes
         public override void SetDefaultValues(ContentType contentType)
         {
             base.SetDefaultValues(contentType);
-            this.MessageEncoding = ((int)Episerver.Marketing.Connector.Silverpop.Enums.MailingEncoding.UTF8).ToString();
+            this.MessageEncoding = ((int)Episerver.Marketing.Connector.Silverpop.Enums.MailingEncoding.Unicode).ToString();
             this.Subject = SilverpopMailingPageBase.MAIPageTypeTabs;
         }
     }

@@ -51,7 +51,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                             success = true;
                         }
                     }
-                    catch (NotImplementedException)
+                    catch (Exception ex) when (ex is NotImplementedException || ex is NotSupportedException)
                     {
                         //GetProgramsByProfileAndStatus is an optional service, not all providers will implement it.
                         return success;
@@ -73,7 +73,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                 {
                     this.ActiveProvider.Services.ProgramService.GetProgramsByProfileAndStatus(null, ProgramStatus.Active);
                 }
-                catch (NotImplementedException)
+                catch (Exception ex) when (ex is NotImplementedException || ex is NotSupportedException)
                 {
                     // not implimented in the provider so the criterion is not available
                     return false;

@@ -101,7 +101,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                 {
                     ActiveProvider.Services.ScoringService.GetScoringForProfile(null, int.MinValue);
                 }
-                catch (NotImplementedException)
+                catch (Exception ex) when (ex is NotImplementedException || ex is NotSupportedException)
                 {
                     // If scoring is not implemented by provider then don't show the criteria.
                     return false;

@@ -73,7 +73,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                 {
                     this.ActiveProvider.Services.ScoringService.GetScoringRank(null);
                 }
-                catch (NotImplementedException)
+                catch (Exception ex) when (ex is NotImplementedException || ex is NotSupportedException)
                 {
                     // not implimented in the provider so the criterion is not available
                     return false;

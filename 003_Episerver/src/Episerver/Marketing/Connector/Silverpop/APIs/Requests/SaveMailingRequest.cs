@@ -7,6 +7,6 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
     [XmlRoot("SaveMailing")]
     public class SaveMailingRequest : SaveMailingRequestBase
     {
-        public Mailing.Header Header { get; set; }
+        public XMLResultModel.Mailing.Header Header { get; set; }
     }
 }

@@ -24,9 +24,9 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
 
         private List<ClickThrough> clickThroughs;
 
-        public Mailing.MessageBodies MessageBodies { get; set; }
+        public XMLResultModel.Mailing.MessageBodies MessageBodies { get; set; }
 
-        public Mailing.ForwardToFriend ForwardToFriend { get; set; }
+        public XMLResultModel.Mailing.ForwardToFriend ForwardToFriend { get; set; }
 
         [XmlArray("ClickThroughs", Form = System.Xml.Schema.XmlSchemaForm.Unqualified)]
         [XmlArrayItem("ClickThrough", typeof(ClickThrough), Form = System.Xml.Schema.XmlSchemaForm.Unqualified, IsNullable = false)]

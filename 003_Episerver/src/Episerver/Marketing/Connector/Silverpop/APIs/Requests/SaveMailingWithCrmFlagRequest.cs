@@ -7,6 +7,6 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
     [XmlRoot("SaveMailing")]
     public class SaveMailingWithCrmFlagRequest : SaveMailingRequestBase
     {
-        public Mailing.MailingHeaderWithCrmFlag Header { get; set; }
+        public XMLResultModel.Mailing.MailingHeaderWithCrmFlag Header { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using EPiServer.Core;
 using EPiServer.Framework.Localization;
 using EPiServer.Security;
+using EPiServer.ServiceLocation;
 using Episerver.Marketing.Connector.Framework;
 using Episerver.Marketing.Connector.Framework.Data;
 using Episerver.Marketing.Connector.Framework.Helpers;
@@ -146,7 +147,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
             // check if the input fields are valid 
             if (HasValidFields())
             {
-                var manager = new MarketingConnectorManager();
+                var manager = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
 
                 currentCredentials = new ConnectorCredentials
                 {
@@ -244,7 +245,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
         /// <param name="connector">The connector.</param>
         private void SetData(SilverpopConnector connector)
         {
-            var manager = new MarketingConnectorManager();
+            var manager = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
 
             // Load stored credentials
             if (connector.InstanceId != Guid.Empty)
@@ -351,7 +352,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
             var defautScripts = "";
             try
             {
-                var silverpopConnector = new SilverpopConnector(currentCredentials, new CacheHelper());
+                var silverpopConnector = new SilverpopConnector(currentCredentials, ServiceLocator.Current.GetInstance<ICacheHelper>());
                 defautScripts = silverpopConnector.GetDefaultWebTrackingCode();
             }
             catch (Exception)
@@ -418,7 +419,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
             // error val set by connector save validation, if not valid
             string errVal = null;
 
-            if (!IsConnectorNameValid(uxConnectorName.Text, ref isValid, ref errVal))
+            if (!IsConnectorNameValid(uxConnectorName.Text, ref isValid, out errVal))
             {
                 uxConnectorNameRequired.Text = errVal;
             }

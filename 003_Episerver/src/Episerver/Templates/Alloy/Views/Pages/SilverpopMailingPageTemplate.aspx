@@ -1,0 +1,13 @@
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="EPiServer.Templates.Alloy.Views.Pages.SilverpopMailingPageTemplate" %>
+<!DOCTYPE html>
+<html>
+<head>
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title><%: CurrentPage.Subject %></title>
+</head>
+<body>
+    <h1><%: CurrentPage.PageName %></h1>
+    <%= CurrentPage.HTMLBody %>
+    <p><%: CurrentPage.MyCustomProperty %></p>
+</body>
+</html>
