@@ -1,5 +1,7 @@
 using System;
 
+namespace EPiServer.MarketingAutomationIntegration.Marketo;
+
 [System.CodeDom.Compiler.GeneratedCodeAttribute("svcutil", "4.0.30319.33440")]
 [System.SerializableAttribute()]
 [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.marketo.com/mktows/")]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Caching;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.UI;
@@ -45,6 +44,9 @@ namespace Episerver.Marketing.Tests
         /// <summary>Starts the site with MAI and the test provider, in a request whose visitor has the given profile.</summary>
         private static TestProvider Start(Dictionary<string, object> profile = null, string query = "")
         {
+            // A hosted System.Web application has these; its configuration (JavaScriptSerializer, MemoryCache) needs them.
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             var site = new TestSite(addOns: new[] { typeof(InitializationModule).Assembly, typeof(TestProvider).Assembly });
             HttpContext.Current = new HttpContext(new HttpRequest("", "http://127.0.0.1/", query), new HttpResponse(TextWriter.Null));
             var provider = (TestProvider)site.Get<IProvider>();
@@ -142,11 +144,12 @@ namespace Episerver.Marketing.Tests
             // 001 deletes these as legacy jobs at start; the CMS 11 site, without 001, keeps them.
             ServiceLocator.Current.GetInstance<IScheduledJobRepository>().RegisterJobs(new[] { typeof(FetchDataFromMAIConnector), typeof(MailingTemplateSynchronizeJob) });
             var jobs = ServiceLocator.Current.GetInstance<ScheduledJobExecutor>();
+            var cache = new RuntimeCacheHelper();
 
             Assert.Equal("Data from Test MA updated successfully", jobs.Run("Fetch Data From MAI Connector"));
-            Assert.Equal(new[] { 0, 5 }, ((IEnumerable<IDataList>)MemoryCache.Default["forms_MAI_Integration_Databases_Test MA"]).Select(d => d.Id));
-            Assert.Equal(Columns().Keys, (IEnumerable<string>)MemoryCache.Default["forms_MAI_Integration_DataColumns_Test_5"]);
-            Assert.Equal("Newsletter", ((IEnumerable<IDataList>)MemoryCache.Default["forms_MAI_Integration_ContactLists_Test MA"]).Single().Name);
+            Assert.Equal(new[] { 0, 5 }, cache.Get<IEnumerable<IDataList>>("forms_MAI_Integration_Databases_Test MA").Select(d => d.Id));
+            Assert.Equal(Columns().Keys, cache.Get<IEnumerable<string>>("forms_MAI_Integration_DataColumns_Test_5"));
+            Assert.Equal("Newsletter", cache.Get<IEnumerable<IDataList>>("forms_MAI_Integration_ContactLists_Test MA").Single().Name);
             Assert.Equal("Test MA has no mailing templates to synchronize.", jobs.Run("Connect for Marketing Automation Mailing Synchronize"));
         }
 

@@ -8,7 +8,6 @@ using EPiServer.MarketingAutomationIntegration.Marketo.Domain;
 using EPiServer.MarketingAutomationIntegration.Marketo.Implementation;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Responses;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Responses.Results;
-using EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP.Responses;
 using EPiServer.MarketingAutomationIntegration.Services;
 using EPiServer.ServiceLocation;
 using EPiServer.Core;

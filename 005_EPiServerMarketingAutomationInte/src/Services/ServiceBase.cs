@@ -6,6 +6,14 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
 {
     public class ServiceBase
     {
+        public ServiceBase() { }
+
+        public ServiceBase(RESTService restService, SOAPService soapService)
+        {
+            _restService = restService;
+            _soapService = soapService;
+        }
+
         private RESTService _restService;
         public RESTService RESTService
         {

@@ -79,7 +79,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST
                 expireDate = expireDate.AddSeconds(sconds);
                 var expireTime = new TimeSpan(expireDate.Ticks);
                 _logger.Debug("Insert Marketo access token into cache, expiration: {0}", expireTime);
-                cache.Insert(TokenCacheKey, loginResult.Access_Token, expireTime.TotalMinutes);
+                cache.Insert(TokenCacheKey, loginResult.Access_Token, expireTime.TotalMinutes, null);
             }
 
             _logger.Information("Return access token");

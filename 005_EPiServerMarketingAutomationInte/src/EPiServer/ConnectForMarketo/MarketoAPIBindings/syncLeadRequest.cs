@@ -1,4 +1,4 @@
-namespace EPiServer.ConnectForMarketo.MarketoAPIBindings {
+namespace EPiServer.MarketingAutomationIntegration.Marketo {
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -8,18 +8,18 @@ namespace EPiServer.ConnectForMarketo.MarketoAPIBindings {
     public partial class syncLeadRequest {
         
         [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.marketo.com/mktows/")]
-        public EPiServer.ConnectForMarketo.MarketoAPIBindings.AuthenticationHeaderInfo AuthenticationHeader;
+        public AuthenticationHeaderInfo AuthenticationHeader;
         
         [System.ServiceModel.MessageHeaderAttribute(Namespace="http://www.marketo.com/mktows/")]
-        public EPiServer.ConnectForMarketo.MarketoAPIBindings.MktowsContextHeaderInfo MktowsContextHeader;
+        public MktowsContextHeaderInfo MktowsContextHeader;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://www.marketo.com/mktows/", Order=0)]
-        public EPiServer.ConnectForMarketo.MarketoAPIBindings.ParamsSyncLead paramsSyncLead;
+        public ParamsSyncLead paramsSyncLead;
         
         public syncLeadRequest() {
         }
         
-        public syncLeadRequest(EPiServer.ConnectForMarketo.MarketoAPIBindings.AuthenticationHeaderInfo AuthenticationHeader, EPiServer.ConnectForMarketo.MarketoAPIBindings.MktowsContextHeaderInfo MktowsContextHeader, EPiServer.ConnectForMarketo.MarketoAPIBindings.ParamsSyncLead paramsSyncLead) {
+        public syncLeadRequest(AuthenticationHeaderInfo AuthenticationHeader, MktowsContextHeaderInfo MktowsContextHeader, ParamsSyncLead paramsSyncLead) {
             this.AuthenticationHeader = AuthenticationHeader;
             this.MktowsContextHeader = MktowsContextHeader;
             this.paramsSyncLead = paramsSyncLead;

@@ -1,4 +1,4 @@
-namespace IntegrationApi.Marketo.MarketoClient {
+namespace EPiServer.MarketingAutomationIntegration.Marketo {
     using System.Xml.Serialization;
     using System;
 

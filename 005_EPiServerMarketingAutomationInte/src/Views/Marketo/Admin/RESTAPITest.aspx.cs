@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using EPiServer.MarketingAutomationIntegration.Core;
 using EPiServer.MarketingAutomationIntegration.Helpers;
-using EPiServer.MarketingAutomationIntegration.Marketo.Helpers;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Responses;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Responses.Results;

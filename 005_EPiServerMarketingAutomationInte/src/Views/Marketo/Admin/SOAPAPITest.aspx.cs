@@ -330,7 +330,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void GetCampaignsForSource_Click(object sender, EventArgs e)
         {
-            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.EMAIL : ReqCampSourceType.SALES;
+            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
             var successGetCampaignForSource = _soapService.GetCampaignsForSource(reqCampSourceType, txtCampaignForSourceName.Text, chkExactName.Checked);
             var sb = new StringBuilder();
             if (successGetCampaignForSource != null && successGetCampaignForSource.result != null)
@@ -348,7 +348,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void RequestCampaign_Click(object sender, EventArgs e)
         {
-            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.EMAIL : ReqCampSourceType.SALES;
+            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
             var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
@@ -382,7 +382,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void RequestCampaignByName_Click(object sender, EventArgs e)
         {
-            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.EMAIL : ReqCampSourceType.SALES;
+            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
             var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
