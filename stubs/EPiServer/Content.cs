@@ -77,6 +77,10 @@ namespace EPiServer.Core
         public VersionStatus Status { get; set; }
         public bool IsReadOnly { get; private set; }
 
+        /// <summary>Whether the page's properties changed since it was loaded: true for a copy of a published page, false for a saved
+        /// version that is then published as it is. The stand-in's properties are plain, so whoever changes one says so.</summary>
+        public bool IsModified { get; set; }
+
         public virtual void SetDefaultValues(ContentType contentType) { }
 
         public virtual PageData CreateWritableClone()

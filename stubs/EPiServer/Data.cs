@@ -224,6 +224,9 @@ namespace EPiServer.Data.Dynamic
         public virtual IEnumerable<T> Find<T>(string propertyName, object value) =>
             LoadAll<T>().Where(o => Equals(typeof(T).GetProperty(propertyName)?.GetValue(o), value));
 
+        public virtual IEnumerable<T> Find<T>(IDictionary<string, object> parameters) =>
+            LoadAll<T>().Where(o => parameters.All(p => Equals(typeof(T).GetProperty(p.Key)?.GetValue(o), p.Value)));
+
         /// <summary>Saves the item under its own identity, or a new one.</summary>
         public DynamicDataStoreItem Save(object value) =>
             Save(value, (value as IDynamicData)?.Id ?? Identity.NewIdentity());

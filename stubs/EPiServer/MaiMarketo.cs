@@ -72,7 +72,8 @@ namespace EPiServer.UI.WebControls
     /// <summary>Reloads the admin's other frames when the page asks it to; nothing to reload outside the admin UI.</summary>
     public class RefreshFrame : System.Web.UI.Control { }
 
-    /// <summary>The admin's tab strip and its tabs.</summary>
+    /// <summary>The admin's tab strip and its tabs (the tabs are its child controls in the markup).</summary>
+    [System.Web.UI.ParseChildren(false)]
     public class TabStrip : System.Web.UI.WebControls.WebControl { }
 
     public class Tab : System.Web.UI.WebControls.WebControl

@@ -79,8 +79,8 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
 
             EPiServerFrameworkSection epi = EPiServerFrameworkSection.Instance;
             var modulesProviderSettings = epi.VirtualPathProviders["ProtectedModules"] != null ? epi.VirtualPathProviders["ProtectedModules"] : epi.VirtualPathProviders["ProtectedAddons"];
-            var physicalPath = HttpRuntime.AppDomainAppPath + modulesProviderSettings.ElementInformation.Properties["physicalPath"].Value.ToString() + "\\" + "{0}";
-            return String.Format(physicalPath, virtualpath).Replace('/', '\\');
+            var physicalPath = HttpRuntime.AppDomainAppPath + modulesProviderSettings.Parameters["physicalPath"] + "\\" + "{0}";
+            return String.Format(physicalPath, virtualpath).Replace('/', '\\').Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
 
         /// <summary>
