@@ -166,16 +166,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop
 					};
 					if (currentVisitorKey == null)
 					{
-						if (context.Request.Headers.AllKeys.Contains("Cookie"))
-						{
-							_logger.Debug("append to existing cookies header");
-							context.Request.Headers["Cookie"] = context.Request.Headers["Cookie"] + Helpers.CookieHelper.COOKIE_TRACKING_NAME + "=" + spGuid.ToString() + ";";
-						}
-						else
-						{
-							_logger.Debug("add new cookie header");
-							context.Request.Headers.Add("Cookie", Helpers.CookieHelper.COOKIE_TRACKING_NAME + "=" + spGuid.ToString() + ";");
-						}
+						_logger.Debug("add the cookie to the request's cookies (its headers are read-only outside IIS's integrated pipeline)");
+						context.Request.Cookies.Set(newCookie);
 						context.Response.AppendCookie(newCookie);
 					}
 					else
@@ -183,7 +175,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop
 						if (currentVisitorKey != spGuid.ToString())
 						{
 							_logger.Debug("amend the existing cookie in the header so that the later requests will pull the correct cookie value");
-							context.Request.Headers["Cookie"] = context.Request.Headers["Cookie"].Replace(currentVisitorKey, spGuid.ToString());
+							context.Request.Cookies.Set(newCookie);
 							context.Response.AppendCookie(newCookie);
 						}
 					}

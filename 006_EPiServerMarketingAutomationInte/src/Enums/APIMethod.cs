@@ -1,4 +1,4 @@
-using EPiServer.MarketingAutomationIntegration.Silverpop.Attributes;
+using static EPiServer.MarketingAutomationIntegration.Silverpop.Attributes;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.Enums
 {

@@ -6,7 +6,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
     /// <summary>
     /// Container object to pass a webresponse back to a caller
     /// </summary>
-    public class WebResponse
+    public class ApiCallWebResponse
     {
 
         /// <summary>

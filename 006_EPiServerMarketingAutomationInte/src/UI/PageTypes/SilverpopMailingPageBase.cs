@@ -4,7 +4,6 @@ using EPiServer.Core;
 using EPiServer.DataAbstraction;
 using EPiServer.DataAnnotations;
 using EPiServer.MarketingAutomationIntegration.Core;
-using EPiServer.MarketingAutomationIntegration.Core.UI;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Implementation;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.UI.PageTypes

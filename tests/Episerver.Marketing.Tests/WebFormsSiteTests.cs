@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using MarketingServices;
+using Xunit;
+
+namespace Episerver.Marketing.Tests
+{
+    /// <summary>
+    /// Starts the CMS 11 site (examples/WebFormsSite) as its own process on the test database, against the stand-in
+    /// services, with one add-on set, and opens one page of that set as its user does.
+    /// </summary>
+    public sealed class WebFormsSiteTests : IDisposable
+    {
+        private readonly ServiceHost _services = new ServiceHost(new ServiceOptions { SeedFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json") }).Start();
+        private Process _site;
+        private string _folder;
+
+        public void Dispose()
+        {
+            _site?.Kill();
+            _site?.WaitForExit();
+            _services.Dispose();
+            if (_folder != null)
+                Directory.Delete(_folder, true);
+        }
+
+        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie)
+        [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx", "name=\"ctl02$txtEndpoint\"")]
+        [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector.Silverpop/Views/Admin/Settings.aspx", "name=\"ConnectorControl0$txtoAuthRefreshToken\"")]
+        [InlineData("MaiSilverpop", "/cms/page?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e")]
+        public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, string expected)
+        {
+            var url = Start(addOns);
+            var admin = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(url) };
+            Assert.Contains("<h1>Admin</h1>", admin.GetStringAsync("/cms/login").Result);
+            var response = admin.GetAsync(page).Result;
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains(expected, response.Headers + response.Content.ReadAsStringAsync().Result);
+        }
+
+        private string Start(string addOns)
+        {
+            TestSite.EmptyDatabase();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            // a copy of the built site, with its own temporary folder (System.Web compiles the pages there, and restarts
+            // when the site's files change): other builds and runs of the site must not reach this one
+            var folder = _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "webformssite-" + port)).FullName;
+            Process.Start("cp", $"-a {Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../examples/WebFormsSite/bin/site")} {folder}").WaitForExit();
+            var start = new ProcessStartInfo("mono", $"bin/WebFormsSite.exe --port={port} --AddOns={addOns} \"--ConnectionStrings:EPiServerDB={TestSite.ConnectionString}\" " +
+                $"--SilverpopPodUrl={_services.BaseUrl.TrimEnd('/')}/pod{{0}}")
+            { WorkingDirectory = Path.Combine(folder, "site"), UseShellExecute = false, RedirectStandardOutput = true };
+            start.EnvironmentVariables["TMPDIR"] = folder;
+            _site = Process.Start(start);
+            while (!_site.StandardOutput.ReadLine().StartsWith("Listening on")) { }
+            return "http://127.0.0.1:" + port;
+        }
+    }
+}
