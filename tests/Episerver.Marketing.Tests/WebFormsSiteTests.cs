@@ -32,15 +32,16 @@ namespace Episerver.Marketing.Tests
         [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie)
         [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx", "name=\"ctl02$txtEndpoint\"")]
         [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector.Silverpop/Views/Admin/Settings.aspx", "name=\"ConnectorControl0$txtoAuthRefreshToken\"")]
-        [InlineData("MaiSilverpop", "/cms/page?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e")]
-        public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, string expected)
+        [InlineData("MaiSilverpop", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e", "name=\"ctl02$txtRefreshToken\"")]
+        public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, params string[] expected)
         {
             var url = Start(addOns);
             var admin = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(url) };
             Assert.Contains("<h1>Admin</h1>", admin.GetStringAsync("/cms/login").Result);
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            Assert.Contains(expected, response.Headers + response.Content.ReadAsStringAsync().Result);
+            var text = response.Headers + response.Content.ReadAsStringAsync().Result;
+            Assert.All(expected, e => Assert.Contains(e, text));
         }
 
         private string Start(string addOns)
