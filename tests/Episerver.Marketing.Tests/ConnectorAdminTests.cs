@@ -72,7 +72,6 @@ namespace Episerver.Marketing.Tests
             Assert.Equal(("Our Marketo", "Marketo", form + Constants.MarketoConnectorId + "&instanceId=" + credentials.ConnectorInstanceId),
                 (listed.Name, listed.Type, listed.FormUrl));
             Assert.Contains(page.Connectors, c => c.Text == "Marketo" && c.Value == form + Constants.MarketoConnectorId + "&instanceId=" + Guid.Empty);
-            Assert.DoesNotContain(page.Connectors, c => c.Text == new TestConnector().Name); // no form to add it with
 
             var removed = Assert.IsType<ViewResult>(controller.RemoveConnector(listed.Id, listed.InstanceId));
             Assert.Equal("The connector was removed.", removed.ViewData["Message"]);

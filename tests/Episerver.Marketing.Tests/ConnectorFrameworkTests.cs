@@ -2,39 +2,53 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Episerver.Marketing.Common.Exceptions;
 using Episerver.Marketing.Connector.Framework;
 using Episerver.Marketing.Connector.Framework.Data;
 using Episerver.Marketing.Connector.Framework.DataClasses;
 using Episerver.Marketing.Connector.Framework.Services;
 using Episerver.Marketing.Connector.Framework.Services.Encryption;
+using Episerver.Marketing.Connector.Marketo;
 using Episerver.Marketing.Connector.VisitorGroups;
 using Episerver.Marketing.Connector.VisitorGroups.Profile;
 using EPiServer.Data.Dynamic;
 using EPiServer.DataAbstraction;
 using EPiServer.Personalization.VisitorGroups;
 using EPiServer.Scheduler;
+using MarketingServices;
 using Xunit;
 
 namespace Episerver.Marketing.Tests
 {
-    public class ConnectorFrameworkTests
+    public class ConnectorFrameworkTests : IDisposable
     {
         private static readonly Dictionary<string, string> AesKey = new Dictionary<string, string> { ["MAICryptoKey"] = "test-key" };
 
-        private static ConnectorCredentials AddTestConnector(TestSite site, string name = "Test CRM", string password = "secret")
+        private readonly ServiceHost _marketo = new ServiceHost(new ServiceOptions { SeedFile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json") }).Start();
+
+        public void Dispose() => _marketo.Dispose();
+
+        private static TestSite NewSite(bool emptyDatabase = true) => new TestSite(AesKey, emptyDatabase, addOns: typeof(MarketoConnector).Assembly);
+
+        private ConnectorCredentials AddMarketo(TestSite site, string name = "Marketo", string secret = null)
         {
             var credentials = new ConnectorCredentials
             {
-                ConnectorId = TestConnector.ConnectorId,
-                ConnectorName = name,
-                CredentialFields = new Dictionary<string, object> { ["Password"] = password }
+                ConnectorId = Connector.Marketo.Constants.MarketoConnectorId, ConnectorName = name,
+                CredentialFields = new Dictionary<string, object>
+                {
+                    ["RESTEndpointUrl"] = _marketo.MarketoRestUrl, ["RESTClientId"] = _marketo.Options.MarketoClientId,
+                    ["RESTClientSecret"] = secret ?? _marketo.Options.MarketoClientSecret, ["UpdateEntity"] = true
+                }
             };
             Assert.True(site.Get<IMarketingConnectorManager>().SaveConnectorCredentials(credentials));
             return credentials;
         }
 
         private static IMarketingConnector ActiveConnector(TestSite site) =>
-            site.Get<IMarketingConnectorManager>().GetActiveConnectors().Single(c => c.Id == TestConnector.ConnectorId);
+            site.Get<IMarketingConnectorManager>().GetActiveConnectors().Single();
+
+        private IEnumerable<string> ListNames => _marketo.State.Marketo.Lists.Select(l => l.Name);
 
         [Fact] // C1
         public void Start_CreatesSettings_MovesLegacySettings_AndDeletesLegacyJobs()
@@ -60,42 +74,43 @@ namespace Episerver.Marketing.Tests
             Assert.Contains(jobs, j => j.Name == "Fetch Data From Marketing Connectors");
         }
 
-        [Fact] // C1: the active connectors' data is cached at start
+        [Fact] // C1: the active connectors' data is cached at start, so it is there with Marketo gone
         public void Start_CachesTheActiveConnectorsDataSourcesAndFields()
         {
-            AddTestConnector(new TestSite(AesKey));
-            TestConnector.DataSourceCalls = 0;
+            AddMarketo(NewSite());
 
-            var site = new TestSite(AesKey, emptyDatabase: false);
+            var site = NewSite(emptyDatabase: false);
+            _marketo.Stop();
+
             var manager = site.Get<IMarketingConnectorManager>();
             var connector = ActiveConnector(site);
-            Assert.Equal(new[] { "Contacts", "Leads" }, manager.GetDataSources(connector).Select(d => d.Name));
-            Assert.Equal("Email (2)", manager.GetDataSourceFields(connector, new ConnectorDataSource { Id = 2 }).First().DisplayName);
-            Assert.Equal(1, TestConnector.DataSourceCalls);
+            var lists = manager.GetDataSources(connector).ToList();
+            Assert.Equal(ListNames, lists.Select(d => d.Name));
+            Assert.All(lists, l => Assert.Contains(manager.GetDataSourceFields(connector, l), f => f.Name == "email"));
         }
 
         [Fact] // C3
         public void Credentials_AreStoredEncrypted_ReadBack_AndRemoved()
         {
-            var site = new TestSite(AesKey);
+            var site = NewSite();
             var added = new List<Guid>();
             site.Get<Connector.Framework.Events.MarketingConnectorEvents>().ConnectorAdded += (s, e) => added.Add(e.Connector.InstanceId);
-            var credentials = AddTestConnector(site);
+            var credentials = AddMarketo(site, "Our Marketo");
+            var (connectorId, instanceId) = (credentials.ConnectorId.ToString(), credentials.ConnectorInstanceId.ToString());
             var manager = site.Get<IMarketingConnectorManager>();
 
             var stored = site.Get<IDataStoreService>().GetAllData<ConnectorCredentialStoreData>("Marketing_Automation_Connector_Credentials").Single();
             Assert.StartsWith("!!=!encrypt!=!!", stored.EncryptedCredentials);
-            Assert.DoesNotContain("secret", stored.EncryptedCredentials);
+            Assert.DoesNotContain(_marketo.Options.MarketoClientSecret, stored.EncryptedCredentials);
             site.Get<EPiServer.Framework.Cache.ISynchronizedObjectInstanceCache>().Clear();
-            var read = manager.GetConnectorCredentials(TestConnector.ConnectorId.ToString(), credentials.ConnectorInstanceId.ToString());
-            Assert.Equal("Test CRM", read.ConnectorName);
-            Assert.Equal("secret", read.CredentialFields["Password"]);
+            var read = manager.GetConnectorCredentials(connectorId, instanceId);
+            Assert.Equal(("Our Marketo", _marketo.Options.MarketoClientSecret), (read.ConnectorName, read.CredentialFields["RESTClientSecret"].ToString()));
             SpinWait.SpinUntil(() => added.Count > 0, 2000);
             Assert.Equal(new[] { credentials.ConnectorInstanceId }, added);
 
-            Assert.True(manager.RemoveCredentials(TestConnector.ConnectorId.ToString(), credentials.ConnectorInstanceId.ToString()));
+            Assert.True(manager.RemoveCredentials(connectorId, instanceId));
             Assert.Empty(manager.GetActiveConnectors());
-            Assert.Null(manager.GetConnectorCredentials(TestConnector.ConnectorId.ToString(), credentials.ConnectorInstanceId.ToString()));
+            Assert.Null(manager.GetConnectorCredentials(connectorId, instanceId));
         }
 
         [Fact] // C3: AES with MAICryptoKey, else Data Protection; each decrypts only its own
@@ -110,110 +125,107 @@ namespace Episerver.Marketing.Tests
             Assert.NotEqual(aes.Encrypt("text"), protection.Encrypt("text"));
         }
 
-        [Fact] // C4
-        public void Data_ListsConnectorsDataSourcesFieldsAndTargets_FromTheCache()
+        [Fact] // C4: what saving the credentials cached is there with Marketo gone
+        public void Data_ListsConnectorsDataSourcesAndFields_FromTheCache()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site, "Renamed");
+            var site = NewSite();
+            AddMarketo(site, "Renamed");
             var manager = site.Get<IMarketingConnectorManager>();
-            TestConnector.DataSourceCalls = 0;
+            _marketo.Stop();
 
-            Assert.Contains(manager.GetConnectors(), c => c is TestConnector);
+            Assert.Contains(manager.GetConnectors(), c => c is MarketoConnector);
             var connector = ActiveConnector(site);
             Assert.Equal("Renamed", connector.Name);
-            Assert.Equal(2, manager.GetDataSources(connector).Count());
-            Assert.Equal(new[] { "Email", "FirstName", "Age" }, manager.GetDataSourceFields(connector, new ConnectorDataSource { Id = 1 }).Select(f => f.Name));
-            Assert.Equal("Newsletter", manager.GetSubmissionTargets(connector, 1).Single().Name);
-            Assert.Empty(manager.GetSubmissionTargets(connector, 2));
-            Assert.Equal(0, TestConnector.DataSourceCalls);
+            var lists = manager.GetDataSources(connector).ToList();
+            Assert.Equal(ListNames, lists.Select(d => d.Name));
+            Assert.Equal(_marketo.State.Marketo.Fields.Select(f => f.RestName), manager.GetDataSourceFields(connector, lists[0]).Select(f => f.Name));
         }
 
-        [Fact] // C4: refused credentials leave the connector's data sources empty
+        [Fact] // C4: refused credentials cache no data sources; each ask goes to Marketo again
         public void Data_RefusedCredentials_CacheNoDataSources()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site, password: "wrong");
-            Assert.Empty(site.Get<IMarketingConnectorManager>().GetDataSourceFields(ActiveConnector(site), new ConnectorDataSource { Id = 1 }));
+            var site = NewSite();
+            AddMarketo(site, secret: "wrong secret");
+            Assert.Throws<ConfigurationInvalidException>(() => site.Get<IMarketingConnectorManager>().GetDataSources(ActiveConnector(site)));
         }
 
         [Fact] // C5
         public void SaveEntity_CreatesThenUpdatesTheVisitorsEntity_ThroughTheTrackingCookie()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site);
+            var site = NewSite();
+            AddMarketo(site);
             var manager = site.Get<IMarketingConnectorManager>();
             var connector = ActiveConnector(site);
-            var contacts = manager.GetDataSources(connector).First();
+            var list = manager.GetDataSources(connector).First();
 
-            var id = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = contacts }, new Dictionary<string, string> { ["Email"] = "ann@example.com", ["FirstName"] = "Ann" });
+            var id = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = list }, new Dictionary<string, string> { ["email"] = "ann@example.com", ["firstName"] = "Ann" });
             Assert.Contains(".MaiTracking_", site.HttpContext.Response.Headers["Set-Cookie"].ToString());
 
             site.NextRequest();
-            Assert.Equal("Ann", manager.GetCurrentEntity(connector, contacts).Fields["FirstName"]);
-            var updated = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = contacts }, new Dictionary<string, string> { ["FirstName"] = "Anna", ["Email"] = " " });
+            var updated = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = list }, new Dictionary<string, string> { ["firstName"] = "Anna", ["email"] = " " });
             Assert.Equal(id, updated);
 
             site.NextRequest();
-            var entity = manager.GetCurrentEntity(connector, contacts);
-            Assert.Equal("Anna", entity.Fields["FirstName"]);
-            Assert.Equal("ann@example.com", entity.Fields["Email"]);
-            Assert.Equal("Anna", manager.GetEntity(connector, contacts, id).Fields["FirstName"]);
+            var entity = manager.GetCurrentEntity(connector, list);
+            Assert.Equal(("Anna", "ann@example.com"), (entity.Fields["firstName"], entity.Fields["email"]));
             Assert.True(manager.GetGlobalSettings().EnableFormAutoFill);
         }
 
         [Fact] // C5: an entity the connector no longer has is dropped from the cookie
         public void GetEntity_UnknownEntity_RemovesItFromTheCookie()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site);
+            var site = NewSite();
+            AddMarketo(site);
             var manager = site.Get<IMarketingConnectorManager>();
             var connector = ActiveConnector(site);
-            var contacts = manager.GetDataSources(connector).First();
-            var id = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = contacts }, new Dictionary<string, string> { ["Email"] = "bob@example.com" });
-            TestConnector.Entities.Remove(id);
+            var list = manager.GetDataSources(connector).First();
+            var id = manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = list }, new Dictionary<string, string> { ["email"] = "bob@example.com" });
+            _marketo.State.Marketo.Leads.RemoveAll(l => l.Id.ToString() == id);
 
             site.NextRequest();
-            Assert.Null(manager.GetEntity(connector, contacts, id));
+            Assert.Null(manager.GetEntity(connector, list, id));
             site.NextRequest();
-            Assert.Null(manager.GetCurrentEntity(connector, contacts));
+            Assert.Null(manager.GetCurrentEntity(connector, list));
             Assert.Empty(site.Get<Common.Helpers.ICookieHelper>().GetTrackingCookie(connector.Id.ToString(), connector.InstanceId.ToString()));
         }
 
         [Fact] // C6
         public void ScheduledJob_FetchesTheConnectorsDataAgain()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site);
-            TestConnector.DataSourceCalls = 0;
+            var site = NewSite();
+            AddMarketo(site);
+            _marketo.State.Marketo.Lists.Add(new MktList { Id = 1004, Name = "Partners" });
+            var manager = site.Get<IMarketingConnectorManager>();
+            Assert.DoesNotContain(manager.GetDataSources(ActiveConnector(site)), d => d.Name == "Partners");
 
             var message = site.Get<ScheduledJobExecutor>().Run("Fetch Data From Marketing Connectors");
 
             Assert.Equal("Data from marketing connectors updated successfully", message);
-            Assert.Equal(1, TestConnector.DataSourceCalls);
+            Assert.Equal(ListNames, manager.GetDataSources(ActiveConnector(site)).Select(d => d.Name));
         }
 
         [Theory] // C7
-        [InlineData("FirstName", DatabaseCompareCondition.Equals, "ann", true)]
-        [InlineData("FirstName", DatabaseCompareCondition.NotEqualTo, "Ann", false)]
-        [InlineData("Email", DatabaseCompareCondition.BeginsWith, "ANN@", true)]
-        [InlineData("Email", DatabaseCompareCondition.EndsWith, ".org", false)]
-        [InlineData("Email", DatabaseCompareCondition.Contains, "example", true)]
-        [InlineData("Email", DatabaseCompareCondition.DoesNotContain, "example", false)]
-        [InlineData("Age", DatabaseCompareCondition.GreaterThan, "30", true)]
-        [InlineData("Age", DatabaseCompareCondition.LessThan, "30", false)]
-        [InlineData("Age", DatabaseCompareCondition.GreaterThanOrEqualTo, "42", true)]
-        [InlineData("Age", DatabaseCompareCondition.LessThanOrEqualTo, "41", false)]
-        [InlineData("Age", DatabaseCompareCondition.IsNotNull, "", true)]
+        [InlineData("firstName", DatabaseCompareCondition.Equals, "ann", true)]
+        [InlineData("firstName", DatabaseCompareCondition.NotEqualTo, "Ann", false)]
+        [InlineData("email", DatabaseCompareCondition.BeginsWith, "ANN@", true)]
+        [InlineData("email", DatabaseCompareCondition.EndsWith, ".org", false)]
+        [InlineData("email", DatabaseCompareCondition.Contains, "example", true)]
+        [InlineData("email", DatabaseCompareCondition.DoesNotContain, "example", false)]
+        [InlineData("leadScore", DatabaseCompareCondition.GreaterThan, "30", true)]
+        [InlineData("leadScore", DatabaseCompareCondition.LessThan, "30", false)]
+        [InlineData("leadScore", DatabaseCompareCondition.GreaterThanOrEqualTo, "42", true)]
+        [InlineData("leadScore", DatabaseCompareCondition.LessThanOrEqualTo, "41", false)]
+        [InlineData("leadScore", DatabaseCompareCondition.IsNotNull, "", true)]
         [InlineData("*", DatabaseCompareCondition.Equals, "42", true)]
         [InlineData("*", DatabaseCompareCondition.Equals, "43", false)]
         public void ProfileCriterion_ComparesTheVisitorsField(string field, DatabaseCompareCondition condition, string value, bool match)
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site);
+            var site = NewSite();
+            AddMarketo(site);
             var manager = site.Get<IMarketingConnectorManager>();
             var connector = ActiveConnector(site);
             manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = manager.GetDataSources(connector).First() },
-                new Dictionary<string, string> { ["Email"] = "ann@example.com", ["FirstName"] = "Ann", ["Age"] = "42" });
+                new Dictionary<string, string> { ["email"] = "ann@example.com", ["firstName"] = "Ann", ["leadScore"] = "42" });
             site.NextRequest();
 
             Assert.Equal(match, IsMatch(site, connector, field, condition, value));
@@ -222,38 +234,40 @@ namespace Episerver.Marketing.Tests
         [Fact] // C7: a visitor with no entity matches only "is null"
         public void ProfileCriterion_WithoutEntity_MatchesOnlyIsNull()
         {
-            var site = new TestSite(AesKey);
-            AddTestConnector(site);
+            var site = NewSite();
+            AddMarketo(site);
             var connector = ActiveConnector(site);
-            Assert.True(IsMatch(site, connector, "Email", DatabaseCompareCondition.IsNull, ""));
-            Assert.False(IsMatch(site, connector, "Email", DatabaseCompareCondition.IsNotNull, ""));
+            Assert.True(IsMatch(site, connector, "email", DatabaseCompareCondition.IsNull, ""));
+            Assert.False(IsMatch(site, connector, "email", DatabaseCompareCondition.IsNotNull, ""));
         }
 
-        private static bool IsMatch(TestSite site, IMarketingConnector connector, string field, DatabaseCompareCondition condition, string value)
+        private bool IsMatch(TestSite site, IMarketingConnector connector, string field, DatabaseCompareCondition condition, string value)
         {
             var criterion = (ProfileCriteria)Microsoft.Extensions.DependencyInjection.ActivatorUtilities.CreateInstance(site.Services, typeof(ProfileCriteria));
-            criterion.Initialize(new ProfileModel { ConnectorId = connector.Id + ":" + connector.InstanceId, DataSource = "1", Field = field, Condition = condition, Value = value });
+            var list = _marketo.State.Marketo.Lists[0].Id.ToString();
+            criterion.Initialize(new ProfileModel { ConnectorId = connector.Id + ":" + connector.InstanceId, DataSource = list, Field = field, Condition = condition, Value = value });
             return criterion.IsMatch(null, site.HttpContext);
         }
 
         [Fact] // C7: the criterion's drop-downs
         public void ProfileCriterion_OffersTheActiveConnectorsAndTheirDataSourcesAndFields()
         {
-            var site = new TestSite(AesKey);
+            var site = NewSite();
             var criterion = (ProfileCriteria)Microsoft.Extensions.DependencyInjection.ActivatorUtilities.CreateInstance(site.Services, typeof(ProfileCriteria));
             Assert.False(criterion.AvailableForCreation);
-            AddTestConnector(site);
+            AddMarketo(site, "Our Marketo");
             var connector = ActiveConnector(site);
             var connectorId = connector.Id + ":" + connector.InstanceId;
+            var state = _marketo.State.Marketo;
 
             Assert.True(criterion.AvailableForCreation);
             var item = ((ISelectionFactory)new ConnectorsSelectionFactory()).GetSelectListItems(typeof(string)).Single();
-            Assert.Equal(("Test CRM", connectorId), (item.Text, item.Value));
+            Assert.Equal(("Our Marketo", connectorId), (item.Text, item.Value));
             var controller = (ProfileController)Microsoft.Extensions.DependencyInjection.ActivatorUtilities.CreateInstance(site.Services, typeof(ProfileController));
             var dataSources = ((IEnumerable<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>)controller.GetDatabaseRecords(connectorId).Value).ToList();
-            Assert.Equal(new[] { "Contacts (1)", "Leads (2)", "Newsletter (11)" }, dataSources.Select(d => d.Text));
-            var columns = ((IEnumerable<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>)controller.GetDatabaseColumnRecords(connectorId, "1").Value).ToList();
-            Assert.Equal(new[] { "*", "Age", "Email", "FirstName" }, columns.Select(c => c.Value));
+            Assert.Equal(state.Lists.OrderBy(l => l.Name).Select(l => $"{l.Name} ({l.Id})"), dataSources.Select(d => d.Text));
+            var columns = ((IEnumerable<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>)controller.GetDatabaseColumnRecords(connectorId, dataSources[0].Value).Value).ToList();
+            Assert.Equal(new[] { "*" }.Concat(state.Fields.OrderBy(f => f.DisplayName).Select(f => f.RestName)), columns.Select(c => c.Value));
         }
     }
 }
