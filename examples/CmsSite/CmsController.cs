@@ -2,7 +2,6 @@
 // evaluating a visitor group of one criterion for the current visitor, rendering a page with the registered client
 // resources, and taking a form post into IMarketingConnectorManager.SaveEntity as the Forms add-on does.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Reflection;

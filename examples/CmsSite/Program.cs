@@ -3,11 +3,9 @@
 // under their module routes with their views, signs an administrator in, and does the CMS's part for the jobs
 // (CmsController). Settings come from appsettings.json (or --key=value on the command line).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Security.Claims;
 using EPiServer.Data;
 using EPiServer.Data.SchemaUpdates;
 using EPiServer.Framework.Initialization;
@@ -41,9 +39,9 @@ namespace CmsSite
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
         }
 
-        public static IWebHost BuildWebHost(string[] args, string contentRoot = null) =>
+        public static IWebHost BuildWebHost(string[] args) =>
             WebHost.CreateDefaultBuilder(args)
-                .UseContentRoot(contentRoot ?? FindContentRoot())
+                .UseContentRoot(FindContentRoot())
                 .UseStartup<Startup>()
                 .UseUrls("http://127.0.0.1:" + (new ConfigurationBuilder().AddCommandLine(args).Build()["port"] ?? "5000"))
                 .Build();

@@ -4,7 +4,6 @@
 // ApplicationHost over the site folder (bin/site), and an HttpListener on 127.0.0.1 that passes each request in.
 // Command line: --port=N (default 5100) and --key=value for any appSettings key or ConnectionStrings:Name of Web.config.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;

@@ -25,13 +25,12 @@ namespace EPiServer.Framework.Cache
             TimeoutType = timeoutType;
         }
 
-        public CacheEvictionPolicy(IEnumerable<string> cacheKeys) { CacheKeys = cacheKeys?.ToArray(); }
-
-        public CacheEvictionPolicy(TimeSpan expiration, CacheTimeoutType timeoutType, IEnumerable<string> cacheKeys)
-            : this(expiration, timeoutType) { CacheKeys = cacheKeys?.ToArray(); }
-
         public CacheEvictionPolicy(TimeSpan expiration, CacheTimeoutType timeoutType, IEnumerable<string> cacheKeys, IEnumerable<string> masterKeys)
-            : this(expiration, timeoutType, cacheKeys) { MasterKeys = masterKeys?.ToArray(); }
+            : this(expiration, timeoutType)
+        {
+            CacheKeys = cacheKeys?.ToArray();
+            MasterKeys = masterKeys?.ToArray();
+        }
 
         public TimeSpan Expiration { get; }
         public CacheTimeoutType TimeoutType { get; }
@@ -146,9 +145,5 @@ namespace EPiServer
         public static void Insert(string key, object value, CacheEvictionPolicy evictionPolicy) => Cache.Insert(key, value, evictionPolicy);
 
         public static void Remove(string key) => Cache.Remove(key);
-
-        public static void RemoveLocalOnly(string key) => Cache.RemoveLocal(key);
-
-        public static void RemoveRemoteOnly(string key) => Cache.RemoveRemote(key);
     }
 }

@@ -4,7 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
+using EPiServer.Framework.Initialization;
 using EPiServer.ServiceLocation;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -23,10 +23,9 @@ namespace EPiServer.Framework.Web.Resources
         ClientResourceSettings RequireHtmlInline(string inlineContent, string name);
     }
 
-    /// <summary>One required resource: its name, its inline HTML and the page area it is rendered in.</summary>
+    /// <summary>One required resource: its inline HTML and the page area it is rendered in.</summary>
     public class ClientResourceSettings
     {
-        public string Name { get; set; }
         public string InlineContent { get; set; }
         public string Area { get; set; }
 
@@ -43,7 +42,7 @@ namespace EPiServer.Framework.Web.Resources
 
         public ClientResourceSettings RequireHtmlInline(string inlineContent, string name)
         {
-            var resource = new ClientResourceSettings { Name = name, InlineContent = inlineContent };
+            var resource = new ClientResourceSettings { InlineContent = inlineContent };
             Resources.Add(resource);
             return resource;
         }
@@ -57,16 +56,10 @@ namespace EPiServer.Framework.Web.Resources
             var list = new RequiredClientResourceList();
             foreach (var type in AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == "EPiServer"))
-                .SelectMany(LoadableTypes)
+                .SelectMany(InitializationEngine.GetLoadableTypes)
                 .Where(t => t.IsDefined(typeof(ClientResourceRegistratorAttribute), false) && typeof(IClientResourceRegistrator).IsAssignableFrom(t) && !t.IsAbstract))
                 ((IClientResourceRegistrator)ActivatorUtilities.CreateInstance(ServiceLocator.Current, type)).RegisterResources(list);
             return string.Join(Environment.NewLine, list.Resources.Where(r => string.Equals(r.Area, area, StringComparison.OrdinalIgnoreCase)).Select(r => r.InlineContent));
-        }
-
-        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
-        {
-            try { return assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
     }
 }

@@ -3,7 +3,7 @@
 // EPiServer.Shell.ObjectEditing(.EditorDescriptors), EPiServer.Shell.Modules module table, EPiServer.Web(.Routing, .Hosting),
 // EPiServer.Framework.Configuration, EPiServer.UriSupport, the WebForms TemplatePage<T>).
 // Content is kept in memory: saving through IContentRepository runs the IValidate<T> validators and raises the content
-// events (creating/created, saving/saved, publishing/published) as the CMS does.
+// events (created, publishing/published) as the CMS does.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -50,9 +50,7 @@ namespace EPiServer.Core
     public interface IContent : IContentData
     {
         ContentReference ContentLink { get; set; }
-        ContentReference ParentLink { get; set; }
         string Name { get; set; }
-        int ContentTypeID { get; set; }
     }
 
     public interface ILocalizable
@@ -60,22 +58,14 @@ namespace EPiServer.Core
         CultureInfo Language { get; }
     }
 
-    public interface IVersionable
-    {
-        VersionStatus Status { get; set; }
-    }
-
     /// <summary>A page; its properties are plain properties, a writable clone is a member-wise copy.</summary>
-    public class PageData : IContent, ILocalizable, IVersionable
+    public class PageData : IContent, ILocalizable
     {
         public ContentReference ContentLink { get; set; } = ContentReference.EmptyReference;
-        public ContentReference ParentLink { get; set; } = ContentReference.EmptyReference;
-        public int ContentTypeID { get; set; }
         public string Name { get; set; }
         public string PageName { get => Name; set => Name = value; }
         public CultureInfo Language { get; set; } = CultureInfo.GetCultureInfo("en");
         public VersionStatus Status { get; set; }
-        public bool IsReadOnly { get; private set; }
 
         /// <summary>Whether the page's properties changed since it was loaded: true for a copy of a published page, false for a saved
         /// version that is then published as it is. The stand-in's properties are plain, so whoever changes one says so.</summary>
@@ -83,25 +73,14 @@ namespace EPiServer.Core
 
         public virtual void SetDefaultValues(ContentType contentType) { }
 
-        public virtual PageData CreateWritableClone()
-        {
-            var clone = (PageData)MemberwiseClone();
-            clone.IsReadOnly = false;
-            return clone;
-        }
-
-        public void MakeReadOnly() => IsReadOnly = true;
+        public virtual PageData CreateWritableClone() => (PageData)MemberwiseClone();
     }
 
     public class XhtmlString
     {
         private readonly string _html;
 
-        public XhtmlString() : this(string.Empty) { }
-
         public XhtmlString(string html) { _html = html ?? string.Empty; }
-
-        public bool IsEmpty => _html.Length == 0;
 
         public string ToHtmlString() => _html;
 
@@ -122,26 +101,19 @@ namespace EPiServer.Core
         }
 
         public IContent Content { get; set; }
-        public ContentReference ContentLink { get; set; }
-        public SaveAction Action { get; set; }
+        public ContentReference ContentLink { get; }
     }
 
     public interface IContentEvents
     {
-        event EventHandler<ContentEventArgs> CreatingContent;
         event EventHandler<ContentEventArgs> CreatedContent;
-        event EventHandler<ContentEventArgs> SavingContent;
-        event EventHandler<ContentEventArgs> SavedContent;
         event EventHandler<ContentEventArgs> PublishingContent;
         event EventHandler<ContentEventArgs> PublishedContent;
     }
 
     public class ContentEvents : IContentEvents
     {
-        public event EventHandler<ContentEventArgs> CreatingContent;
         public event EventHandler<ContentEventArgs> CreatedContent;
-        public event EventHandler<ContentEventArgs> SavingContent;
-        public event EventHandler<ContentEventArgs> SavedContent;
         public event EventHandler<ContentEventArgs> PublishingContent;
         public event EventHandler<ContentEventArgs> PublishedContent;
 
@@ -178,7 +150,7 @@ namespace EPiServer
         ContentReference Save(IContent content, SaveAction action, AccessLevel access);
     }
 
-    /// <summary>Keeps the content in memory; a save validates, stores a read-only copy and raises the content events.</summary>
+    /// <summary>Keeps the content in memory; a save validates, stores a copy and raises the content events.</summary>
     public class InMemoryContentRepository : IContentRepository
     {
         private readonly ConcurrentDictionary<int, IContent> _contents = new ConcurrentDictionary<int, IContent>();
@@ -200,13 +172,10 @@ namespace EPiServer
         public T GetDefault<T>(ContentReference parentLink) where T : IContentData
         {
             var content = Activator.CreateInstance<T>();
-            var contentType = _contentTypes.Load(typeof(T));
             if (content is PageData page)
             {
-                page.ParentLink = parentLink;
                 page.Status = VersionStatus.NotCreated;
-                page.ContentTypeID = contentType?.ID ?? 0;
-                page.SetDefaultValues(contentType);
+                page.SetDefaultValues(_contentTypes.Load(typeof(T)));
             }
             return content;
         }
@@ -215,7 +184,7 @@ namespace EPiServer
         {
             var isNew = ContentReference.IsNullOrEmpty(content.ContentLink);
             var step = action & SaveAction.ActionMask;
-            if (content is IVersionable versionable && (action & SaveAction.ForceCurrentVersion) == 0)
+            if (content is PageData versionable && (action & SaveAction.ForceCurrentVersion) == 0)
                 versionable.Status = step == SaveAction.Publish ? VersionStatus.Published : step == SaveAction.CheckIn ? VersionStatus.CheckedIn : VersionStatus.CheckedOut;
             if ((action & SaveAction.SkipValidation) == 0)
             {
@@ -223,21 +192,14 @@ namespace EPiServer
                 if (errors.Any())
                     throw new ValidationException(string.Join(Environment.NewLine, errors.Select(e => e.ErrorMessage)));
             }
-            var args = new ContentEventArgs(content) { Action = action };
-            _events.Raise(nameof(IContentEvents.SavingContent), args);
             if (isNew)
-            {
                 content.ContentLink = new ContentReference(System.Threading.Interlocked.Increment(ref _lastId));
-                args.ContentLink = content.ContentLink;
-                _events.Raise(nameof(IContentEvents.CreatingContent), args);
-            }
+            var args = new ContentEventArgs(content);
             if (step == SaveAction.Publish)
                 _events.Raise(nameof(IContentEvents.PublishingContent), args);
             var stored = content is PageData page ? page.CreateWritableClone() : content;
-            (stored as PageData)?.MakeReadOnly();
             _contents[content.ContentLink.ID] = stored;
             args.Content = stored;
-            _events.Raise(nameof(IContentEvents.SavedContent), args);
             if (isNew)
                 _events.Raise(nameof(IContentEvents.CreatedContent), args);
             if (step == SaveAction.Publish)
@@ -275,9 +237,6 @@ namespace EPiServer.DataAbstraction
 {
     public class ContentType
     {
-        public int ID { get; set; }
-        public string Name { get; set; }
-        public string GroupName { get; set; }
         public Type ModelType { get; set; }
         public bool IsAvailable { get; set; } = true;
 
@@ -287,8 +246,6 @@ namespace EPiServer.DataAbstraction
     public interface IContentTypeRepository
     {
         ContentType Load(Type modelType);
-        ContentType Load(int id);
-        IEnumerable<ContentType> List();
         void Save(ContentType contentType);
     }
 
@@ -297,17 +254,9 @@ namespace EPiServer.DataAbstraction
     {
         private readonly ConcurrentDictionary<Type, ContentType> _types = new ConcurrentDictionary<Type, ContentType>();
 
-        public ContentType Load(Type modelType)
-        {
-            var attribute = modelType.GetCustomAttributes(typeof(EPiServer.DataAnnotations.ContentTypeAttribute), false).FirstOrDefault() as EPiServer.DataAnnotations.ContentTypeAttribute;
-            if (attribute == null)
-                return null;
-            return _types.GetOrAdd(modelType, t => new ContentType { ID = _types.Count + 1, Name = t.Name, GroupName = attribute.GroupName, ModelType = t, IsAvailable = attribute.AvailableInEditMode });
-        }
-
-        public ContentType Load(int id) => _types.Values.FirstOrDefault(t => t.ID == id);
-
-        public IEnumerable<ContentType> List() => _types.Values.ToList();
+        public ContentType Load(Type modelType) => modelType.IsDefined(typeof(EPiServer.DataAnnotations.ContentTypeAttribute), false)
+            ? _types.GetOrAdd(modelType, t => new ContentType { ModelType = t })
+            : null;
 
         public void Save(ContentType contentType) => _types[contentType.ModelType] = contentType;
     }
@@ -320,10 +269,6 @@ namespace EPiServer.DataAnnotations
     {
         public string DisplayName { get; set; }
         public string GroupName { get; set; }
-        public string GUID { get; set; }
-        public string Description { get; set; }
-        public int Order { get; set; }
-        public bool AvailableInEditMode { get; set; } = true;
     }
 
     [AttributeUsage(AttributeTargets.Property)]
@@ -349,9 +294,6 @@ namespace EPiServer.Framework.DataAnnotations
     public class TemplateDescriptorAttribute : Attribute
     {
         public string Path { get; set; }
-        public bool Inherited { get; set; }
-        public bool Default { get; set; }
-        public string[] Tags { get; set; }
     }
 }
 
@@ -391,16 +333,10 @@ namespace EPiServer.Validation
         public IEnumerable<ValidationError> Validate(object instance)
         {
             var errors = new List<ValidationError>();
-            foreach (var type in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(LoadableTypes).Where(t => t.IsClass && !t.IsAbstract))
+            foreach (var type in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(EPiServer.Framework.Initialization.InitializationEngine.GetLoadableTypes).Where(t => t.IsClass && !t.IsAbstract))
                 foreach (var validate in type.GetInterfaces().Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IValidate<>) && i.GetGenericArguments()[0].IsInstanceOfType(instance)))
                     errors.AddRange((IEnumerable<ValidationError>)validate.GetMethod("Validate").Invoke(ActivatorUtilities.CreateInstance(_services, type), new[] { instance }) ?? new ValidationError[0]);
             return errors;
-        }
-
-        private static IEnumerable<Type> LoadableTypes(Assembly assembly)
-        {
-            try { return assembly.GetTypes(); }
-            catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
     }
 
@@ -468,21 +404,15 @@ namespace EPiServer.Shell.Modules
 {
     public class ShellModule
     {
-        public ShellModule(string name, Assembly assembly)
-        {
-            Name = name;
-            Assembly = assembly;
-        }
+        public ShellModule(string name) { Name = name; }
 
         public string Name { get; }
-        public Assembly Assembly { get; }
-        public string ResourceBasePath => EPiServer.Shell.Paths.ToResource(Name, string.Empty);
     }
 
     /// <summary>Every add-on assembly is a protected module named as the assembly.</summary>
     public class ModuleTable
     {
-        public ShellModule GetModuleOrDefault(Assembly assembly) => assembly == null ? null : new ShellModule(assembly.GetName().Name, assembly);
+        public ShellModule GetModuleOrDefault(Assembly assembly) => assembly == null ? null : new ShellModule(assembly.GetName().Name);
     }
 }
 
@@ -507,7 +437,7 @@ namespace EPiServer.Web.Routing
         public virtual string GetUrl(ContentReference contentLink, string language)
         {
             var contentType = _contentLoader.Get<IContent>(contentLink).GetType();
-            var template = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+            var template = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(EPiServer.Framework.Initialization.InitializationEngine.GetLoadableTypes)
                 .Select(t => new { Type = t, Descriptor = t.GetCustomAttributes(typeof(EPiServer.Framework.DataAnnotations.TemplateDescriptorAttribute), false).FirstOrDefault() as EPiServer.Framework.DataAnnotations.TemplateDescriptorAttribute })
                 .FirstOrDefault(t => t.Descriptor?.Path != null && t.Type.BaseType != null && t.Type.BaseType.IsGenericType
                     && t.Type.BaseType.GetGenericTypeDefinition() == typeof(TemplatePage<>) && t.Type.BaseType.GetGenericArguments()[0].IsAssignableFrom(contentType));
@@ -570,26 +500,5 @@ namespace EPiServer.Framework.Configuration
                 Parameters = { ["virtualPath"] = "~/EPiServer/", ["physicalPath"] = @"Modules\_Protected" }
             }
         };
-    }
-}
-
-namespace EPiServer.Framework.Initialization
-{
-    public static class CmsContentServices
-    {
-        /// <summary>Registers the CMS's content services: content and content types, events, validation, URLs, modules.</summary>
-        public static IServiceCollection AddCmsContent(this IServiceCollection services)
-        {
-            services.AddSingleton<IContentEvents, ContentEvents>();
-            services.AddSingleton<IContentTypeRepository, ContentTypeRepository>();
-            services.AddSingleton<IValidationService, ValidationService>();
-            services.AddSingleton<InMemoryContentRepository>();
-            services.AddSingleton<IContentRepository>(s => s.GetRequiredService<InMemoryContentRepository>());
-            services.AddSingleton<IContentLoader>(s => s.GetRequiredService<InMemoryContentRepository>());
-            services.AddSingleton<EPiServer.Web.Routing.UrlResolver>();
-            services.AddSingleton<EPiServer.Web.SiteDefinitionResolver>();
-            services.AddSingleton<EPiServer.Shell.Modules.ModuleTable>();
-            return services;
-        }
     }
 }

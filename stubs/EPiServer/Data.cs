@@ -21,8 +21,6 @@ namespace EPiServer.Data
 
         public Guid ExternalId { get; }
 
-        public long StoreId { get; set; }
-
         public static Identity NewIdentity() => new Identity(Guid.NewGuid());
 
         public static Identity NewIdentity(Guid externalId) => new Identity(externalId);
@@ -36,7 +34,6 @@ namespace EPiServer.Data
     {
         public string Name { get; set; }
         public string ConnectionString { get; set; }
-        public string ProviderName { get; set; }
 
         public static explicit operator ConnectionStringOptions(string connectionString) =>
             new ConnectionStringOptions { Name = "EPiServerDB", ConnectionString = connectionString };
@@ -45,7 +42,6 @@ namespace EPiServer.Data
     public interface IDatabaseExecutor
     {
         T Execute<T>(Func<T> action);
-        void Execute(Action action);
         object GetScalar(string sql);
         object GetScalar(string sql, CommandType commandType, params DbParameter[] parameters);
         int ExecuteNonQuery(string sql, params DbParameter[] parameters);
@@ -60,8 +56,6 @@ namespace EPiServer.Data
         public DatabaseExecutor(ConnectionStringOptions connection) { _connection = connection; }
 
         public T Execute<T>(Func<T> action) => action();
-
-        public void Execute(Action action) => action();
 
         public object GetScalar(string sql) => GetScalar(sql, CommandType.Text);
 
@@ -200,8 +194,6 @@ namespace EPiServer.Data.Dynamic
 
         public virtual DynamicDataStore CreateStore(Type type) => CreateStore(StoreNameOf(type), type);
 
-        public abstract void DeleteStore(string storeName, bool deleteDataToo);
-
         public static string StoreNameOf(Type type) =>
             (type.GetCustomAttributes(typeof(EPiServerDataStoreAttribute), true).FirstOrDefault() as EPiServerDataStoreAttribute)?.StoreName
             ?? type.FullName;
@@ -215,15 +207,6 @@ namespace EPiServer.Data.Dynamic
 
         public abstract IEnumerable<T> LoadAll<T>();
 
-        public IEnumerable<object> LoadAll() => LoadAll<object>();
-
-        public virtual IQueryable<T> Items<T>() => LoadAll<T>().AsQueryable();
-
-        public virtual T Load<T>(Identity id) => LoadAll<T>().FirstOrDefault(o => (o as IDynamicData)?.Id?.ExternalId == id.ExternalId);
-
-        public virtual IEnumerable<T> Find<T>(string propertyName, object value) =>
-            LoadAll<T>().Where(o => Equals(typeof(T).GetProperty(propertyName)?.GetValue(o), value));
-
         public virtual IEnumerable<T> Find<T>(IDictionary<string, object> parameters) =>
             LoadAll<T>().Where(o => parameters.All(p => Equals(typeof(T).GetProperty(p.Key)?.GetValue(o), p.Value)));
 
@@ -236,8 +219,6 @@ namespace EPiServer.Data.Dynamic
         public abstract void Delete(Identity id);
 
         public virtual void Delete(object value) => Delete(((IDynamicData)value).Id);
-
-        public abstract void DeleteAll();
     }
 }
 
@@ -285,13 +266,6 @@ namespace EPiServer.Data.Dynamic.Internal
             Database.ExecuteNonQuery("INSERT IGNORE INTO tblDynamicDataStoreName (StoreName, ItemType) VALUES (@name, @type)",
                 _database.CreateParameter("name", storeName), _database.CreateParameter("type", type.AssemblyQualifiedName));
             return new JsonDynamicDataStore(this, storeName);
-        }
-
-        public override void DeleteStore(string storeName, bool deleteDataToo)
-        {
-            Database.ExecuteNonQuery("DELETE FROM tblDynamicDataStoreName WHERE StoreName = @name", _database.CreateParameter("name", storeName));
-            if (deleteDataToo)
-                Database.ExecuteNonQuery("DELETE FROM tblDynamicDataStore WHERE StoreName = @name", _database.CreateParameter("name", storeName));
         }
     }
 
@@ -351,8 +325,5 @@ namespace EPiServer.Data.Dynamic.Internal
         public override void Delete(Identity id) =>
             _factory.Database.ExecuteNonQuery("DELETE FROM tblDynamicDataStore WHERE StoreName = @name AND Id = @id",
                 _factory.Database.CreateParameter("name", Name), _factory.Database.CreateParameter("id", id.ExternalId.ToString()));
-
-        public override void DeleteAll() =>
-            _factory.Database.ExecuteNonQuery("DELETE FROM tblDynamicDataStore WHERE StoreName = @name", _factory.Database.CreateParameter("name", Name));
     }
 }

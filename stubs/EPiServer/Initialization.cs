@@ -12,10 +12,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace EPiServer.Framework
 {
     [AttributeUsage(AttributeTargets.Class)]
-    public class InitializableModuleAttribute : Attribute
-    {
-        public bool UninitializeOnShutdown { get; set; }
-    }
+    public class InitializableModuleAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class ModuleDependencyAttribute : InitializableModuleAttribute
@@ -42,8 +39,6 @@ namespace EPiServer.ServiceLocation
 
 namespace EPiServer.Framework.Initialization
 {
-    public enum HostType { Undefined, WebApplication, TestFramework }
-
     public class ServiceLocationHelper
     {
         internal ServiceLocationHelper() { }
@@ -66,8 +61,6 @@ namespace EPiServer.Framework.Initialization
 
         public event EventHandler InitComplete;
 
-        public HostType HostType { get; set; } = HostType.WebApplication;
-
         public ServiceLocationHelper Locate { get; } = new ServiceLocationHelper();
 
         public IEnumerable<IInitializableModule> Modules => _modules;
@@ -77,7 +70,23 @@ namespace EPiServer.Framework.Initialization
         /// <summary>Registers the [ServiceConfiguration] classes, then runs each configurable module's ConfigureContainer.</summary>
         public void ConfigureServices(IServiceCollection services)
         {
-            services.AddServiceConfigurations(_types);
+            foreach (var type in _types)
+            {
+                foreach (ServiceConfigurationAttribute attribute in type.GetCustomAttributes(typeof(ServiceConfigurationAttribute), false))
+                {
+                    var serviceType = attribute.ServiceType ?? type;
+                    var lifetime = attribute.Lifecycle == ServiceInstanceScope.Singleton ? ServiceLifetime.Singleton : ServiceLifetime.Transient;
+                    if (!string.IsNullOrEmpty(attribute.FactoryMember))
+                    {
+                        var factory = type.GetProperty(attribute.FactoryMember);
+                        services.Add(new ServiceDescriptor(serviceType, _ => factory.GetValue(null), lifetime));
+                    }
+                    else
+                    {
+                        services.Add(new ServiceDescriptor(serviceType, type, lifetime));
+                    }
+                }
+            }
             var context = new ServiceConfigurationContext(services);
             foreach (var module in _modules.OfType<IConfigurableModule>())
                 module.ConfigureContainer(context);
@@ -93,13 +102,7 @@ namespace EPiServer.Framework.Initialization
             InitComplete?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Uninitialize()
-        {
-            foreach (var module in Enumerable.Reverse(_modules))
-                module.Uninitialize(this);
-        }
-
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        internal static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
         {
             try { return assembly.GetTypes(); }
             catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }

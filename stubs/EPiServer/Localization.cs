@@ -1,11 +1,9 @@
 // Stand-in for Episerver CMS: localization (EPiServer.Framework.Localization, EPiServer.Shell.Profile.Internal).
-// Reads the add-ons' language XML files (embedded resources named *.lang.*.xml, or files in given folders).
+// Reads the add-ons' language XML files (embedded resources named *.lang.*.xml).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using EPiServer.ServiceLocation;
 
@@ -13,16 +11,14 @@ namespace EPiServer.Framework.Localization
 {
     public class ResourceItem
     {
-        public ResourceItem(string key, string value, CultureInfo culture)
+        public ResourceItem(string key, string value)
         {
             Key = key;
             Value = value;
-            SourceCulture = culture;
         }
 
         public string Key { get; }
         public string Value { get; }
-        public CultureInfo SourceCulture { get; }
     }
 
     public class ResourceKeyHandler
@@ -43,35 +39,22 @@ namespace EPiServer.Framework.Localization
             new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Loads the language files embedded in the loaded assemblies.</summary>
-        public LocalizationService() : this(AppDomain.CurrentDomain.GetAssemblies(), new string[0]) { }
-
-        public LocalizationService(IEnumerable<Assembly> assemblies, IEnumerable<string> folders)
+        public LocalizationService()
         {
-            foreach (var assembly in assemblies.Where(a => !a.IsDynamic))
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
                 foreach (var name in assembly.GetManifestResourceNames().Where(n => n.IndexOf(".lang.", StringComparison.OrdinalIgnoreCase) >= 0 && n.EndsWith(".xml", StringComparison.OrdinalIgnoreCase)))
                     using (var stream = assembly.GetManifestResourceStream(name))
                         Load(XDocument.Load(stream));
-            foreach (var folder in folders.Where(Directory.Exists))
-                foreach (var file in Directory.GetFiles(folder, "*.xml", SearchOption.AllDirectories))
-                    Load(XDocument.Load(file));
         }
 
         public static LocalizationService Current => ServiceLocator.Current.GetInstance<LocalizationService>();
 
         public CultureInfo FallbackCulture { get; set; } = CultureInfo.GetCultureInfo("en");
 
-        public IEnumerable<CultureInfo> AvailableLocalizations => _strings.Keys.Select(CultureInfo.GetCultureInfo);
+        public string GetString(string resourceKey) =>
+            GetString(resourceKey, $"[Missing text '{resourceKey}' for '{CultureInfo.CurrentUICulture.EnglishName}']");
 
-        public string GetString(string resourceKey) => GetStringByCulture(resourceKey, CultureInfo.CurrentUICulture);
-
-        public string GetString(string resourceKey, string fallback) => GetStringByCulture(resourceKey, fallback, CultureInfo.CurrentUICulture);
-
-        public string GetStringByCulture(string resourceKey, CultureInfo culture) =>
-            GetStringByCulture(resourceKey, $"[Missing text '{resourceKey}' for '{culture.EnglishName}']", culture);
-
-        public string GetStringByCulture(string resourceKey, string fallback, CultureInfo culture) => Find(resourceKey, culture) ?? fallback;
-
-        public IEnumerable<ResourceItem> GetAllStrings(string keyPrefix) => GetAllStringsByCulture(keyPrefix, CultureInfo.CurrentUICulture);
+        public string GetString(string resourceKey, string fallback) => Find(resourceKey, CultureInfo.CurrentUICulture) ?? fallback;
 
         public IEnumerable<ResourceItem> GetAllStringsByCulture(string keyPrefix, CultureInfo culture)
         {
@@ -79,7 +62,7 @@ namespace EPiServer.Framework.Localization
             foreach (var c in Cultures(culture))
                 if (_strings.TryGetValue(c.Name, out var strings))
                     return strings.Where(s => s.Key.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
-                        .Select(s => new ResourceItem(s.Key, s.Value, c)).ToList();
+                        .Select(s => new ResourceItem(s.Key, s.Value)).ToList();
             return Enumerable.Empty<ResourceItem>();
         }
 

@@ -23,8 +23,6 @@ namespace EPiServer.Logging
 
         public static ILogger GetLogger() => GetLogger(new StackFrame(1, false).GetMethod()?.DeclaringType);
 
-        public static ILogger GetLogger(string name) => new ConsoleLogger(name);
-
         private class ConsoleLogger : ILogger
         {
             private readonly string _name;
@@ -51,7 +49,6 @@ public static class LoggerExtensions
 
     private static string Format(string format, object[] args) => args == null || args.Length == 0 ? format : string.Format(format, args);
 
-    public static void Trace(this ILogger logger, string message) => logger.Log(Level.Trace, message);
     public static void Debug(this ILogger logger, string message) => logger.Log(Level.Debug, message);
     public static void Debug(this ILogger logger, string message, Exception exception) => logger.Log(Level.Debug, message, exception);
     public static void Debug(this ILogger logger, string format, params object[] args) => logger.Log(Level.Debug, Format(format, args));

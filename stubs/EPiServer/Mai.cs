@@ -24,16 +24,13 @@ namespace EPiServer.XForms
     /// <summary>The data posted to a form: the values as &lt;instance&gt;&lt;Field&gt;value&lt;/Field&gt;&lt;/instance&gt;.</summary>
     public class XFormData
     {
-        public Guid FormId { get; set; }
         public string CustomUrl { get; set; }
-        public DateTime DatePosted { get; set; }
         public XmlDocument Data { get; set; }
     }
 
     /// <summary>A form. Posting values to it raises AfterSubmitPostedData, as the XForms control does after a post.</summary>
     public class XForm
     {
-        public Guid Id { get; set; } = Guid.NewGuid();
         public string FormName { get; set; }
 
         /// <summary>The URL the form's data is sent to (MAI keeps the form's marketing list here).</summary>
@@ -41,19 +38,12 @@ namespace EPiServer.XForms
 
         public static event EventHandler<XFormDataEventArgs> AfterSubmitPostedData;
 
-        public XFormData CreateFormData()
-        {
-            var data = new XmlDocument();
-            data.AppendChild(data.CreateElement("instance"));
-            return new XFormData { FormId = Id, CustomUrl = CustomUrl, Data = data };
-        }
-
         public XFormData SubmitPostedData(IEnumerable<KeyValuePair<string, string>> values)
         {
-            var formData = CreateFormData();
+            var formData = new XFormData { CustomUrl = CustomUrl, Data = new XmlDocument() };
+            var instance = formData.Data.AppendChild(formData.Data.CreateElement("instance"));
             foreach (var value in values)
-                formData.Data.DocumentElement.AppendChild(formData.Data.CreateElement(value.Key)).InnerText = value.Value ?? string.Empty;
-            formData.DatePosted = DateTime.Now;
+                instance.AppendChild(formData.Data.CreateElement(value.Key)).InnerText = value.Value ?? string.Empty;
             AfterSubmitPostedData?.Invoke(this, new XFormDataEventArgs(formData));
             return formData;
         }
@@ -190,7 +180,6 @@ namespace EPiServer.PlugIn
     [AttributeUsage(AttributeTargets.Class)]
     public class DynamicContentPlugInAttribute : Attribute
     {
-        public string DisplayName { get; set; }
         public string LanguagePath { get; set; }
         public string UrlFromModuleFolder { get; set; }
         public PlugInArea Area { get; set; }

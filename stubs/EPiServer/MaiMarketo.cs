@@ -14,17 +14,6 @@ namespace EPiServer.ServiceLocation
     /// <summary>Gets the current instance of a service when called.</summary>
     public delegate T ServiceAccessor<out T>();
 
-    public static class ServiceAccessors
-    {
-        /// <summary>Makes the ServiceAccessor&lt;T&gt; that gets T from the service provider.</summary>
-        public static object Create(IServiceProvider provider, Type accessorType)
-        {
-            var get = typeof(ServiceProviderExtensions).GetMethod(nameof(ServiceProviderExtensions.GetInstance), new[] { typeof(IServiceProvider) })
-                .MakeGenericMethod(accessorType.GetGenericArguments()[0]);
-            return Delegate.CreateDelegate(accessorType, provider, get);
-        }
-    }
-
     public static class StructureMapServiceConfigurationContextExtensions
     {
         /// <summary>Gets the container being configured, as StructureMap configures it.</summary>

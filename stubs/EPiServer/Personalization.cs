@@ -29,11 +29,9 @@ namespace EPiServer.Personalization.VisitorGroups
     {
         public string Category { get; set; }
         public string DisplayName { get; set; }
-        public string Description { get; set; }
         public string LanguagePath { get; set; }
         public string ScriptShellModuleName { get; set; }
         public string ScriptUrl { get; set; }
-        public string ViewLocation { get; set; }
     }
 
     public interface ICriterionModel
@@ -80,11 +78,6 @@ namespace EPiServer.Personalization.VisitorGroups
     public class CriterionPropertyEditorAttribute : Attribute
     {
         public Type SelectionFactoryType { get; set; }
-        public string ClientEditingClass { get; set; }
-        public string LanguagePath { get; set; }
-        public int Order { get; set; }
-        public string DefaultValue { get; set; }
-        public bool IgnoreInUI { get; set; }
     }
 }
 

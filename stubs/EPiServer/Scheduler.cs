@@ -7,7 +7,6 @@ using System.Reflection;
 using EPiServer.Data.Dynamic;
 using EPiServer.DataAbstraction;
 using EPiServer.PlugIn;
-using EPiServer.Scheduler;
 using EPiServer.ServiceLocation;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -17,13 +16,10 @@ namespace EPiServer.PlugIn
     public class ScheduledPlugInAttribute : Attribute
     {
         public string DisplayName { get; set; }
-        public string Description { get; set; }
         public string LanguagePath { get; set; }
         public bool DefaultEnabled { get; set; }
         public int IntervalLength { get; set; }
         public ScheduledIntervalType IntervalType { get; set; }
-        public string GUID { get; set; }
-        public int SortIndex { get; set; }
         public string InitialTime { get; set; }
     }
 }
@@ -39,17 +35,10 @@ namespace EPiServer.DataAbstraction
         public string MethodName { get; set; }
         public string TypeName { get; set; }
         public string AssemblyName { get; set; }
-        public bool IsEnabled { get; set; }
-        public int IntervalLength { get; set; }
-        public ScheduledIntervalType IntervalType { get; set; }
-        public DateTime? LastExecution { get; set; }
-        public string LastExecutionMessage { get; set; }
-        public bool HasLastExecutionFailed { get; set; }
     }
 
     public interface IScheduledJobRepository
     {
-        ScheduledJob Get(Guid id);
         ScheduledJob Get(string methodName, string typeName, string assemblyName);
         IEnumerable<ScheduledJob> List();
         void Save(ScheduledJob job);
@@ -66,8 +55,6 @@ namespace EPiServer.DataAbstraction
         public ScheduledJobRepository(DynamicDataStoreFactory stores) { _stores = stores; }
 
         private DynamicDataStore Store => _stores.GetStore(StoreName) ?? _stores.CreateStore(StoreName, typeof(ScheduledJob));
-
-        public ScheduledJob Get(Guid id) => List().FirstOrDefault(j => j.ID == id);
 
         public ScheduledJob Get(string methodName, string typeName, string assemblyName) =>
             List().FirstOrDefault(j => j.MethodName == methodName && j.TypeName == typeName && j.AssemblyName == assemblyName);
@@ -95,10 +82,7 @@ namespace EPiServer.DataAbstraction
                     Name = plugIn.DisplayName,
                     MethodName = "Execute",
                     TypeName = type.FullName,
-                    AssemblyName = type.Assembly.GetName().Name,
-                    IsEnabled = plugIn.DefaultEnabled,
-                    IntervalLength = plugIn.IntervalLength,
-                    IntervalType = plugIn.IntervalType
+                    AssemblyName = type.Assembly.GetName().Name
                 });
             }
         }
@@ -120,7 +104,7 @@ namespace EPiServer.Scheduler
         protected void OnStatusChanged(string statusMessage) => StatusChanged?.Invoke(this, statusMessage);
     }
 
-    /// <summary>Runs a job now, as an administrator's "Start Manually" does, and records its result.</summary>
+    /// <summary>Runs a job now, as an administrator's "Start Manually" does.</summary>
     public class ScheduledJobExecutor
     {
         private readonly IScheduledJobRepository _repository;
@@ -136,29 +120,17 @@ namespace EPiServer.Scheduler
         {
             var job = _repository.List().FirstOrDefault(j => j.Name == jobName)
                 ?? throw new ArgumentException("No scheduled job named " + jobName);
-            return Run(job);
-        }
-
-        public string Run(ScheduledJob job)
-        {
             var type = Type.GetType(job.TypeName + ", " + job.AssemblyName, true);
-            string message;
             try
             {
                 var method = type.GetMethod(job.MethodName, BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance, null, Type.EmptyTypes, null);
                 var instance = method.IsStatic ? null : ActivatorUtilities.CreateInstance(_services, type);
-                message = (string)method.Invoke(instance, null);
-                job.HasLastExecutionFailed = false;
+                return (string)method.Invoke(instance, null);
             }
             catch (TargetInvocationException e)
             {
-                message = e.InnerException.Message;
-                job.HasLastExecutionFailed = true;
+                return e.InnerException.Message;
             }
-            job.LastExecution = DateTime.UtcNow;
-            job.LastExecutionMessage = message;
-            _repository.Save(job);
-            return message;
         }
     }
 }

@@ -23,12 +23,8 @@ namespace EPiServer.PlugIn
     {
         public PlugInArea Area { get; set; }
         public string DisplayName { get; set; }
-        public string Description { get; set; }
         public string LanguagePath { get; set; }
-        public string Url { get; set; }
         public string UrlFromModuleFolder { get; set; }
-        public string RequiredAccess { get; set; }
-        public int SortIndex { get; set; }
     }
 }
 
@@ -40,8 +36,6 @@ namespace EPiServer.Security
         public static IPrincipal CurrentPrincipal => HttpContext.Current?.User ?? System.Threading.Thread.CurrentPrincipal;
 
         public static bool HasAdminAccess => CurrentPrincipal != null && (CurrentPrincipal.IsInRole("Administrators") || CurrentPrincipal.IsInRole("WebAdmins"));
-
-        public static string CurrentUserName => CurrentPrincipal?.Identity?.Name;
     }
 }
 
@@ -57,15 +51,8 @@ namespace EPiServer.Events
 {
     public class EventNotificationEventArgs : EventArgs
     {
-        public EventNotificationEventArgs(Guid raiserId, Guid eventId, object param)
-        {
-            RaiserId = raiserId;
-            EventId = eventId;
-            Param = param;
-        }
+        public EventNotificationEventArgs(object param) { Param = param; }
 
-        public Guid RaiserId { get; }
-        public Guid EventId { get; }
         public object Param { get; }
     }
 
@@ -79,15 +66,11 @@ namespace EPiServer.Events.Clients
     {
         private static readonly ConcurrentDictionary<Guid, Event> Events = new ConcurrentDictionary<Guid, Event>();
 
-        private Event(Guid id) { Id = id; }
-
-        public Guid Id { get; }
-
         public event EPiServer.Events.EventNotificationHandler Raised;
 
-        public static Event Get(Guid eventId) => Events.GetOrAdd(eventId, id => new Event(id));
+        public static Event Get(Guid eventId) => Events.GetOrAdd(eventId, id => new Event());
 
-        public void Raise(Guid raiserId, object param) => Raised?.Invoke(this, new EPiServer.Events.EventNotificationEventArgs(raiserId, Id, param));
+        public void Raise(Guid raiserId, object param) => Raised?.Invoke(this, new EPiServer.Events.EventNotificationEventArgs(param));
     }
 }
 
@@ -95,10 +78,9 @@ namespace EPiServer.Web
 {
     public class SiteDefinition
     {
-        public static SiteDefinition Current { get; set; } = new SiteDefinition { Id = Guid.Empty, Name = "Site", SiteUrl = new Uri("http://127.0.0.1/") };
+        public static SiteDefinition Current { get; set; } = new SiteDefinition { Id = Guid.Empty, SiteUrl = new Uri("http://127.0.0.1/") };
 
         public Guid Id { get; set; }
-        public string Name { get; set; }
         public Uri SiteUrl { get; set; }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Marketo REST API (identity/oauth/token, /rest/v1 leads/lists/campaigns, /rest/asset/v1 email
 // templates and folders), written for this project's tests and sites. Answers only the calls 005's RESTService and
 // 002's IMarketoService make, in Marketo's JSON shapes: {requestId, success, result[], errors[{code,message}],
-// warnings[], moreResult, nextPageToken}. Tokens: "access_token" query parameter or "Authorization: Bearer".
+// warnings[], moreResult, nextPageToken}. Tokens: "Authorization: Bearer".
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -52,10 +52,8 @@ namespace MarketingServices
 
         public Resp Handle(Req req, string path)
         {
-            var token = req.Query["access_token"];
             var auth = req.Headers["Authorization"];
-            if (string.IsNullOrEmpty(token) && auth != null && auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
-                token = auth.Substring(7).Trim();
+            var token = auth != null && auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? auth.Substring(7).Trim() : null;
             switch (_tokens.Check(token))
             {
                 case "missing": return Fail("600", "Access token not specified");
@@ -66,7 +64,6 @@ namespace MarketingServices
             var m = req.EffectiveMethod;
             var p = req.Params;
             Match x;
-            path = path.Split('?')[0];
 
             if (path == "/rest/v1/leads/describe.json") return Describe();
             if (path == "/rest/v1/leads.json")
@@ -75,7 +72,6 @@ namespace MarketingServices
                 if (m == "DELETE") return DeleteLeads(JsonIds(req, p));
                 return Upsert(req);
             }
-            if (path == "/rest/v1/leads/delete.json") return DeleteLeads(JsonIds(req, p));
             if ((x = Regex.Match(path, @"^/rest/v1/lead/(\d+)\.json$")).Success) return LeadById(int.Parse(x.Groups[1].Value), p);
             if ((x = Regex.Match(path, @"^/rest/v1/leads/(\d+)/associate\.json$")).Success) return Associate(int.Parse(x.Groups[1].Value), p["cookie"]);
             if (path == "/rest/v1/lists.json") return Lists(p);
@@ -89,7 +85,6 @@ namespace MarketingServices
                 return AddToList(listId, JsonIds(req, p));
             }
             if (path == "/rest/v1/campaigns.json") return Campaigns(p);
-            if ((x = Regex.Match(path, @"^/rest/v1/campaigns/(\d+)\.json$")).Success) return Campaigns(new NameValueCollection { ["id"] = x.Groups[1].Value });
             if ((x = Regex.Match(path, @"^/rest/v1/campaigns/(\d+)/trigger\.json$")).Success) return Trigger(int.Parse(x.Groups[1].Value), req);
             if ((x = Regex.Match(path, @"^/rest/v1/campaigns/(\d+)/schedule\.json$")).Success) return Schedule(int.Parse(x.Groups[1].Value), req);
 
@@ -468,11 +463,8 @@ namespace MarketingServices
             var raw = input?["runAt"];
             if (raw != null && raw.Type != JTokenType.Null)
             {
-                if (raw.Type == JTokenType.Date) runAt = raw.Value<DateTime>();
-                else if (DateTime.TryParse((string)raw, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var d)) runAt = d;
-                else if (Regex.Match((string)raw, @"/Date\((\d+)").Success)
-                    runAt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(long.Parse(Regex.Match((string)raw, @"/Date\((\d+)").Groups[1].Value));
-                else return Fail("1003", "Invalid runAt");
+                if (raw.Type != JTokenType.Date) return Fail("1003", "Invalid runAt");
+                runAt = raw.Value<DateTime>();
             }
             _s.CampaignRuns.Add(new MktCampaignRun { CampaignId = c.Id, RequestedAt = DateTime.UtcNow, RunAt = runAt ?? DateTime.UtcNow.AddMinutes(5), How = "REST schedule", Tokens = Tokens(input?["tokens"]) });
             return Ok(new JArray(new JObject { ["id"] = c.Id }));
@@ -501,13 +493,10 @@ namespace MarketingServices
 
         private Resp Templates(NameValueCollection p)
         {
-            int max, offset;
+            int max;
             if (!int.TryParse(p["maxReturn"], out max) || max <= 0) max = 20;
             if (max > 200) return Fail("701", "maxReturn cannot exceed 200");
-            int.TryParse(p["offset"], out offset);
-            IEnumerable<MktEmailTemplate> ts = _s.EmailTemplates.OrderBy(t => t.Id);
-            if (!string.IsNullOrEmpty(p["status"])) ts = ts.Where(t => t.Status == p["status"]);
-            return TemplateResult(ts.Skip(offset).Take(max));
+            return TemplateResult(_s.EmailTemplates.OrderBy(t => t.Id).Take(max));
         }
 
         /// <summary>Parses multipart/form-data: field name -> text value.</summary>
@@ -562,8 +551,6 @@ namespace MarketingServices
             var t = _s.EmailTemplates.FirstOrDefault(x => x.Id == id);
             if (t == null) return Fail("702", "Email template '" + id + "' not found");
             var f = Multipart(req);
-            if ((req.ContentType ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
-                foreach (var k in req.Params.AllKeys.Where(k => k != null)) f[k] = req.Params[k];
             if (f.TryGetValue("name", out var name) && !string.IsNullOrWhiteSpace(name))
             {
                 if (_s.EmailTemplates.Any(x => x.Name == name && x.Id != id)) return Fail("709", "Email template name '" + name + "' is already in use");
@@ -634,11 +621,10 @@ namespace MarketingServices
 
         private Resp Folders(NameValueCollection p)
         {
-            int max, depth, offset;
+            int max, depth;
             if (!int.TryParse(p["maxReturn"], out max) || max <= 0) max = 20;
             if (max > 200) return Fail("701", "maxReturn cannot exceed 200");
             if (!int.TryParse(p["maxDepth"], out depth) || depth <= 0) depth = 2;
-            int.TryParse(p["offset"], out offset);
             var roots = new List<MktFolder>();
             if (!string.IsNullOrWhiteSpace(p["root"]))
             {
@@ -661,7 +647,7 @@ namespace MarketingServices
                 foreach (var c in _s.Folders.Where(x => x.ParentId == f.Id && x.ParentType == f.Type).OrderBy(x => x.Id)) Walk(c, level + 1);
             }
             foreach (var r in roots) Walk(r, 0);
-            return FolderResult(found.Skip(offset).Take(max));
+            return FolderResult(found.Take(max));
         }
     }
 }

@@ -74,7 +74,6 @@ namespace MarketingServices
                     case "GetLeadChanges": content = GetLeadChanges(param); break;
                     case "ListOperation": content = ListOperation(param); break;
                     case "DescribeMObject": content = DescribeMObject(param); break;
-                    case "ListMObjects": content = ListMObjects(); break;
                     case "GetMObjects": content = GetMObjects(param); break;
                     case "GetCampaignsForSource": content = GetCampaignsForSource(param); break;
                     case "RequestCampaign": content = RequestCampaign(param); break;
@@ -173,16 +172,6 @@ namespace MarketingServices
         private static XElement E(string name, object value) => value == null ? null : new XElement(name, value);
         private static XElement Nil(string name) => new XElement(name, new XAttribute(Xsi + "nil", "true"));
 
-        private static string SelectorType(XElement selector)
-        {
-            var t = (string)selector?.Attribute(Xsi + "type");
-            if (t != null) return t.Contains(":") ? t.Substring(t.IndexOf(':') + 1) : t;
-            if (C(selector, "keyType") != null) return "LeadKeySelector";
-            if (C(selector, "staticListName") != null || C(selector, "staticListId") != null) return "StaticListSelector";
-            if (C(selector, "oldestUpdatedAt") != null || C(selector, "latestUpdatedAt") != null) return "LastUpdateAtSelector";
-            return null;
-        }
-
         private static string PositionToken(int offset) => "offset:" + offset;
         private static int PositionOffset(string token) =>
             token != null && token.StartsWith("offset:") && int.TryParse(token.Substring(7), out var o) ? o : 0;
@@ -192,7 +181,7 @@ namespace MarketingServices
         private IEnumerable<MktField> AttributeFields =>
             _s.Fields.Where(f => !new[] { "id", "email" }.Contains(f.RestName, StringComparer.OrdinalIgnoreCase));
 
-        private XElement LeadRecord(MktLead l, ICollection<string> include = null, string elementName = "leadRecord")
+        private XElement LeadRecord(MktLead l, ICollection<string> include = null)
         {
             var attrs = AttributeFields
                 .Where(f => include == null || include.Count == 0 || include.Contains(f.SoapName, StringComparer.OrdinalIgnoreCase))
@@ -200,7 +189,7 @@ namespace MarketingServices
                                       : f.RestName.Equals("updatedAt", StringComparison.OrdinalIgnoreCase) ? Xd(l.UpdatedAt) : l.Get(f.RestName) })
                 .Where(x => !string.IsNullOrEmpty(x.v))
                 .Select(x => new XElement("attribute", new XElement("attrName", x.f.SoapName), new XElement("attrType", x.f.DataType), new XElement("attrValue", x.v)));
-            return new XElement(elementName,
+            return new XElement("leadRecord",
                 new XElement("Id", l.Id),
                 l.Email == null ? Nil("Email") : new XElement("Email", l.Email),
                 Nil("ForeignSysPersonId"),
@@ -243,33 +232,10 @@ namespace MarketingServices
         private XElement[] GetMultipleLeads(XElement p)
         {
             var selector = C(p, "leadSelector");
-            IEnumerable<MktLead> leads = _s.Leads;
-            switch (SelectorType(selector))
-            {
-                case "LeadKeySelector":
-                    var keyType = V(selector, "keyType");
-                    var values = Items(selector, "keyValues").Select(x => x.Value).ToList();
-                    if (values.Count > 100) throw new MktFault(20109, "Invalid parameter value: too many keyValues (max 100)");
-                    leads = values.SelectMany(v => FindLeads(keyType, v)).Distinct();
-                    break;
-                case "StaticListSelector":
-                    var listName = V(selector, "staticListName");
-                    var listId = Int(selector, "staticListId");
-                    var list = _s.Lists.FirstOrDefault(l => (listId.HasValue && l.Id == listId) || (listName != null && l.Name == listName));
-                    if (list == null) throw new MktFault(20109, "Invalid parameter value: static list not found");
-                    leads = _s.Leads.Where(l => list.LeadIds.Contains(l.Id));
-                    break;
-                case "LastUpdateAtSelector":
-                    var oldest = Date(selector, "oldestUpdatedAt");
-                    var latest = Date(selector, "latestUpdatedAt");
-                    leads = _s.Leads.Where(l => (!oldest.HasValue || l.UpdatedAt >= oldest) && (!latest.HasValue || l.UpdatedAt <= latest));
-                    break;
-                default:
-                    var since = Date(p, "lastUpdatedAt");
-                    if (!since.HasValue) throw new MktFault(20109, "Invalid parameter value: leadSelector is required");
-                    leads = _s.Leads.Where(l => l.UpdatedAt >= since);
-                    break;
-            }
+            var keyType = V(selector, "keyType");
+            var values = Items(selector, "keyValues").Select(x => x.Value).ToList();
+            if (values.Count > 100) throw new MktFault(20109, "Invalid parameter value: too many keyValues (max 100)");
+            var leads = values.SelectMany(v => FindLeads(keyType, v)).Distinct();
             var include = Items(p, "includeAttributes").Select(x => x.Value).ToList();
             var all = leads.OrderBy(l => l.Id).ToList();
             var offset = PositionOffset(V(p, "streamPosition"));
@@ -378,31 +344,27 @@ namespace MarketingServices
 
         private static string Compact(string s) => (s ?? "").Replace(" ", "").ToLowerInvariant();
 
-        private static IEnumerable<MktActivity> FilterTypes(IEnumerable<MktActivity> acts, XElement filter)
-        {
-            if (filter == null) return acts;
-            var include = Items(filter, "includeTypes").Select(x => Compact(x.Value)).ToList();
-            var exclude = Items(filter, "excludeTypes").Select(x => Compact(x.Value)).ToList();
-            if (include.Count > 0) acts = acts.Where(a => include.Contains(Compact(a.Type)));
-            if (exclude.Count > 0) acts = acts.Where(a => !exclude.Contains(Compact(a.Type)));
-            return acts;
-        }
-
-        private static XElement ActivityAttributes(MktActivity a) =>
-            new XElement("activityAttributes", a.Attributes.Select(kv =>
-                new XElement("attribute", new XElement("attrName", kv.Key), new XElement("attrType", "string"), new XElement("attrValue", kv.Value))));
-
-        private static XElement StreamPosition(string name, int offset, DateTime? latest) =>
+        /// <summary>An activity as getLeadActivity and getLeadChanges answer it, with what each adds.</summary>
+        private static XElement ActivityRecord(string name, MktActivity a, params object[] more) =>
             new XElement(name,
-                latest.HasValue ? new XElement("latestCreatedAt", Xd(latest.Value)) : null,
-                new XElement("offset", PositionToken(offset)));
+                new XElement("id", a.Id),
+                new XElement("activityDateTime", Xd(a.At)),
+                new XElement("activityType", a.Type),
+                a.AssetName == null ? Nil("mktgAssetName") : new XElement("mktgAssetName", a.AssetName),
+                new XElement("activityAttributes", a.Attributes.Select(kv =>
+                    new XElement("attribute", new XElement("attrName", kv.Key), new XElement("attrType", "string"), new XElement("attrValue", kv.Value)))),
+                a.Campaign == null ? Nil("campaign") : new XElement("campaign", a.Campaign),
+                more);
+
+        private static XElement StreamPosition(int offset) => new XElement("newStartPosition", new XElement("offset", PositionToken(offset)));
 
         private XElement[] GetLeadActivity(XElement p)
         {
             var key = C(p, "leadKey");
             var lead = FindLeads(V(key, "keyType"), V(key, "keyValue")).FirstOrDefault();
             if (lead == null) throw new MktFault(20103, "Lead not found");
-            var acts = FilterTypes(_s.Activities.Where(a => a.LeadId == lead.Id), C(p, "activityFilter"))
+            var include = Items(C(p, "activityFilter"), "includeTypes").Select(x => Compact(x.Value)).ToList();
+            var acts = _s.Activities.Where(a => a.LeadId == lead.Id && (include.Count == 0 || include.Contains(Compact(a.Type))))
                 .OrderByDescending(a => a.At).ThenByDescending(a => a.Id).ToList();
             var offset = PositionOffset(V(C(p, "startPosition"), "offset"));
             var batch = Int(p, "batchSize") ?? 100;
@@ -414,15 +376,9 @@ namespace MarketingServices
                 new XElement("leadActivityList",
                     new XElement("returnCount", page.Count),
                     new XElement("remainingCount", Math.Max(0, acts.Count - offset - page.Count)),
-                    StreamPosition("newStartPosition", offset + page.Count, null),
+                    StreamPosition(offset + page.Count),
                     new XElement("activityRecordList", page.Select(a =>
-                        new XElement("activityRecord",
-                            new XElement("id", a.Id),
-                            new XElement("activityDateTime", Xd(a.At)),
-                            new XElement("activityType", a.Type),
-                            a.AssetName == null ? Nil("mktgAssetName") : new XElement("mktgAssetName", a.AssetName),
-                            ActivityAttributes(a),
-                            a.Campaign == null ? Nil("campaign") : new XElement("campaign", a.Campaign),
+                        ActivityRecord("activityRecord", a,
                             new XElement("personName", name),
                             new XElement("mktPersonId", lead.Id.ToString()),
                             Nil("foreignSysId"),
@@ -435,20 +391,12 @@ namespace MarketingServices
         {
             var start = C(p, "startPosition");
             if (start == null) throw new MktFault(20109, "Invalid parameter value: startPosition is required");
-            var oldest = Date(start, "oldestCreatedAt") ?? Date(start, "activityCreatedAt");
-            var latest = Date(start, "latestCreatedAt");
+            var oldest = Date(start, "activityCreatedAt");
             var offset = PositionOffset(V(start, "offset"));
-            IEnumerable<MktActivity> acts = FilterTypes(_s.Activities, C(p, "activityFilter"));
+            IEnumerable<MktActivity> acts = _s.Activities;
             var names = Items(p, "activityNameFilter").Select(x => Compact(x.Value)).ToList();
             if (names.Count > 0) acts = acts.Where(a => names.Contains(Compact(a.Type)));
             if (oldest.HasValue) acts = acts.Where(a => a.At >= oldest);
-            if (latest.HasValue) acts = acts.Where(a => a.At <= latest);
-            var selector = C(p, "leadSelector");
-            if (selector != null)
-            {
-                var ids = new HashSet<int>(GetLeadIdsForSelector(selector));
-                acts = acts.Where(a => ids.Contains(a.LeadId));
-            }
             var all = acts.OrderBy(a => a.At).ThenBy(a => a.Id).ToList();
             var batch = Int(p, "batchSize") ?? 300;
             if (batch <= 0 || batch > 300) batch = 300;
@@ -458,34 +406,10 @@ namespace MarketingServices
                 new XElement("result",
                     new XElement("returnCount", page.Count),
                     new XElement("remainingCount", Math.Max(0, all.Count - offset - page.Count)),
-                    StreamPosition("newStartPosition", offset + page.Count, latest),
+                    StreamPosition(offset + page.Count),
                     new XElement("leadChangeRecordList", page.Select(a =>
-                        new XElement("leadChangeRecord",
-                            new XElement("id", a.Id),
-                            new XElement("activityDateTime", Xd(a.At)),
-                            new XElement("activityType", a.Type),
-                            a.AssetName == null ? Nil("mktgAssetName") : new XElement("mktgAssetName", a.AssetName),
-                            ActivityAttributes(a),
-                            a.Campaign == null ? Nil("campaign") : new XElement("campaign", a.Campaign),
-                            new XElement("mktPersonId", a.LeadId.ToString())))))
+                        ActivityRecord("leadChangeRecord", a, new XElement("mktPersonId", a.LeadId.ToString())))))
             };
-        }
-
-        private IEnumerable<int> GetLeadIdsForSelector(XElement selector)
-        {
-            switch (SelectorType(selector))
-            {
-                case "LeadKeySelector":
-                    var keyType = V(selector, "keyType");
-                    return Items(selector, "keyValues").SelectMany(v => FindLeads(keyType, v.Value)).Select(l => l.Id).ToList();
-                case "StaticListSelector":
-                    var name = V(selector, "staticListName");
-                    var id = Int(selector, "staticListId");
-                    var list = _s.Lists.FirstOrDefault(l => (id.HasValue && l.Id == id) || (name != null && l.Name == name));
-                    return list == null ? Enumerable.Empty<int>() : list.LeadIds.ToList();
-                default:
-                    return _s.Leads.Select(l => l.Id).ToList();
-            }
         }
 
         // ---------- lists ----------
@@ -538,8 +462,6 @@ namespace MarketingServices
 
         // ---------- mobjects ----------
 
-        private static readonly string[] ProgramAttributes = { "Id", "Name", "Description", "Type", "Channel", "Status", "Workspace", "FolderId", "CreatedAt", "UpdatedAt" };
-
         private XElement[] DescribeMObject(XElement p)
         {
             var name = V(p, "objectName");
@@ -570,37 +492,9 @@ namespace MarketingServices
                             new XElement("updatedAt", now)))),
                     new XElement("updatedAt", now));
             }
-            else if (string.Equals(name, "Program", StringComparison.OrdinalIgnoreCase))
-            {
-                metadata = new XElement("metadata",
-                    new XElement("name", "Program"),
-                    Nil("description"),
-                    new XElement("isCustom", "false"),
-                    new XElement("isVirtual", "false"),
-                    new XElement("fieldList", ProgramAttributes.Select(a =>
-                        new XElement("field",
-                            new XElement("name", a),
-                            Nil("description"),
-                            new XElement("displayName", a),
-                            new XElement("sourceObject", "Program"),
-                            new XElement("dataType", a == "Id" || a == "FolderId" ? "integer" : a.EndsWith("At") ? "datetime" : "string"),
-                            Nil("size"),
-                            new XElement("isReadonly", "true"),
-                            new XElement("isUpdateBlocked", "false"),
-                            new XElement("isName", Xb(a == "Name")),
-                            new XElement("isPrimaryKey", Xb(a == "Id")),
-                            new XElement("isCustom", "false"),
-                            new XElement("isDynamic", "false"),
-                            Nil("dynamicFieldRef"),
-                            new XElement("updatedAt", now)))),
-                    new XElement("updatedAt", now));
-            }
             else throw new MktFault(20109, "Invalid parameter value: MObject '" + name + "' not found");
             return new[] { new XElement("result", metadata) };
         }
-
-        private XElement[] ListMObjects() =>
-            new[] { new XElement("result", new XElement("objects", new XElement("stringItem", "LeadRecord"), new XElement("stringItem", "Program"))) };
 
         private static Dictionary<string, string> ProgramValues(MktProgram pr) => new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
@@ -609,44 +503,12 @@ namespace MarketingServices
             ["CreatedAt"] = Xd(pr.CreatedAt), ["UpdatedAt"] = Xd(pr.UpdatedAt)
         };
 
-        private static bool Compare(string actual, string op, string expected)
-        {
-            int c;
-            if (double.TryParse(actual, NumberStyles.Any, CultureInfo.InvariantCulture, out var a) && double.TryParse(expected, NumberStyles.Any, CultureInfo.InvariantCulture, out var b))
-                c = a.CompareTo(b);
-            else if (DateTime.TryParse(actual, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var da) && DateTime.TryParse(expected, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out var db))
-                c = da.CompareTo(db);
-            else c = string.Compare(actual, expected, StringComparison.OrdinalIgnoreCase);
-            switch (op)
-            {
-                case "EQ": return c == 0;
-                case "NE": return c != 0;
-                case "LT": return c < 0;
-                case "LE": return c <= 0;
-                case "GT": return c > 0;
-                case "GE": return c >= 0;
-                default: throw new MktFault(20109, "Invalid parameter value: comparison " + op);
-            }
-        }
-
         private XElement[] GetMObjects(XElement p)
         {
             var type = V(p, "type");
             if (!string.Equals(type, "Program", StringComparison.OrdinalIgnoreCase))
                 throw new MktFault(20109, "Invalid parameter value: MObject type '" + type + "' is not supported");
-            IEnumerable<MktProgram> programs = _s.Programs;
-            var id = Int(p, "id");
-            if (id.HasValue) programs = programs.Where(pr => pr.Id == id);
-            foreach (var crit in Items(p, "mObjCriteriaList"))
-            {
-                var attr = V(crit, "attrName");
-                var cmp = V(crit, "comparison");
-                var val = V(crit, "attrValue");
-                if (!ProgramAttributes.Contains(attr, StringComparer.OrdinalIgnoreCase))
-                    throw new MktFault(20109, "Invalid parameter value: attribute '" + attr + "'");
-                programs = programs.Where(pr => { ProgramValues(pr).TryGetValue(attr, out var v); return Compare(v, cmp, val); }).ToList();
-            }
-            var all = programs.OrderBy(pr => pr.Id).ToList();
+            var all = _s.Programs.OrderBy(pr => pr.Id).ToList();
             var offset = PositionOffset(V(p, "streamPosition"));
             const int batch = 100;
             var page = all.Skip(offset).Take(batch).ToList();

@@ -7,7 +7,6 @@
 //        [--soap-user-id ID] [--soap-encryption-key KEY]                 defaults: stub_soap_user / stub-encryption-key
 //        [--silverpop-client-id ID] [--silverpop-client-secret S]        defaults: stub-silverpop-client / stub-silverpop-secret
 //        [--silverpop-refresh-token T]                                   default:  stub-silverpop-refresh
-//        [--silverpop-username U] [--silverpop-password P]               defaults: stub-user / stub-password (XML API Login)
 //   --port 0 (the default) picks a free port. --token-seconds (default 3600) is the lifetime of issued access tokens.
 //   --seed defaults to seed.json beside the program. The first line printed is "Listening on http://127.0.0.1:PORT/".
 using System;
@@ -26,8 +25,7 @@ namespace MarketingServices
                 Console.Error.WriteLine(ex.Message);
                 Console.Error.WriteLine("Usage: MarketingServices.exe [--port N] [--seed FILE] [--token-seconds N] [--verbose] " +
                     "[--marketo-client-id ID] [--marketo-client-secret S] [--soap-user-id ID] [--soap-encryption-key KEY] " +
-                    "[--silverpop-client-id ID] [--silverpop-client-secret S] [--silverpop-refresh-token T] " +
-                    "[--silverpop-username U] [--silverpop-password P]");
+                    "[--silverpop-client-id ID] [--silverpop-client-secret S] [--silverpop-refresh-token T]");
                 return 2;
             }
             var host = new ServiceHost(options).Start();
@@ -65,8 +63,6 @@ namespace MarketingServices
                     case "--silverpop-client-id": o.SilverpopClientId = v; break;
                     case "--silverpop-client-secret": o.SilverpopClientSecret = v; break;
                     case "--silverpop-refresh-token": o.SilverpopRefreshToken = v; break;
-                    case "--silverpop-username": o.SilverpopUsername = v; break;
-                    case "--silverpop-password": o.SilverpopPassword = v; break;
                     default: throw new ArgumentException("Unknown option " + a);
                 }
             }

@@ -30,8 +30,6 @@ namespace MarketingServices
         public string SilverpopClientId { get; set; } = "stub-silverpop-client";
         public string SilverpopClientSecret { get; set; } = "stub-silverpop-secret";
         public string SilverpopRefreshToken { get; set; } = "stub-silverpop-refresh";
-        public string SilverpopUsername { get; set; } = "stub-user";
-        public string SilverpopPassword { get; set; } = "stub-password";
         public int TokenSeconds { get; set; } = 3600;
         /// <summary>Seed data file; default: seed.json beside the assembly.</summary>
         public string SeedFile { get; set; }
@@ -46,7 +44,6 @@ namespace MarketingServices
         public NameValueCollection Query;
         public NameValueCollection Headers;
         public string ContentType;
-        public byte[] RawBody;
         public string Body;
 
         /// <summary>Query string plus url-encoded form body (repeated keys kept), keys case-insensitive.</summary>
@@ -56,10 +53,8 @@ namespace MarketingServices
             {
                 var all = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
                 all.Add(Query);
-                var body = (Body ?? "").TrimStart();
-                if ((ContentType ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase)
-                    || (string.IsNullOrEmpty(ContentType) && body.Length > 0 && body[0] != '{' && body[0] != '<'))
-                    all.Add(HttpUtility.ParseQueryString(Body ?? ""));
+                if (ContentType.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase))
+                    all.Add(HttpUtility.ParseQueryString(Body));
                 return all;
             }
         }
@@ -140,19 +135,16 @@ namespace MarketingServices
         /// <summary>A Silverpop pod URL pattern ("{0}" is the pod number); the API is at .../XMLAPI and .../oauth/token.</summary>
         public string SilverpopPodUrlPattern => BaseUrl + "pod{0}";
 
-        public Tokens MarketoTokens { get; } = new Tokens();
-        public Tokens SilverpopTokens { get; } = new Tokens();
-
-        /// <summary>Token stores per service, exposed so tests can make every issued token expire.</summary>
-        public class Tokens : TokenStore { }
+        private readonly TokenStore _marketoTokens = new TokenStore();
+        private readonly TokenStore _silverpopTokens = new TokenStore();
 
         /// <summary>Makes every issued Marketo and Silverpop token expire (the next call gets the expired-token error).</summary>
         public void ExpireTokens()
         {
             lock (_lock)
             {
-                MarketoTokens.ExpireAll();
-                SilverpopTokens.ExpireAll();
+                _marketoTokens.ExpireAll();
+                _silverpopTokens.ExpireAll();
             }
         }
 
@@ -163,9 +155,9 @@ namespace MarketingServices
                 seed = new[] { Path.GetDirectoryName(typeof(ServiceHost).Assembly.Location), AppDomain.CurrentDomain.BaseDirectory }
                     .Select(d => Path.Combine(d ?? ".", "seed.json")).FirstOrDefault(File.Exists) ?? "seed.json";
             State = ServiceState.Load(seed);
-            _rest = new MarketoRest(State.Marketo, _options, MarketoTokens);
+            _rest = new MarketoRest(State.Marketo, _options, _marketoTokens);
             _soap = new MarketoSoap(State.Marketo, _options);
-            _silverpop = new Silverpop(State.Silverpop, _options, SilverpopTokens);
+            _silverpop = new Silverpop(State.Silverpop, _options, _silverpopTokens);
 
             Port = _options.Port > 0 ? _options.Port : FreePort();
             _listener = new HttpListener();
@@ -246,7 +238,6 @@ namespace MarketingServices
                 if (r.HasEntityBody) r.InputStream.CopyTo(ms);
                 raw = ms.ToArray();
             }
-            // Paths may carry ";jsessionid=..." (Engage session style); keep it in Path for Silverpop to read.
             var rawPath = r.RawUrl ?? "/";
             var q = rawPath.IndexOf('?');
             var path = q >= 0 ? rawPath.Substring(0, q) : rawPath;
@@ -257,23 +248,20 @@ namespace MarketingServices
                 Query = HttpUtility.ParseQueryString(q >= 0 ? rawPath.Substring(q + 1) : ""),
                 Headers = r.Headers,
                 ContentType = r.ContentType ?? "",
-                RawBody = raw,
                 Body = Encoding.UTF8.GetString(raw),
             };
         }
 
         private Resp Dispatch(Req req)
         {
-            var path = req.Path;
-            var plain = path.Split(';')[0].TrimEnd('/');
-            if (plain.EndsWith("/XMLAPI", StringComparison.OrdinalIgnoreCase) || plain.Equals("/XMLAPI", StringComparison.OrdinalIgnoreCase))
+            var plain = req.Path.TrimEnd('/');
+            if (plain.EndsWith("/XMLAPI", StringComparison.OrdinalIgnoreCase))
                 return _silverpop.XmlApi(req);
             if (plain.EndsWith("/identity/oauth/token", StringComparison.OrdinalIgnoreCase))
                 return _rest.Token(req);
             if (plain.EndsWith("/oauth/token", StringComparison.OrdinalIgnoreCase))
                 return _silverpop.Token(req);
-            var soap = plain.IndexOf("/soap/", StringComparison.OrdinalIgnoreCase);
-            if (soap >= 0 || plain.EndsWith("/soap", StringComparison.OrdinalIgnoreCase))
+            if (plain.IndexOf("/soap/", StringComparison.OrdinalIgnoreCase) >= 0)
                 return _soap.Handle(req);
             var rest = plain.IndexOf("/rest/", StringComparison.OrdinalIgnoreCase);
             if (rest >= 0)

@@ -3,20 +3,18 @@
 // is Silverpop, so a pod URL pattern like http://127.0.0.1:PORT/pod{0} works.
 //   POST .../oauth/token  grant_type=refresh_token&client_id&client_secret&refresh_token
 //        -> {access_token, token_type, refresh_token, expires_in}; wrong credentials -> 401 {error, error_description}
-//   POST .../XMLAPI       <Envelope><Body><Method>...</Method></Body></Envelope> (raw, or form field xml=...),
-//        token as "Authorization: Bearer", an "access_token" header or query parameter, or ;jsessionid= from Login
+//   POST .../XMLAPI       <Envelope><Body><Method>...</Method></Body></Envelope>,
+//        token as "Authorization: Bearer" (003) or an "access_token" header (006)
 //        -> <Envelope><Body><RESULT><SUCCESS>TRUE</SUCCESS>...</RESULT></Body></Envelope>, or SUCCESS false + <Fault>.
 // An unknown or expired token gets errorid 145 "Session has expired or is invalid" (006 ServiceBase retries once).
-// Answers the methods 003's and 006's APIs/Requests classes name (see the switch in XmlApi).
+// Answers the methods 003's and 006's services send (see the switch in XmlApi).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Web;
 using System.Xml;
 using System.Xml.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace MarketingServices
@@ -63,14 +61,10 @@ namespace MarketingServices
 
         public Resp XmlApi(Req req)
         {
-            var xml = req.Body ?? "";
-            if (!xml.TrimStart().StartsWith("<") &&
-                ((req.ContentType ?? "").StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase) || xml.StartsWith("xml=")))
-                xml = HttpUtility.ParseQueryString(xml)["xml"] ?? req.Query["xml"] ?? "";
             XElement method;
             try
             {
-                method = XDocument.Parse(xml).Root?.Elements().FirstOrDefault(e => e.Name.LocalName == "Body")?.Elements().FirstOrDefault();
+                method = XDocument.Parse(req.Body).Root?.Elements().FirstOrDefault(e => e.Name.LocalName == "Body")?.Elements().FirstOrDefault();
             }
             catch (XmlException)
             {
@@ -79,22 +73,16 @@ namespace MarketingServices
             if (method == null) return Fault(50, "Server Error: no XML passed in the request", null);
             var name = method.Name.LocalName;
 
-            if (name != "Login")
-            {
-                var token = req.Query["access_token"] ?? req.Headers["access_token"];
-                var auth = req.Headers["Authorization"];
-                if (auth != null && auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)) token = auth.Substring(7).Trim();
-                var session = Regex.Match(req.Path, @";jsessionid=([^;/?]+)", RegexOptions.IgnoreCase);
-                if (string.IsNullOrEmpty(token) && session.Success) token = session.Groups[1].Value;
-                if (_tokens.Check(token) != "ok") return Fault(145, "Session has expired or is invalid", name);
-            }
+            var token = req.Headers["access_token"];
+            var auth = req.Headers["Authorization"];
+            if (auth != null && auth.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase)) token = auth.Substring(7).Trim();
+            if (_tokens.Check(token) != "ok") return Fault(145, "Session has expired or is invalid", name);
 
             try
             {
                 List<object> content;
                 switch (name)
                 {
-                    case "Login": content = Login(method); break;
                     case "GetLists": content = GetLists(method); break;
                     case "GetListMetaData": content = GetListMetaData(method); break;
                     case "AddRecipient": content = AddRecipient(method); break;
@@ -102,23 +90,15 @@ namespace MarketingServices
                     case "SelectRecipientData": content = SelectRecipientData(method); break;
                     case "OptOutRecipient": content = OptOutRecipient(method); break;
                     case "RemoveRecipient": content = RemoveRecipient(method); break;
-                    case "InsertUpdateRecipients": content = InsertUpdateRecipients(method); break;
-                    case "CreateContactList": content = CreateContactList(method); break;
                     case "AddContactToContactList": content = AddContactToContactList(method); break;
-                    case "AddListColumn": content = AddListColumn(method); break;
                     case "GetPrograms": content = GetPrograms(method); break;
                     case "GetProgramsByContact": content = GetProgramsByContact(method); break;
-                    case "AddContactToProgram": content = AddContactToProgram(method); break;
                     case "GetScoringModels": content = GetScoringModels(); break;
                     case "GetContactScores": content = GetContactScores(method); break;
                     case "GetMailingTemplates": content = GetMailingTemplates(method); break;
                     case "PreviewMailing": content = PreviewMailing(method); break;
                     case "SaveMailing": content = SaveMailing(method); break;
                     case "ListRecipientMailings": content = ListRecipientMailings(method); break;
-                    case "CreateTable": content = CreateTable(method); break;
-                    case "InsertUpdateRelationalTable": content = InsertUpdateRelationalTable(method); break;
-                    case "JoinTable": content = JoinTable(method); break;
-                    case "PurgeTable": content = PurgeTable(method); break;
                     default: throw new SpFault(50, "Server Error: method " + name + " is not answered by this stand-in");
                 }
                 var result = new XElement("RESULT", new XElement("SUCCESS", "TRUE"), content);
@@ -163,15 +143,6 @@ namespace MarketingServices
             return v != null && (v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1" || v.Equals("yes", StringComparison.OrdinalIgnoreCase));
         }
 
-        private static DateTime? D(XElement e, string name)
-        {
-            var v = V(e, name);
-            if (string.IsNullOrEmpty(v)) return null;
-            string[] formats = { "MM/dd/yyyy HH:mm:ss", "MM/dd/yyyy hh:mm:ss tt", "MM/dd/yyyy HH:mm", "MM/dd/yyyy hh:mm tt", "MM/dd/yyyy" };
-            if (DateTime.TryParseExact(v, formats, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var d)) return d;
-            return DateTime.TryParse(v, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out d) ? d : (DateTime?)null;
-        }
-
         private static string Sd(DateTime d) => d.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture);
         private static string Sd(DateTime? d) => d.HasValue ? Sd(d.Value) : "";
 
@@ -214,35 +185,21 @@ namespace MarketingServices
         {
             var id = L(m, "RECIPIENT_ID");
             if (id > 0) return InDb(db).FirstOrDefault(r => r.Id == id);
-            var encoded = V(m, "ENCODED_RECIPIENT_ID");
-            if (!string.IsNullOrEmpty(encoded)) return InDb(db).FirstOrDefault(r => r.EncodedId == encoded);
-            var oldEmail = V(m, "OLD_EMAIL");
-            if (!string.IsNullOrEmpty(oldEmail)) return InDb(db).FirstOrDefault(r => string.Equals(r.Email, oldEmail, StringComparison.OrdinalIgnoreCase));
-            var sync = Pairs(C(m, "SYNC_FIELDS")?.Elements() ?? Enumerable.Empty<XElement>());
-            if (sync.Count > 0) return InDb(db).FirstOrDefault(r => sync.All(kv => Matches(r, kv)));
             var email = V(m, "EMAIL") ?? cols.FirstOrDefault(kv => IsEmailName(kv.Key)).Value;
-            var keyCols = db.KeyColumns.Where(k => !IsEmailName(k)).ToList();
-            var keyed = cols.Where(kv => keyCols.Contains(kv.Key, StringComparer.OrdinalIgnoreCase)).ToList();
-            if (!string.IsNullOrEmpty(email) || keyed.Count > 0)
+            if (!string.IsNullOrEmpty(email))
             {
-                var byKey = InDb(db).FirstOrDefault(r =>
-                    (string.IsNullOrEmpty(email) || string.Equals(r.Email, email, StringComparison.OrdinalIgnoreCase)) && keyed.All(kv => Matches(r, kv)));
-                if (byKey != null || !useVisitorKey) return byKey;
+                var byEmail = InDb(db).FirstOrDefault(r => string.Equals(r.Email, email, StringComparison.OrdinalIgnoreCase));
+                if (byEmail != null || !useVisitorKey) return byEmail;
             }
             var visitor = V(m, "VISITOR_KEY");
             if (useVisitorKey && !string.IsNullOrEmpty(visitor)) return InDb(db).FirstOrDefault(r => r.VisitorKeys.Contains(visitor));
             return null;
         }
 
-        private static bool Matches(SpRecipient r, KeyValuePair<string, string> kv) =>
-            IsEmailName(kv.Key) ? string.Equals(r.Email, kv.Value, StringComparison.OrdinalIgnoreCase)
-                                : r.Columns.TryGetValue(kv.Key, out var v) && string.Equals(v, kv.Value, StringComparison.OrdinalIgnoreCase);
-
-        private SpRecipient FindAnywhere(long contactId, string visitorKey)
+        private SpRecipient Contact(XElement m)
         {
-            if (contactId > 0) return _s.Recipients.FirstOrDefault(r => r.Id == contactId);
-            if (!string.IsNullOrEmpty(visitorKey)) return _s.Recipients.FirstOrDefault(r => r.VisitorKeys.Contains(visitorKey));
-            return null;
+            var id = L(m, "CONTACT_ID");
+            return _s.Recipients.FirstOrDefault(r => r.Id == id);
         }
 
         /// <summary>Writes column values the database knows (EMAIL goes to the email); unknown columns are ignored.</summary>
@@ -263,16 +220,6 @@ namespace MarketingServices
             var l = new List<object>(more);
             l.Add(new XElement("ORGANIZATION_ID", _s.OrganizationId));
             return l;
-        }
-
-        // ---------- session ----------
-
-        private List<object> Login(XElement m)
-        {
-            if (V(m, "USERNAME") != _o.SilverpopUsername || V(m, "PASSWORD") != _o.SilverpopPassword)
-                throw new SpFault(140, "Invalid user name or password. Please try again.");
-            var token = _tokens.Issue("spsession-", _o.TokenSeconds);
-            return new List<object> { new XElement("SESSIONID", token), new XElement("ORGANIZATION_ID", _s.OrganizationId), new XElement("SESSION_ENCODING", ";jsessionid=" + token) };
         }
 
         // ---------- lists ----------
@@ -311,9 +258,6 @@ namespace MarketingServices
                 result.AddRange(_s.Databases.Where(d => d.Visibility == visibility).OrderBy(d => d.Id).Select(DbElement));
             if (type == 18 || type == 2)
                 result.AddRange(_s.ContactLists.Where(c => c.Visibility == visibility).OrderBy(c => c.Id).Select(ContactListElement));
-            if (type == 15)
-                result.AddRange(_s.Tables.Where(t => visibility == 1).OrderBy(t => t.Id)
-                    .Select(t => ListElement(t.Id, t.Name, 15, t.Rows.Count, 0, t.LastModified, 1, "Relational Tables", 0)));
             if (!new[] { 0, 1, 2, 5, 6, 13, 15, 18 }.Contains(type)) throw new SpFault(105, "List type is not valid.");
             return result;
         }
@@ -325,14 +269,7 @@ namespace MarketingServices
 
         private List<object> GetListMetaData(XElement m)
         {
-            var id = I(m, "LIST_ID");
-            var table = _s.Table(id);
-            if (table != null)
-                return Org(new XElement("ID", table.Id), new XElement("NAME", table.Name), new XElement("TYPE", 15), new XElement("SIZE", table.Rows.Count),
-                    new XElement("LAST_MODIFIED", Sd(table.LastModified)), new XElement("VISIBILITY", 1),
-                    new XElement("COLUMNS", table.Columns.Select(ColumnMeta)),
-                    new XElement("KEY_COLUMNS", table.Columns.Where(c => c.Key).Select(c => new XElement("COLUMN", new XElement("NAME", c.Name)))));
-            var db = DatabaseOf(id, out var cl);
+            var db = DatabaseOf(I(m, "LIST_ID"), out var cl);
             var size = cl != null ? cl.Members.Count : InDb(db).Count();
             return Org(
                 new XElement("ID", cl?.Id ?? db.Id), new XElement("NAME", cl?.Name ?? db.Name), new XElement("TYPE", cl != null ? 18 : 0),
@@ -344,35 +281,6 @@ namespace MarketingServices
                 cl != null ? new XElement("PARENT_DATABASE_ID", db.Id) : null,
                 new XElement("COLUMNS", db.Columns.Select(ColumnMeta)),
                 new XElement("KEY_COLUMNS", db.KeyColumns.Select(k => new XElement("COLUMN", new XElement("NAME", k)))));
-        }
-
-        private List<object> AddListColumn(XElement m)
-        {
-            var db = _s.Database(I(m, "LIST_ID"));
-            if (db == null) throw new SpFault(106, "List ID is not valid.");
-            var name = V(m, "COLUMN_NAME");
-            if (string.IsNullOrEmpty(name)) throw new SpFault(100, "Parameter COLUMN_NAME was not provided in API call.");
-            if (IsEmailName(name) || name.Equals("RECIPIENT_ID", StringComparison.OrdinalIgnoreCase))
-                throw new SpFault(188, "Cannot use a System field name for a List column.");
-            if (db.Columns.Any(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)))
-                throw new SpFault(256, "Column '" + name + "' already exists in list.");
-            db.Columns.Add(new SpColumn { Name = name, Type = I(m, "COLUMN_TYPE"), Default = V(m, "DEFAULT") });
-            db.LastModified = DateTime.UtcNow;
-            return new List<object>();
-        }
-
-        private List<object> CreateContactList(XElement m)
-        {
-            var db = _s.Database(I(m, "DATABASE_ID"));
-            if (db == null) throw new SpFault(106, "List ID is not valid.");
-            var name = V(m, "CONTACT_LIST_NAME");
-            if (string.IsNullOrEmpty(name)) throw new SpFault(100, "Parameter CONTACT_LIST_NAME was not provided in API call.");
-            var visibility = I(m, "VISIBILITY");
-            if (_s.ContactLists.Any(c => c.DatabaseId == db.Id && c.Name == name))
-                throw new SpFault(256, "Unable to create contact list. List name already exists.");
-            var cl = new SpContactList { Id = ++_s.NextListId, Name = name, DatabaseId = db.Id, Visibility = visibility, LastModified = DateTime.UtcNow };
-            _s.ContactLists.Add(cl);
-            return new List<object> { new XElement("CONTACT_LIST_ID", cl.Id) };
         }
 
         // ---------- recipients ----------
@@ -406,11 +314,6 @@ namespace MarketingServices
             var visitor = V(m, "VISITOR_KEY");
             if (!string.IsNullOrEmpty(visitor) && !existing.VisitorKeys.Contains(visitor)) existing.VisitorKeys.Add(visitor);
             if (cl != null) { cl.Members.Add(existing.Id); cl.LastModified = DateTime.UtcNow; }
-            foreach (var idEl in C(m, "CONTACT_LISTS")?.Elements() ?? Enumerable.Empty<XElement>())
-            {
-                var other = _s.ContactList(int.TryParse(idEl.Value, out var cid) ? cid : 0);
-                if (other != null && other.DatabaseId == db.Id) { other.Members.Add(existing.Id); other.LastModified = DateTime.UtcNow; }
-            }
             return Org(new XElement("RecipientId", existing.Id));
         }
 
@@ -420,20 +323,7 @@ namespace MarketingServices
             var cols = Columns(m);
             var r = Find(db, m, cols);
             if (r == null) throw new SpFault(123, "Unable to update recipient / recipient does not exist.");
-            var changesEmail = cols.Any(kv => IsEmailName(kv.Key) && !string.Equals(kv.Value, r.Email, StringComparison.OrdinalIgnoreCase));
-            if (changesEmail && L(m, "RECIPIENT_ID") == 0 && string.IsNullOrEmpty(V(m, "OLD_EMAIL")) && string.IsNullOrEmpty(V(m, "ENCODED_RECIPIENT_ID"))
-                && C(m, "SYNC_FIELDS") == null && string.IsNullOrEmpty(V(m, "VISITOR_KEY")))
-                throw new SpFault(326, "Unable to update recipient's EMAIL. EMAIL is part of Unique Identifier");
             Apply(db, r, cols);
-            var visitor = V(m, "VISITOR_KEY");
-            if (!string.IsNullOrEmpty(visitor) && !r.VisitorKeys.Contains(visitor)) r.VisitorKeys.Add(visitor);
-            var snooze = C(m, "SNOOZE_SETTINGS");
-            if (snooze != null)
-            {
-                if (!B(snooze, "SNOOZED")) r.ResumeSendDate = null;
-                else r.ResumeSendDate = D(snooze, "RESUME_SEND_DATE") ?? DateTime.UtcNow.AddDays(Math.Max(1, I(snooze, "DAYS_TO_SNOOZE")));
-            }
-            if (B(m, "OPT_IN") || I(m, "CREATED_FROM") == 2) { r.OptedOut = null; r.OptedIn = DateTime.UtcNow; }
             return Org(new XElement("RecipientId", r.Id));
         }
 
@@ -442,15 +332,12 @@ namespace MarketingServices
             var db = DatabaseOf(I(m, "LIST_ID"), out var cl);
             var r = Find(db, m, Columns(m));
             if (r == null || (cl != null && !cl.Members.Contains(r.Id))) throw new SpFault(128, "Recipient is not a member of the list.");
-            var result = Org(
+            return Org(
                 new XElement("EMAIL", r.Email), new XElement("Email", r.Email), new XElement("RecipientId", r.Id),
                 new XElement("EmailType", 0), new XElement("LastModified", Sd(r.LastModified)), new XElement("CreatedFrom", r.CreatedFrom),
-                new XElement("OptedIn", Sd(r.OptedIn)), new XElement("OptedOut", Sd(r.OptedOut)), new XElement("ResumeSendDate", Sd(r.ResumeSendDate)),
+                new XElement("OptedIn", Sd(r.OptedIn)), new XElement("OptedOut", Sd(r.OptedOut)),
                 new XElement("COLUMNS", db.Columns.Where(c => !IsEmailName(c.Name)).Select(c =>
                     new XElement("COLUMN", new XElement("NAME", c.Name), new XElement("VALUE", r.Columns.TryGetValue(c.Name, out var v) ? v : "")))));
-            if (B(m, "RETURN_CONTACT_LISTS"))
-                result.Add(new XElement("CONTACT_LISTS", _s.ContactLists.Where(c => c.Members.Contains(r.Id)).Select(c => new XElement("CONTACT_LIST_ID", c.Id))));
-            return result;
         }
 
         private List<object> OptOutRecipient(XElement m)
@@ -489,29 +376,6 @@ namespace MarketingServices
             return new List<object>();
         }
 
-        private List<object> InsertUpdateRecipients(XElement m)
-        {
-            var db = DatabaseOf(I(m, "LIST_ID"), out var cl);
-            var items = C(m, "RECIPIENTS")?.Elements().ToList() ?? new List<XElement>();
-            foreach (var item in items)
-            {
-                var cols = item.Elements().Any(e => e.Name.LocalName == "COLUMN")
-                    ? Columns(item)
-                    : item.Elements().Select(e => new KeyValuePair<string, string>(e.Name.LocalName, e.Value)).ToList();
-                var r = Find(db, item, cols, false);
-                if (r == null)
-                {
-                    var email = cols.FirstOrDefault(kv => IsEmailName(kv.Key)).Value;
-                    if (string.IsNullOrEmpty(email)) throw new SpFault(121, "Unable to add recipient. No EMAIL provided.");
-                    r = new SpRecipient { Id = ++_s.NextRecipientId, DatabaseId = db.Id, CreatedFrom = 0, Created = DateTime.UtcNow, OptedIn = DateTime.UtcNow };
-                    _s.Recipients.Add(r);
-                }
-                Apply(db, r, cols);
-                if (cl != null) cl.Members.Add(r.Id);
-            }
-            return new List<object>();
-        }
-
         private List<object> AddContactToContactList(XElement m)
         {
             var cl = _s.ContactList(I(m, "CONTACT_LIST_ID"));
@@ -527,13 +391,6 @@ namespace MarketingServices
 
         // ---------- programs and scoring ----------
 
-        private bool InProgramList(SpProgram p, SpRecipient r)
-        {
-            if (p.ListId == r.DatabaseId) return true;
-            var cl = _s.ContactList(p.ListId);
-            return cl != null && cl.DatabaseId == r.DatabaseId;
-        }
-
         private static bool StateWanted(XElement m, string state)
         {
             var active = B(m, "INCLUDE_ACTIVE");
@@ -544,42 +401,22 @@ namespace MarketingServices
 
         private List<object> GetPrograms(XElement m)
         {
-            IEnumerable<SpProgram> ps = _s.Programs.Where(p => StateWanted(m, p.State));
-            var listId = I(m, "LIST_ID");
-            if (listId != 0) ps = ps.Where(p => p.ListId == listId);
-            var range = C(m, "CreatedDateRange") ?? C(m, "CREATED_DATE_RANGE");
-            if (range != null)
-            {
-                var begin = D(range, "BeginDate") ?? D(range, "BEGIN_DATE");
-                var end = D(range, "EndDate") ?? D(range, "END_DATE");
-                if (begin.HasValue) ps = ps.Where(p => p.Created >= begin);
-                if (end.HasValue) ps = ps.Where(p => p.Created <= end);
-            }
-            var tags = B(m, "INCLUDE_TAGS");
             return new List<object>
             {
-                new XElement("PROGRAMS", ps.OrderBy(p => p.Id).Select(p => new XElement("PROGRAM",
+                new XElement("PROGRAMS", _s.Programs.Where(p => StateWanted(m, p.State)).OrderBy(p => p.Id).Select(p => new XElement("PROGRAM",
                     new XElement("ID", p.Id), new XElement("NAME", p.Name), new XElement("LIST_ID", p.ListId),
                     new XElement("NOTES", p.Notes ?? ""), new XElement("STATE", p.State), new XElement("TIME_ZONE", p.TimeZone),
                     new XElement("LAST_MODIFIED", Sd(p.LastModified)), new XElement("START_DATE", Sd(p.Start)),
-                    new XElement("END_DATE", Sd(p.End)), new XElement("LAST_CONTACT_DATE", Sd(p.Contacts.Count == 0 ? (DateTime?)null : p.Contacts.Max(c => c.Entered))),
-                    tags ? new XElement("TAGS", p.Tags.Select(t => new XElement("TAG", t))) : null)))
+                    new XElement("END_DATE", Sd(p.End)), new XElement("LAST_CONTACT_DATE", Sd(p.Contacts.Count == 0 ? (DateTime?)null : p.Contacts.Max(c => c.Entered))))))
             };
         }
 
         private List<object> GetProgramsByContact(XElement m)
         {
-            var contactId = L(m, "CONTACT_ID");
-            var visitor = V(m, "VISITOR_KEY");
-            if (contactId == 0 && string.IsNullOrEmpty(visitor)) throw new SpFault(100, "Parameter CONTACT_ID was not provided in API call.");
-            var r = FindAnywhere(contactId, visitor);
+            var r = Contact(m);
             if (r == null) throw new SpFault(1001, "Recipient Id Not Found in List");
-            var listId = L(m, "LIST_ID");
-            var start = D(m, "START_DATE");
-            var end = D(m, "END_DATE");
-            var rows = _s.Programs.Where(p => StateWanted(m, p.State) && (listId == 0 || p.ListId == listId))
+            var rows = _s.Programs.Where(p => StateWanted(m, p.State))
                 .SelectMany(p => p.Contacts.Where(c => c.RecipientId == r.Id).Select(c => new { p, c }))
-                .Where(x => (!start.HasValue || x.c.Entered >= start) && (!end.HasValue || x.c.Entered <= end))
                 .OrderBy(x => x.p.Id);
             return new List<object>
             {
@@ -588,20 +425,6 @@ namespace MarketingServices
                     new XElement("CONTACT_IN_PROGRAM", x.c.Exited.HasValue ? "false" : "true"),
                     new XElement("ENTERED_DATE", Sd(x.c.Entered)), new XElement("EXITED_DATE", Sd(x.c.Exited)))))
             };
-        }
-
-        private List<object> AddContactToProgram(XElement m)
-        {
-            var programId = L(m, "PROGRAM_ID");
-            var p = _s.Programs.FirstOrDefault(x => x.Id == programId);
-            if (p == null) throw new SpFault(100, "Program " + programId + " does not exist.");
-            if (p.State != "ACTIVE") throw new SpFault(100, "Program " + programId + " is not active.");
-            var r = FindAnywhere(L(m, "CONTACT_ID"), null);
-            if (r == null || !InProgramList(p, r)) throw new SpFault(1001, "Recipient Id Not Found in List");
-            if (p.Contacts.Any(c => c.RecipientId == r.Id && !c.Exited.HasValue))
-                throw new SpFault(651, "The specified CONTACT_ID is already an active participant in the program.");
-            p.Contacts.Add(new SpProgramContact { RecipientId = r.Id, Entered = DateTime.UtcNow });
-            return new List<object>();
         }
 
         private List<object> GetScoringModels()
@@ -619,7 +442,7 @@ namespace MarketingServices
 
         private List<object> GetContactScores(XElement m)
         {
-            var r = FindAnywhere(L(m, "CONTACT_ID"), V(m, "VISITOR_KEY"));
+            var r = Contact(m);
             if (r == null) throw new SpFault(1001, "Recipient Id Not Found in List");
             var modelId = I(m, "MODEL_ID");
             if (modelId != 0 && !_s.ScoringModels.Any(x => x.Id == modelId)) throw new SpFault(100, "Scoring model " + modelId + " does not exist.");
@@ -638,10 +461,7 @@ namespace MarketingServices
         {
             if (C(m, "VISIBILITY") == null) throw new SpFault(100, "Parameter VISIBILITY was not provided in API call.");
             var visibility = I(m, "VISIBILITY");
-            var from = D(m, "LAST_MODIFIED_START_DATE");
-            var to = D(m, "LAST_MODIFIED_END_DATE");
-            var list = _s.MailingTemplates.Where(t => t.Visibility == visibility && (!from.HasValue || t.LastModified >= from) && (!to.HasValue || t.LastModified <= to));
-            return list.OrderBy(t => t.Id).Select(t => (object)new XElement("MAILING_TEMPLATE",
+            return _s.MailingTemplates.Where(t => t.Visibility == visibility).OrderBy(t => t.Id).Select(t => (object)new XElement("MAILING_TEMPLATE",
                 new XElement("MAILING_ID", t.Id), new XElement("MAILING_NAME", t.Name), new XElement("SUBJECT", t.Subject ?? ""),
                 new XElement("LAST_MODIFIED", Sd(t.LastModified)), new XElement("VISIBILITY", t.Visibility == 1 ? "Shared" : "Private"),
                 new XElement("USER_ID", t.UserId ?? _s.UserId), new XElement("FLAGGED_FOR_BACKUP", "false"))).ToList();
@@ -735,91 +555,6 @@ namespace MarketingServices
                 new XElement("TotalOpens", x.Opens), new XElement("TotalClickstreams", x.Clickstreams), new XElement("TotalClicks", x.Clicks),
                 new XElement("TotalConversions", x.Conversions), new XElement("TotalAttachments", 0), new XElement("TotalForwards", x.Forwards),
                 new XElement("TotalMediaPlays", 0), new XElement("TotalBounces", x.Bounces), new XElement("TotalOptOuts", x.OptOuts))).ToList();
-        }
-
-        // ---------- relational tables ----------
-
-        private static int TableColumnType(string type)
-        {
-            if (int.TryParse(type, out var n)) return n;
-            switch ((type ?? "TEXT").ToUpperInvariant())
-            {
-                case "YESNO": return 1;
-                case "NUMERIC": return 2;
-                case "DATE": return 3;
-                case "EMAIL": return 9;
-                case "SELECTION": return 6;
-                case "DATE_TIME": case "TIMESTAMP": return 17;
-                default: return 0;
-            }
-        }
-
-        private SpTable TableOf(XElement m)
-        {
-            var id = I(m, "TABLE_ID");
-            var name = V(m, "TABLE_NAME");
-            var t = id != 0 ? _s.Table(id) : _s.Tables.FirstOrDefault(x => x.Name == name);
-            if (t == null) throw new SpFault(106, "List ID is not valid.");
-            return t;
-        }
-
-        private List<object> CreateTable(XElement m)
-        {
-            var name = V(m, "TABLE_NAME");
-            if (string.IsNullOrEmpty(name)) throw new SpFault(100, "Parameter TABLE_NAME was not provided in API call.");
-            if (_s.Tables.Any(t => t.Name == name)) throw new SpFault(256, "Unable to create table. Table name already exists.");
-            var t = new SpTable { Id = ++_s.NextListId, Name = name, LastModified = DateTime.UtcNow };
-            foreach (var c in C(m, "COLUMNS")?.Elements() ?? Enumerable.Empty<XElement>())
-                t.Columns.Add(new SpColumn { Name = V(c, "NAME"), Type = TableColumnType(V(c, "TYPE")), IsRequired = B(c, "IS_REQUIRED"), Key = B(c, "KEY_COLUMN"), Default = V(c, "DEFAULT_VALUE") });
-            _s.Tables.Add(t);
-            return new List<object> { new XElement("TABLE_ID", t.Id) };
-        }
-
-        private List<object> InsertUpdateRelationalTable(XElement m)
-        {
-            var t = TableOf(m);
-            var failures = new List<XElement>();
-            foreach (var row in C(m, "ROWS")?.Elements() ?? Enumerable.Empty<XElement>())
-            {
-                var values = Pairs(row.Elements().Where(e => e.Name.LocalName == "COLUMN")).ToDictionary(kv => kv.Key, kv => kv.Value, StringComparer.OrdinalIgnoreCase);
-                var unknown = values.Keys.FirstOrDefault(k => !t.Columns.Any(c => string.Equals(c.Name, k, StringComparison.OrdinalIgnoreCase)));
-                var missing = t.Columns.FirstOrDefault(c => c.IsRequired && (!values.TryGetValue(c.Name, out var v) || string.IsNullOrEmpty(v)));
-                if (unknown != null || missing != null)
-                {
-                    failures.Add(new XElement("FAILURE", new XAttribute("failure_type", "permanent"),
-                        new XAttribute("description", unknown != null ? "Column '" + unknown + "' not found in table" : "Missing required column '" + missing.Name + "'"),
-                        values.Select(kv => new XElement("COLUMN", new XAttribute("name", kv.Key), kv.Value))));
-                    continue;
-                }
-                var keys = t.Columns.Where(c => c.Key).Select(c => c.Name).ToList();
-                var existing = keys.Count == 0 ? -1 : t.Rows.FindIndex(x => keys.All(k => string.Equals(x.Value.TryGetValue(k, out var a) ? a : null, values.TryGetValue(k, out var b) ? b : null)));
-                var stored = new Dictionary<string, string>(values, StringComparer.OrdinalIgnoreCase);
-                if (existing >= 0) t.Rows[existing] = new KeyValuePair<DateTime, Dictionary<string, string>>(DateTime.UtcNow, stored);
-                else t.Rows.Add(new KeyValuePair<DateTime, Dictionary<string, string>>(DateTime.UtcNow, stored));
-            }
-            t.LastModified = DateTime.UtcNow;
-            return new List<object> { failures.Count == 0 ? null : new XElement("FAILURES", failures) };
-        }
-
-        private List<object> JoinTable(XElement m)
-        {
-            var t = TableOf(m);
-            var listId = I(m, "LIST_ID");
-            var listName = V(m, "LIST_NAME");
-            var db = listId != 0 ? _s.Database(listId) : _s.Databases.FirstOrDefault(d => d.Name == listName);
-            if (db == null) throw new SpFault(106, "List ID is not valid.");
-            if (B(m, "REMOVE")) t.JoinedLists.Remove(db.Id);
-            else if (!t.JoinedLists.Contains(db.Id)) t.JoinedLists.Add(db.Id);
-            return new List<object> { new XElement("JOB_ID", ++_s.NextJobId) };
-        }
-
-        private List<object> PurgeTable(XElement m)
-        {
-            var t = TableOf(m);
-            var before = D(m, "DELETE_BEFORE");
-            t.Rows.RemoveAll(r => !before.HasValue || r.Key < before.Value);
-            t.LastModified = DateTime.UtcNow;
-            return new List<object> { new XElement("JOB_ID", ++_s.NextJobId) };
         }
     }
 }

@@ -272,8 +272,6 @@ namespace MarketingServices
         public int Type { get; set; }
         public string Default { get; set; }
         public List<string> SelectionValues { get; set; } = new List<string>();
-        public bool IsRequired { get; set; }
-        public bool Key { get; set; }
     }
 
     public class SpDatabase
@@ -309,11 +307,7 @@ namespace MarketingServices
         public DateTime LastModified { get; set; }
         public DateTime? OptedIn { get; set; }
         public DateTime? OptedOut { get; set; }
-        public DateTime? ResumeSendDate { get; set; }
         public List<string> VisitorKeys { get; set; } = new List<string>();
-
-        /// <summary>What Engage calls the encoded recipient id (seen in mailing links).</summary>
-        public string EncodedId => "S" + Id.ToString("X") + "S1";
     }
 
     public class SpProgramContact
@@ -335,7 +329,6 @@ namespace MarketingServices
         public DateTime LastModified { get; set; }
         public DateTime Start { get; set; }
         public DateTime? End { get; set; }
-        public List<string> Tags { get; set; } = new List<string>();
         public List<SpProgramContact> Contacts { get; set; } = new List<SpProgramContact>();
     }
 
@@ -399,16 +392,6 @@ namespace MarketingServices
         public int OptOuts { get; set; }
     }
 
-    public class SpTable
-    {
-        public int Id { get; set; }
-        public string Name { get; set; }
-        public List<SpColumn> Columns { get; set; } = new List<SpColumn>();
-        public List<KeyValuePair<DateTime, Dictionary<string, string>>> Rows { get; } = new List<KeyValuePair<DateTime, Dictionary<string, string>>>();
-        public List<int> JoinedLists { get; } = new List<int>();
-        public DateTime LastModified { get; set; }
-    }
-
     public class SilverpopState
     {
         public string OrganizationId { get; set; } = "stub-org";
@@ -421,22 +404,16 @@ namespace MarketingServices
         public List<SpContactScore> ContactScores { get; set; } = new List<SpContactScore>();
         public List<SpMailing> MailingTemplates { get; set; } = new List<SpMailing>();
         public List<SpSentMailing> SentMailings { get; set; } = new List<SpSentMailing>();
-        public List<SpTable> Tables { get; set; } = new List<SpTable>();
 
         [JsonIgnore] public long NextRecipientId;
-        [JsonIgnore] public int NextListId;
         [JsonIgnore] public long NextMailingId;
-        [JsonIgnore] public int NextJobId = 7000000;
 
         public SpDatabase Database(int id) => Databases.FirstOrDefault(d => d.Id == id);
         public SpContactList ContactList(int id) => ContactLists.FirstOrDefault(c => c.Id == id);
-        public SpTable Table(int id) => Tables.FirstOrDefault(t => t.Id == id);
 
         internal void AfterLoad()
         {
             NextRecipientId = Recipients.Count == 0 ? 100000000 : Recipients.Max(r => r.Id);
-            var ids = Databases.Select(d => d.Id).Concat(ContactLists.Select(c => c.Id)).Concat(Tables.Select(t => t.Id)).ToList();
-            NextListId = ids.Count == 0 ? 5000 : ids.Max();
             NextMailingId = MailingTemplates.Count == 0 ? 9000 : MailingTemplates.Max(m => m.Id);
             foreach (var r in Recipients)
                 r.Columns = new Dictionary<string, string>(r.Columns, StringComparer.OrdinalIgnoreCase);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading;
 using Episerver.Marketing.Connector.Framework;
 using Episerver.Marketing.Connector.Framework.Data;

@@ -11,7 +11,6 @@ using Episerver.Marketing.Connector.Framework.Services.Encryption;
 using Episerver.Marketing.Connector.Marketo;
 using Episerver.Marketing.Connector.VisitorGroups;
 using Episerver.Marketing.Connector.VisitorGroups.Profile;
-using EPiServer.Data.Dynamic;
 using EPiServer.DataAbstraction;
 using EPiServer.Personalization.VisitorGroups;
 using EPiServer.Scheduler;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Episerver.Marketing.Common.Cookies;
 using Episerver.Marketing.Connector.Framework.Data;
 using Episerver.Marketing.Connector.Framework.Serializers;

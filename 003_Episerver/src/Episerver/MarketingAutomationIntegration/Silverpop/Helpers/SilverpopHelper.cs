@@ -156,7 +156,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
                     _logger.Debug($"Now we have working mailingID:{mailingID}");
                 }
 
-                int sourceID = Int32.Parse(mailingPage.ProfileSource ?? "0");
+                Int32.TryParse(mailingPage.ProfileSource, out int sourceID);
                 Enum.TryParse(mailingPage.MessageEncoding, out MailingEncoding mailingEncoding);
 
                 using (WebClient webClient = new WebClient())

@@ -137,7 +137,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Services
         /// The API address of the credentials' pod, from the site's pod URL pattern.
         /// </summary>
         internal string GetApiUrl(ConnectorCredentials credentials) =>
-            string.Format(_configuration?[PodUrlSetting] ?? DefaultPodUrl, credentials.GetStringValue("EngagePodNumber")).TrimEnd('/');
+            string.Format(_configuration[PodUrlSetting] ?? DefaultPodUrl, credentials.GetStringValue("EngagePodNumber")).TrimEnd('/');
 
         /// <summary>
         /// Gets the OAuth access token of the credentials from the cache, or from Engage.
@@ -151,7 +151,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Services
                 var oAuthResponse = Authenticate(credentials) ?? throw new ConfigurationInvalidException("Engage refused the OAuth credentials of pod " + credentials.GetStringValue("EngagePodNumber"));
                 accessToken = oAuthResponse.access_token;
 
-                // expire 5 mins before the token does, or in 10 seconds if the token lives 5 mins or less
+                // expire 5 mins before the token does, or in a minute if the token lives 6 mins or less
                 _cacheHelper.SetAbsoluteCacheValue(cacheKey, accessToken, Math.Max(oAuthResponse.expires_in > 300 ? (oAuthResponse.expires_in - 300) / 60 : 0, 1));
             }
             return accessToken;
