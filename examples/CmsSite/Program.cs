@@ -107,6 +107,12 @@ namespace CmsSite
             _engine.Initialize(app.ApplicationServices);
             SchemaUpdaterRunner.Run(app.ApplicationServices.GetServices<ISchemaUpdater>(), app.ApplicationServices.GetInstance<ConnectionStringOptions>());
 
+            // a module's client resources are served from its folder, as the CMS serves them
+            app.UseStaticFiles(new StaticFileOptions
+            {
+                RequestPath = "/EPiServer/Episerver.Marketing.Connector/ClientResources",
+                FileProvider = new PhysicalFileProvider(Path.GetFullPath(Path.Combine(_environment.ContentRootPath, "../../001_EpiserverMarketing/ClientResources")))
+            });
             app.UseAuthentication();
             app.UseMvc(routes =>
             {

@@ -2,6 +2,7 @@
 // pages, starting a scheduled job, evaluating a visitor group of one criterion for the current visitor (and the criterion's
 // editor), a page holding the personalization dynamic content, an XForm post, and creating and publishing a mailing page.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
@@ -20,6 +21,7 @@ using EPiServer.Scheduler;
 using EPiServer.Security;
 using EPiServer.ServiceLocation;
 using EPiServer.Shell;
+using EPiServer.Shell.ObjectEditing.EditorDescriptors;
 using EPiServer.Validation;
 using EPiServer.XForms;
 
@@ -139,7 +141,7 @@ namespace WebFormsSite
         /// <summary>Creates a mailing page of the given type with the posted properties and saves it, published when asked.</summary>
         private static string MailingPage(HttpRequest request)
         {
-            var form = "<form method=\"post\">Type <input name=\"type\"/> Id <input name=\"id\"/> Name <input name=\"Name\"/> Subject <input name=\"Subject\"/> " +
+            var form = "<form method=\"post\">Type <input name=\"type\"/> Id <input name=\"id\"/> Name <input name=\"Name\"/> Subject <input name=\"Subject\"/>" + SelectionEditors() + " " +
                 "<textarea name=\"HTMLBody\"></textarea> <input type=\"submit\" name=\"save\" value=\"Save\"/> <input type=\"submit\" name=\"publish\" value=\"Publish\"/></form>";
             if (request.HttpMethod != "POST")
                 return form;
@@ -163,6 +165,29 @@ namespace WebFormsSite
             {
                 return "<p id=\"error\">" + HttpUtility.HtmlEncode(e.Message) + "</p>" + form;
             }
+        }
+
+        /// <summary>
+        /// A drop-down for each property of the page types whose UI hint has a registered editor descriptor with a selection
+        /// factory, offering that factory's items, as the CMS's edit mode does.
+        /// </summary>
+        private static string SelectionEditors()
+        {
+            var html = new StringBuilder();
+            foreach (var property in Global.Engine.Types.Concat(typeof(CmsHandler).Assembly.GetTypes()).Where(t => typeof(PageData).IsAssignableFrom(t))
+                .SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)))
+            {
+                var hint = property.GetCustomAttribute<System.ComponentModel.DataAnnotations.UIHintAttribute>()?.UIHint;
+                var descriptor = Global.Engine.Types.FirstOrDefault(t => t.GetCustomAttributes<EditorDescriptorRegistrationAttribute>().Any(a => hint != null && a.UIHint == hint && a.TargetType == property.PropertyType));
+                if (descriptor == null || html.ToString().Contains("name=\"" + property.Name + "\""))
+                    continue;
+                var metadata = new EPiServer.Shell.ObjectEditing.ExtendedMetadata();
+                ((EditorDescriptor)Activator.CreateInstance(descriptor)).ModifyMetadata(metadata, property.GetCustomAttributes());
+                if (metadata.EditorConfiguration.TryGetValue("selections", out var selections))
+                    html.AppendFormat(" {0} <select name=\"{0}\">{1}</select>", property.Name, string.Concat(((IEnumerable<EPiServer.Shell.ObjectEditing.ISelectItem>)selections).Select(i =>
+                        string.Format("<option value=\"{0}\">{1}</option>", HttpUtility.HtmlAttributeEncode(i.Value?.ToString()), HttpUtility.HtmlEncode(i.Text)))));
+            }
+            return html.ToString();
         }
 
         private static ICriterionModel Model(Type criterionType, System.Collections.Specialized.NameValueCollection values)

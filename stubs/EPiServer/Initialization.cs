@@ -78,8 +78,8 @@ namespace EPiServer.Framework.Initialization
                     var lifetime = attribute.Lifecycle == ServiceInstanceScope.Singleton ? ServiceLifetime.Singleton : ServiceLifetime.Transient;
                     if (!string.IsNullOrEmpty(attribute.FactoryMember))
                     {
-                        var factory = type.GetProperty(attribute.FactoryMember);
-                        services.Add(new ServiceDescriptor(serviceType, _ => factory.GetValue(null), lifetime));
+                        // the factory member's shared instance is handed out as it is; the container did not create it and does not dispose it
+                        services.Add(new ServiceDescriptor(serviceType, type.GetProperty(attribute.FactoryMember).GetValue(null)));
                     }
                     else
                     {

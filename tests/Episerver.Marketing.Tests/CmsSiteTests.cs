@@ -68,10 +68,11 @@ namespace Episerver.Marketing.Tests
             Assert.Equal("Data from marketing connectors updated successfully",
                 admin.PostAsync("/cms/RunJob?name=Fetch%20Data%20From%20Marketing%20Connectors", new StringContent("")).Result.Content.ReadAsStringAsync().Result);
             Assert.Contains("\"connectors\":\"Connectors\"", admin.GetStringAsync("/EPiServer/Episerver.Marketing.Connector/Resources/GetLocalizationResource?typeName=episerver.marketing.connectors.common").Result);
+            Assert.Contains("Marketo EU", admin.GetStringAsync("/EPiServer/Episerver.Marketing.Connector/default/Connectors").Result);
 
             var visitor = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(_url) };
             string Post(string firstName) => visitor.PostAsync("/cms/Form", new FormUrlEncodedContent(new Dictionary<string, string>
-                { ["connector"] = Marketo + ":" + Instance, ["dataSource"] = "1001", ["field.email"] = "zoe@example.com", ["field.firstName"] = firstName })).Result.Content.ReadAsStringAsync().Result;
+                { ["connector"] = Marketo + ":" + Instance, ["dataSource"] = "1001", ["field.email"] = "zoe@example.com", ["field.firstName"] = firstName })).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result;
             var lead = Post("Zoe");
             Assert.Equal(lead, Post("Zoey"));
             var group = $"/cms/VisitorGroup?criterion=Episerver.Marketing.Connector.VisitorGroups.Profile.ProfileCriteria&ConnectorId={Marketo}:{Instance}&DataSource=1001&Field=firstName&Condition=Equals&Value=";

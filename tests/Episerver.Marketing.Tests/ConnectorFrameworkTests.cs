@@ -65,9 +65,9 @@ namespace Episerver.Marketing.Tests
 
             var data = site.Get<IDataStoreService>();
             Assert.Empty(data.GetAllData<GlobalSettings>("Marketing_Automation_Global_Settings"));
-            var settings = data.GetAllData<GlobalSettings>("Marketing_Automation_Settings").ToList();
-            Assert.Contains(settings, s => s.EnableFormAutoFill && s.HideSubmissionError);
-            Assert.Contains(settings, s => !s.EnableFormAutoFill && s.HideSubmissionError && s.FormSubmissionFailureMessage == "");
+            var settings = site.Get<IMarketingConnectorManager>().GetGlobalSettings();
+            Assert.Equal((false, true, ""), (settings.EnableFormAutoFill, settings.HideSubmissionError, settings.FormSubmissionFailureMessage));
+            Assert.Equal(settings.Id.ExternalId, data.GetAllData<GlobalSettings>("Marketing_Automation_Settings").Single().Id.ExternalId);
             var jobs = site.Get<IScheduledJobRepository>().List().ToList();
             Assert.DoesNotContain(jobs, j => j.TypeName.StartsWith("EPiServer.MarketingAutomationIntegration"));
             Assert.Contains(jobs, j => j.Name == "Fetch Data From Marketing Connectors");

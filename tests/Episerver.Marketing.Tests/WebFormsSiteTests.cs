@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using MarketingServices;
 using Xunit;
 
@@ -28,19 +30,35 @@ namespace Episerver.Marketing.Tests
                 Directory.Delete(_folder, true);
         }
 
-        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie)
+        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie), P2 (the mailing page's profile source editor)
         [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx", "name=\"ctl02$txtEndpoint\"")]
         [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector.Silverpop/Views/Admin/Settings.aspx", "name=\"ConnectorControl0$txtoAuthRefreshToken\"")]
         [InlineData("MaiSilverpop", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e", "name=\"ctl02$txtRefreshToken\"")]
+        [InlineData("MaiSilverpop", "/cms/mailingpage", "<option value=\"6002\">")]
         public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, params string[] expected)
         {
             var url = Start(addOns);
             var admin = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(url) };
             Assert.Contains("<h1>Admin</h1>", admin.GetStringAsync("/cms/login").Result);
+            if (addOns == "MaiSilverpop") // the provider's settings, saved on its settings control as the administrator does
+                Assert.Contains("the connection to Engage works", SaveSilverpopSettings(admin));
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             var text = response.Headers + response.Content.ReadAsStringAsync().Result;
             Assert.All(expected, e => Assert.Contains(e, text));
+        }
+
+        private string SaveSilverpopSettings(HttpClient admin)
+        {
+            const string settings = "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx";
+            var page = admin.GetStringAsync(settings).Result;
+            string Hidden(string name) => Regex.Match(page, $"name=\"{name}\" id=\"{name}\" value=\"([^\"]*)\"").Groups[1].Value;
+            return admin.PostAsync(settings, new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["__VIEWSTATE"] = Hidden("__VIEWSTATE"), ["__EVENTVALIDATION"] = Hidden("__EVENTVALIDATION"), ["ctl02$txtPodNumber"] = "3",
+                ["ctl02$txtClientId"] = _services.Options.SilverpopClientId, ["ctl02$txtClientSecret"] = _services.Options.SilverpopClientSecret,
+                ["ctl02$txtRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ctl02$rblScriptOption"] = "DefaultScripts", ["ctl02$btnSave"] = "Save"
+            })).Result.Content.ReadAsStringAsync().Result;
         }
 
         private string Start(string addOns)

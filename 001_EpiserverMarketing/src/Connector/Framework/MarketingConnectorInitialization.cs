@@ -100,10 +100,10 @@ namespace Episerver.Marketing.Connector.Framework
             }
 
             _mcManager.CacheActiveConnectorData();
+            UpdateGlobalSettingsStore();
             _mcManager.GetGlobalSettings();
 
             DeleteLegacyScheduledJobs();
-            UpdateGlobalSettingsStore();
         }
 
         /// <summary>
