@@ -175,11 +175,11 @@ namespace WebFormsSite
         {
             var html = new StringBuilder();
             foreach (var property in Global.Engine.Types.Concat(typeof(CmsHandler).Assembly.GetTypes()).Where(t => typeof(PageData).IsAssignableFrom(t))
-                .SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)))
+                .SelectMany(t => t.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)).GroupBy(p => p.Name).Select(p => p.First()))
             {
                 var hint = property.GetCustomAttribute<System.ComponentModel.DataAnnotations.UIHintAttribute>()?.UIHint;
-                var descriptor = Global.Engine.Types.FirstOrDefault(t => t.GetCustomAttributes<EditorDescriptorRegistrationAttribute>().Any(a => hint != null && a.UIHint == hint && a.TargetType == property.PropertyType));
-                if (descriptor == null || html.ToString().Contains("name=\"" + property.Name + "\""))
+                var descriptor = hint == null ? null : Global.Engine.Types.FirstOrDefault(t => t.GetCustomAttributes<EditorDescriptorRegistrationAttribute>().Any(a => a.UIHint == hint && a.TargetType == property.PropertyType));
+                if (descriptor == null)
                     continue;
                 var metadata = new EPiServer.Shell.ObjectEditing.ExtendedMetadata();
                 ((EditorDescriptor)Activator.CreateInstance(descriptor)).ModifyMetadata(metadata, property.GetCustomAttributes());
