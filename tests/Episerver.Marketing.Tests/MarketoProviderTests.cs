@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Web;
 using EPiServer.Data.Dynamic;
 using EPiServer.MarketingAutomationIntegration.Core;
 using EPiServer.MarketingAutomationIntegration.Core.Enums;
+using EPiServer.MarketingAutomationIntegration.Domain;
 using EPiServer.MarketingAutomationIntegration.Marketo;
 using EPiServer.MarketingAutomationIntegration.Marketo.Implementation;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.REST;
 using EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP;
+using EPiServer.MarketingAutomationIntegration.Services;
+using EPiServer.ServiceLocation;
 using MarketingServices;
 using Xunit;
 
@@ -63,7 +67,8 @@ namespace Episerver.Marketing.Tests
             settings.SOAPEncryptionKey = encryptionKey ?? settings.SOAPEncryptionKey;
             provider.SaveSettings(settings);
 
-            Assert.StartsWith("!!=!encrypt!=!!", DynamicDataStoreFactory.Instance.GetStore(typeof(MarketoSettings)).LoadAll<MarketoSettings>().Single().SOAPEncryptionKey);
+            var stored = DynamicDataStoreFactory.Instance.GetStore(typeof(MarketoSettings)).LoadAll<MarketoSettings>().Single();
+            Assert.All(new[] { stored.SOAPEncryptionKey, stored.RESTClientSecret }, value => Assert.StartsWith("!!=!encrypt!=!!", value));
             Assert.Equal(encryptionKey ?? _marketo.Options.SoapEncryptionKey, ((MarketoSettings)provider.Settings).SOAPEncryptionKey);
             Assert.True(provider.IsReady());
             var auth = (AuthenticationService)provider.Services.AuthenticationService;
@@ -94,6 +99,10 @@ namespace Episerver.Marketing.Tests
             Assert.Equal(synced.result.leadId, found.Id);
             Assert.Equal("Dora", found.leadAttributeList.Single(a => a.attrName == "FirstName").attrValue);
             Assert.Contains("Lead not found", Assert.ThrowsAny<Exception>(() => soap.GetLead(LeadKeyRef.EMAIL, "nobody@example.com")).Message);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fi-FI"); // a site whose culture writes times with '.'
+            try { Assert.Equal(found.Id, soap.GetLead(LeadKeyRef.EMAIL, "dora@example.com").result.leadRecordList.Single().Id); }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact] // K4: the provider's services that the visitor groups, dynamic content and personalization use.
@@ -106,9 +115,17 @@ namespace Episerver.Marketing.Tests
             Assert.Equal("Trade Show Leads", lists.GetLists().Single(l => l.Id == 1003).Name);
             Assert.Contains(new KeyValuePair<string, string>("Lead Score", "LeadScore"), lists.GetListColumnRecords(0));
             Assert.Contains("Epi_MAI_Marketo_Campaign_Id", lists.GetListColumns(0));
-            Assert.Contains("Spring Webinar", services.ProgramService.GetProgramsByStatus(ProgramStatus.Active).Select(p => p.Name));
+            Assert.Equal(new[] { "Newsletter Program", "Spring Webinar" }, services.ProgramService.GetProgramsByStatus(ProgramStatus.Active).Select(p => p.Name));
+            Assert.Equal(new[] { "Nurture Track" }, services.ProgramService.GetProgramsByStatus(ProgramStatus.Inactive).Select(p => p.Name));
             var anna = services.ProfileService.GetProfile(0, 1);
             Assert.Equal("35", services.ScoringService.GetScoringForProfile(anna, 10000).Single().ScoreComponents.Single().Value);
+            var created = services.ProfileService.CreateProfile(new Profile { Columns = new Dictionary<string, object> { ["Email"] = "fia@example.com", ["Company"] = null } });
+            Assert.Equal("fia@example.com", services.ProfileService.GetProfile(0, long.Parse(created)).Email);
+            // email templates and folders are looked up by their names
+            _marketo.State.Marketo.EmailTemplates.Add(new MktEmailTemplate { Id = 503, Name = "Tips & Tricks", FolderId = 13 });
+            _marketo.State.Marketo.Folders.Add(new MktFolder { Id = 14, Name = "Q&A + News", ParentId = 13 });
+            Assert.Equal(503, ServiceLocator.Current.GetInstance<IEmailTemplateService>().GetTemplateByName("Tips & Tricks").Id);
+            Assert.Equal(14, ServiceLocator.Current.GetInstance<IFolderService>().GetFolderByName("Q&A + News").Id);
         }
 
         [Fact] // K4: SaveObject syncs the lead and requests the campaign the form names.
@@ -131,6 +148,8 @@ namespace Episerver.Marketing.Tests
             var provider = Start(_marketo, "", new HttpCookie(cookie, value));
 
             Assert.Equal(email, provider.Services.ProfileService.GetCurrentProfile()?.Email);
+            provider.UpsertTrackingCookie("3"); // kept for a year, whether the visitor had the cookie or not
+            Assert.True(HttpContext.Current.Response.Cookies["_mktomai_trk"].Expires > DateTime.Now.AddDays(364));
         }
     }
 }

@@ -137,6 +137,11 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Implementation
                             settings.RESTClientId = SecurityHelper.Unprotect(Name, settings.RESTClientId);
                         }
 
+                        if (SecurityHelper.IsEncrypted(settings.RESTClientSecret))
+                        {
+                            settings.RESTClientSecret = SecurityHelper.Unprotect(Name, settings.RESTClientSecret);
+                        }
+
                         if (SecurityHelper.IsEncrypted(settings.SOAPEndpointUrl))
                         {
                             settings.SOAPEndpointUrl = SecurityHelper.Unprotect(Name, settings.SOAPEndpointUrl);
@@ -171,6 +176,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Implementation
             _cacheService.Service().Dirty(_cacheKeyMarketoSettings);
             marketoSettings.RESTEndpointUrl = SecurityHelper.Protect(Name, marketoSettings.RESTEndpointUrl);
             marketoSettings.RESTClientId = SecurityHelper.Protect(Name, marketoSettings.RESTClientId);
+            marketoSettings.RESTClientSecret = SecurityHelper.Protect(Name, marketoSettings.RESTClientSecret);
             marketoSettings.SOAPEndpointUrl = SecurityHelper.Protect(Name, marketoSettings.SOAPEndpointUrl);
             marketoSettings.SOAPUserId = SecurityHelper.Protect(Name, marketoSettings.SOAPUserId);
             marketoSettings.SOAPEncryptionKey = SecurityHelper.Protect(Name, marketoSettings.SOAPEncryptionKey);

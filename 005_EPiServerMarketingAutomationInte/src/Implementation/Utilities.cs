@@ -40,6 +40,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Implementation
                     //update existing cookie
 
                     trackingCookie.Value = value.ToString();
+                    trackingCookie.Expires = DateTime.Now.AddYears(1);
 
                     HttpContext.Current.Response.Cookies.Set(trackingCookie);
                 }

@@ -91,7 +91,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
         /// <returns></returns>
         public string CreateProfile(Profile newProfile)
         {
-            var atts = newProfile.Columns.ToDictionary(item => item.Key, item => item.Value.ToString());
+            var atts = newProfile.Columns.ToDictionary(item => item.Key, item => item.Value != null ? item.Value.ToString() : null);
 
             var createdLead = RESTService.CreateOrUpdateLead(atts, "");
 
@@ -136,7 +136,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
                 return false;
             }
 
-            if (fieldsToUpdate.ContainsKey("email") && string.IsNullOrWhiteSpace(fieldsToUpdate["email"].ToString()))
+            if (fieldsToUpdate.ContainsKey("email") && string.IsNullOrWhiteSpace(Convert.ToString(fieldsToUpdate["email"])))
             {
                 errorMsg = string.Format("UpdateProfile failed for profileId {0}. Email value cannot be empty", profileId);
                 _logger.Error(errorMsg);

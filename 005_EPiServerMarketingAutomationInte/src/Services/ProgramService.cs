@@ -32,6 +32,13 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
             {
                 foreach (var p in rtn.result.mObjectList)
                 {
+                    var statusAttr = p.attribList.Where(f => f.name.Equals("Status", StringComparison.InvariantCultureIgnoreCase))
+                                                 .FirstOrDefault();
+                    if (statusAttr != null && string.Equals(statusAttr.value, "off", StringComparison.InvariantCultureIgnoreCase) != (status == ProgramStatus.Inactive))
+                    {
+                        continue;
+                    }
+
                     var program = new EPiServer.MarketingAutomationIntegration.Marketo.Domain.Program();
 
                     program.Id = p.id;

@@ -77,7 +77,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST
                 var sconds = loginResult.Expires_In > 300 ? loginResult.Expires_In - 300 : 10; // default to 10s
                 var expireDate = DateTime.Now;
                 expireDate = expireDate.AddSeconds(sconds);
-                var expireTime = new TimeSpan(expireDate.Ticks);
+                var expireTime = expireDate - DateTime.Now;
                 _logger.Debug("Insert Marketo access token into cache, expiration: {0}", expireTime);
                 cache.Insert(TokenCacheKey, loginResult.Access_Token, expireTime.TotalMinutes, null);
             }

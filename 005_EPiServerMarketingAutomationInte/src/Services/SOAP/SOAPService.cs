@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Security.Cryptography;
 using System.ServiceModel;
@@ -748,7 +749,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
             requestAuthorizationHeader.mktowsUserId = _settings.SOAPUserId;
 
             // this timestamp must be within 15 minutes of the Marketo web services timestamp, so lets be careful about rapidly make request
-            requestAuthorizationHeader.requestTimestamp = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:sszzz");
+            requestAuthorizationHeader.requestTimestamp = DateTime.Now.ToString("yyyy-MM-dd'T'HH:mm:sszzz", CultureInfo.InvariantCulture);
             string signatureString = string.Format("{0}{1}", requestAuthorizationHeader.requestTimestamp, requestAuthorizationHeader.mktowsUserId);
             byte[] binaryData = encoding.GetBytes(signatureString);
 

@@ -72,7 +72,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Request
             _name = name;
         }
 
-        public override string RequestUrl => $"/rest/asset/v1/emailTemplate/byName.json?name={_name}";
+        public override string RequestUrl => $"/rest/asset/v1/emailTemplate/byName.json?name={Uri.EscapeDataString(_name)}";
         public override string Method => "GET";
     }
 
@@ -214,7 +214,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST.Request
             }
         }
 
-        public override string RequestUrl => $"/rest/asset/v1/folder/byName.json?name={_foldername}";
+        public override string RequestUrl => $"/rest/asset/v1/folder/byName.json?name={Uri.EscapeDataString(_foldername)}";
         public override string Method => "GET";
     }
 

@@ -123,7 +123,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
             foreach (var s in txtToken.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries))
             {
-                var tokenValue = s.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var tokenValue = s.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if(tokenValue.Length  >= 2)
                 {
                     tokens.Add(new KeyValuePair<string, string>(tokenValue[0],tokenValue[1]));
@@ -160,7 +160,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
             foreach (var s in txtTokenValues.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries))
             {
-                var tokenValue = s.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var tokenValue = s.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (tokenValue.Length >= 2)
                 {
                     tokens.Add(new KeyValuePair<string, string>(tokenValue[0], tokenValue[1]));
@@ -370,7 +370,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             string[] data;
             foreach (var s in unParsedRecords)
             {
-                data = s.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                data = s.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (data.Length >= 2)
                 {
                     leadRecord[data[0]] = data[1];

@@ -144,7 +144,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var strAttributes = txtLeadAttributes.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strAttribute in strAttributes)
             {
-                var keyValuePair = strAttribute.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strAttribute.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     attributes[keyValuePair[0]] = keyValuePair[1];
@@ -176,7 +176,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var strAttributes = txtLead1Attributes.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strAttribute in strAttributes)
             {
-                var keyValuePair = strAttribute.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strAttribute.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     attributes.Add(new MarketoAttribute(){attrName = keyValuePair[0], attrValue = keyValuePair[1]});
@@ -199,7 +199,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             strAttributes = txtLead2Attributes.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strAttribute in strAttributes)
             {
-                var keyValuePair = strAttribute.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strAttribute.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     attributes.Add(new MarketoAttribute(){attrName = keyValuePair[0], attrValue = keyValuePair[1]});
@@ -238,19 +238,22 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
         {
             var winningLeadKeyList = new List<MarketoAttribute>();
             var losingLeadKeyListList = new List<MarketoAttribute[]>();
-            var winningLead = txtWinningLeadKey.Text.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
-            var winningLeadAttributeKey = new MarketoAttribute()
+            var winningLead = txtWinningLeadKey.Text.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (winningLead.Length >= 2)
             {
-                attrName=winningLead[0],
-                attrValue=winningLead[1]
-            };
-            winningLeadKeyList.Add(winningLeadAttributeKey);
+                var winningLeadAttributeKey = new MarketoAttribute()
+                {
+                    attrName=winningLead[0],
+                    attrValue=winningLead[1]
+                };
+                winningLeadKeyList.Add(winningLeadAttributeKey);
+            }
 
             var losingLeadKeyList = new List<MarketoAttribute>();
             var strAttributes = txtLosingLeadKeyList.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strAttribute in strAttributes)
             {
-                var keyValuePair = strAttribute.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strAttribute.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     losingLeadKeyList.Add(new MarketoAttribute() { attrName = keyValuePair[0], attrValue = keyValuePair[1] });
@@ -348,13 +351,13 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void RequestCampaign_Click(object sender, EventArgs e)
         {
-            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
+            var reqCampSourceType = cboSourceRequestCampaign.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
             var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strLead in leadRecord)
             {
-                var keyValuePair = strLead.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     var selectedKeyType = Enum.Parse(typeof(LeadKeyRef), keyValuePair[0], true);
@@ -382,13 +385,13 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void RequestCampaignByName_Click(object sender, EventArgs e)
         {
-            var reqCampSourceType = cboSource.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
+            var reqCampSourceType = cboSourceRequestCampaign.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
             var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strLead in leadRecord)
             {
-                var keyValuePair = strLead.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     var selectedKeyType = Enum.Parse(typeof(LeadKeyRef), keyValuePair[0], true);
@@ -405,7 +408,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var attribsTokenList = txtRequestCampaignProgramTokenList.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var attribItem in attribsTokenList)
             {
-                var nameValuePair = attribItem.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var nameValuePair = attribItem.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (nameValuePair.Length >= 2)
                 {
                     attribs.Add(new Attrib() { name = nameValuePair[0], value = nameValuePair[1] });
@@ -430,7 +433,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var attribsTokenList = txtScheduleCampaignProgramTokenList.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var attribItem in attribsTokenList)
             {
-                var nameValuePair = attribItem.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var nameValuePair = attribItem.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (nameValuePair.Length >= 2)
                 {
                     attribs.Add(new Attrib() { name = nameValuePair[0], value = nameValuePair[1] });
@@ -500,7 +503,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var leadRecord = txtListMember.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
             foreach (var strLead in leadRecord)
             {
-                var keyValuePair = strLead.Split(colonSeperator, StringSplitOptions.RemoveEmptyEntries);
+                var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
                 {
                     var selectedKeyType = Enum.Parse(typeof(LeadKeyRef), keyValuePair[0], true);
