@@ -77,6 +77,10 @@ namespace EPiServer.MarketingAutomationIntegration
 						string dataColumnsKey = string.Empty;
 						foreach (var database in databases)
 						{
+							if (_stopSignaled)
+							{
+								break;
+							}
 							var columns = provider.Services.ListService.GetListColumns(database.Id);
 							if (columns != null && columns.Any())
 							{
@@ -92,10 +96,15 @@ namespace EPiServer.MarketingAutomationIntegration
 						helper.Insert(contactListKey, contactLists, cacheDuration, null);
 					}
 				}
+				else
+				{
+					return string.Format("{0} is not ready, no data was fetched", providerName);
+				}
 			}
 			catch (Exception ex)
 			{
 				_logger.Error("MAI Data Fetch Job error", ex);
+				throw;
 			}
 			if (_stopSignaled)
 			{

@@ -26,9 +26,8 @@ namespace WebFormsSite
                 throw new EPiServer.Core.AccessDeniedException();
             var type = Global.Engine.Types.First(t => t.IsDefined(typeof(DynamicContentPlugInAttribute), false));
             var content = (DynamicContentBase)Activator.CreateInstance(type);
-            // the editor shows the saved settings; a post brings its own
-            if (!IsPostBack)
-                content.State = CmsHandler.DynamicContentState;
+            // the dialog hands the editor the saved settings on each request, its posts included
+            content.State = CmsHandler.DynamicContentState;
             _control = (DynamicContentEditControl)LoadControl(Paths.ToResource(type, type.GetCustomAttribute<DynamicContentPlugInAttribute>().UrlFromModuleFolder));
             _control.DynamicContent = content;
             editor.Controls.Add(_control);

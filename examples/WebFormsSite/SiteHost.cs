@@ -40,6 +40,7 @@ namespace WebFormsSite
             var worker = new WorkerRequest(request);
             HttpRuntime.ProcessRequest(worker);
             worker.Done.WaitOne();
+            worker.Done.Dispose();
             worker.Response.Body = worker.Output.ToArray();
             return worker.Response;
         }

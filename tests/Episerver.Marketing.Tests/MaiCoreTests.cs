@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,16 +69,25 @@ namespace Episerver.Marketing.Tests
         [InlineData("Email", DatabaseCompareCondition.DoesNotContain, "example", false)]
         [InlineData("LeadScore", DatabaseCompareCondition.GreaterThan, "5", true)]
         [InlineData("LeadScore", DatabaseCompareCondition.LessThanOrEqualTo, "34.5", false)]
+        [InlineData("LeadScore", DatabaseCompareCondition.GreaterThan, "34.5", true, "de-DE")] // a site whose culture's decimal separator is a comma
         [InlineData("CreatedAt", DatabaseCompareCondition.LessThan, "2025-01-01", true)]
         [InlineData("Email", DatabaseCompareCondition.GreaterThan, "5", false)]
         [InlineData("Phone", DatabaseCompareCondition.IsNull, "", true)]
-        [InlineData("Fax", DatabaseCompareCondition.IsNull, "", false)]
+        [InlineData("Fax", DatabaseCompareCondition.IsNull, "", true)] // a column the profile lacks
         [InlineData("*", DatabaseCompareCondition.Equals, "35", true)]
-        public void DatabaseCriterion_ComparesAColumnOfTheVisitorsProfile(string column, DatabaseCompareCondition condition, string value, bool expected)
+        public void DatabaseCriterion_ComparesAColumnOfTheVisitorsProfile(string column, DatabaseCompareCondition condition, string value, bool expected, string culture = null)
         {
             Start(MarketoProviderTests.Anna);
-
-            Assert.Equal(expected, Match(new DatabaseCriterion { Model = new DatabaseModel { Database = "0", Column = column, Condition = condition, Value = value } }));
+            var siteCulture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = culture == null ? siteCulture : new CultureInfo(culture);
+            try
+            {
+                Assert.Equal(expected, Match(new DatabaseCriterion { Model = new DatabaseModel { Database = "0", Column = column, Condition = condition, Value = value } }));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = siteCulture;
+            }
         }
 
         [Fact] // A2
@@ -129,7 +139,8 @@ namespace Episerver.Marketing.Tests
         public void ScheduledJobs_FetchTheProvidersDataIntoTheCache_AndSynchronizeMailings()
         {
             Start();
-            DynamicDataStoreFactory.Instance.GetStore(typeof(GlobalSettings)).Save(new GlobalSettings { CacheDuration = 3 });
+            DynamicDataStoreFactory.Instance.GetStore(typeof(GlobalSettings)).Save(new GlobalSettings { CacheDuration = 5 });
+            DynamicDataStoreFactory.Instance.GetStore(typeof(GlobalSettings)).Save(new GlobalSettings { CacheDuration = 3, LastUpdated = DateTime.UtcNow }); // the newest settings count
             Assert.Equal(3, GlobalSettingsHelper.GetGlobalSettings().CacheDuration);
             // 001 deletes these as legacy jobs at start; the CMS 11 site, without 001, keeps them.
             ServiceLocator.Current.GetInstance<IScheduledJobRepository>().RegisterJobs(new[] { typeof(FetchDataFromMAIConnector), typeof(MailingTemplateSynchronizeJob) });
@@ -144,9 +155,9 @@ namespace Episerver.Marketing.Tests
             Assert.Equal("Marketo has no mailing templates to synchronize.", jobs.Run("Connect for Marketing Automation Mailing Synchronize"));
         }
 
-        [Theory] // A4: placeholders are matched case-insensitively; unresolved ones show in edit mode only
-        [InlineData("", "hello Anna &amp; Co,<br/>score: 35 ")]
-        [InlineData("epieditmode=true", "hello Anna &amp; Co,<br/>score: 35 %%Phone%%")]
+        [Theory] // A4: placeholders are matched case-insensitively, the text keeps its case; unresolved ones show in edit mode only
+        [InlineData("", "Hello Anna &amp; Co,<br/>score: 35 ")]
+        [InlineData("epieditmode=true", "Hello Anna &amp; Co,<br/>score: 35 %%Phone%%")]
         public void PersonalizationContent_ReplacesPlaceholdersWithTheVisitorsProfileValues(string query, string expected)
         {
             Start(MarketoProviderTests.Anna, query).SaveObject(new Dictionary<string, string> { ["Email"] = "anna.andersson@example.com", ["FirstName"] = "Anna & Co" }, "");

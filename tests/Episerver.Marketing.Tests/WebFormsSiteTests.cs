@@ -30,11 +30,12 @@ namespace Episerver.Marketing.Tests
                 Directory.Delete(_folder, true);
         }
 
-        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie), P2 (the mailing page's profile source editor)
+        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie), P2 (the mailing page's profile source editor), A4 (the personalization editor)
         [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx", "name=\"ctl02$txtEndpoint\"")]
         [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector.Silverpop/Views/Admin/Settings.aspx", "name=\"ConnectorControl0$txtoAuthRefreshToken\"")]
         [InlineData("MaiSilverpop", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e", "name=\"ctl02$txtRefreshToken\"")]
         [InlineData("MaiSilverpop", "/cms/mailingpage", "<option value=\"6002\">")]
+        [InlineData("MaiMarketo", "/cms/page", "<div class=\"dynamiccontent\">Welcome back</div>")]
         public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, params string[] expected)
         {
             var url = Start(addOns);
@@ -42,23 +43,42 @@ namespace Episerver.Marketing.Tests
             Assert.Contains("<h1>Admin</h1>", admin.GetStringAsync("/cms/login").Result);
             if (addOns == "MaiSilverpop") // the provider's settings, saved on its settings control as the administrator does
                 Assert.Contains("the connection to Engage works", SaveSilverpopSettings(admin));
+            if (page == "/cms/page") // the dynamic content written, then changed, on its editor as the editor does
+                EditDynamicContent(admin, "Welcome", "Welcome back");
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             var text = response.Headers + response.Content.ReadAsStringAsync().Result;
             Assert.All(expected, e => Assert.Contains(e, text));
         }
 
-        private string SaveSilverpopSettings(HttpClient admin)
+        private const string MaiSettings = "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx";
+
+        private string SaveSilverpopSettings(HttpClient admin) => Post(admin, MaiSettings, new Dictionary<string, string>
         {
-            const string settings = "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx";
-            var page = admin.GetStringAsync(settings).Result;
-            string Hidden(string name) => Regex.Match(page, $"name=\"{name}\" id=\"{name}\" value=\"([^\"]*)\"").Groups[1].Value;
-            return admin.PostAsync(settings, new FormUrlEncodedContent(new Dictionary<string, string>
+            ["ctl02$txtPodNumber"] = "3", ["ctl02$txtClientId"] = _services.Options.SilverpopClientId, ["ctl02$txtClientSecret"] = _services.Options.SilverpopClientSecret,
+            ["ctl02$txtRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ctl02$rblScriptOption"] = "DefaultScripts", ["ctl02$btnSave"] = "Save"
+        });
+
+        private void EditDynamicContent(HttpClient admin, params string[] texts)
+        {
+            Assert.Contains("connections work", Post(admin, MaiSettings, new Dictionary<string, string>
             {
-                ["__VIEWSTATE"] = Hidden("__VIEWSTATE"), ["__EVENTVALIDATION"] = Hidden("__EVENTVALIDATION"), ["ctl02$txtPodNumber"] = "3",
-                ["ctl02$txtClientId"] = _services.Options.SilverpopClientId, ["ctl02$txtClientSecret"] = _services.Options.SilverpopClientSecret,
-                ["ctl02$txtRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ctl02$rblScriptOption"] = "DefaultScripts", ["ctl02$btnSave"] = "Save"
-            })).Result.Content.ReadAsStringAsync().Result;
+                ["ctl02$txtEndpoint"] = _services.MarketoRestUrl, ["ctl02$txtClientId"] = _services.Options.MarketoClientId, ["ctl02$txtClientSecret"] = _services.Options.MarketoClientSecret,
+                ["ctl02$txtEndpointUrl"] = _services.MarketoSoapUrl, ["ctl02$txtUserId"] = _services.Options.SoapUserId, ["ctl02$txtEncryptionKey"] = _services.Options.SoapEncryptionKey,
+                ["ctl02$trackingCode"] = "optNoTrackingCode", ["ctl02$btnSave"] = "Save"
+            }));
+            foreach (var text in texts)
+                Assert.Contains("Saved.", Post(admin, "/DynamicContent.aspx", new Dictionary<string, string> { ["ctl02$ddlDatabase"] = "0", ["ctl02$txtDroppable"] = text, ["save"] = "Save" }));
+        }
+
+        /// <summary>Posts the fields to a WebForms page, with the view state of the page as it was just shown.</summary>
+        private static string Post(HttpClient admin, string path, Dictionary<string, string> fields)
+        {
+            var page = admin.GetStringAsync(path).Result;
+            string Hidden(string name) => Regex.Match(page, $"name=\"{name}\" id=\"{name}\" value=\"([^\"]*)\"").Groups[1].Value;
+            fields["__VIEWSTATE"] = Hidden("__VIEWSTATE");
+            fields["__EVENTVALIDATION"] = Hidden("__EVENTVALIDATION");
+            return admin.PostAsync(path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
         }
 
         private string Start(string addOns)

@@ -48,7 +48,7 @@ namespace EPiServer.MarketingAutomationIntegration.Caching
             var consistentKey = BuildCacheKey(key);
             _logger.Debug("Insert into cache, cache key: {0}", consistentKey);
             StoreKey(consistentKey);
-            CacheManager.Insert(consistentKey, value, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Sliding));
+            CacheManager.Insert(consistentKey, value, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Absolute));
         }
 
         public virtual void Insert(string key, object value)
@@ -256,7 +256,10 @@ namespace EPiServer.MarketingAutomationIntegration.Caching
 
                 serializer = new XmlSerializer(response.GetType());
                 StringWriter responseSw = new StringWriter();
-                serializer.Serialize(responseSw, response);
+                lock (_lockKey)
+                {
+                    serializer.Serialize(responseSw, response);
+                }
                 Event.Get(CacheEventType.GetCacheKeys).Raise(Guid.NewGuid(), responseSw.ToString());
             }
             else if (responseInfo != null)
@@ -356,7 +359,7 @@ namespace EPiServer.MarketingAutomationIntegration.Caching
             }
 
             StoreKey(consistentKey);
-            CacheManager.Insert(consistentKey, result, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Sliding));
+            CacheManager.Insert(consistentKey, result, new CacheEvictionPolicy(TimeSpan.FromMinutes(absoluteCacheMinutes), CacheTimeoutType.Absolute));
             return result;
         }
     }

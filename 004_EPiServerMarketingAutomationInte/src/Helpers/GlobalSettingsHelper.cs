@@ -9,7 +9,7 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         public static GlobalSettings GetGlobalSettings()
         {
             return (from x in ServiceLocator.Current.GetInstance<IDynamicDataStoreHelper>().GetStore<GlobalSettings>("Marketing_Automation_Global_Settings")
-                    orderby x.LastUpdated
+                    orderby x.LastUpdated descending
                     select x).FirstOrDefault();
         }
     }

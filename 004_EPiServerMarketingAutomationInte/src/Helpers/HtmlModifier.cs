@@ -27,19 +27,19 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         public static string ConvertToHTMLEmail(string htmlBody)
         {
             //Add <body> 
-            if (!htmlBody.Contains("<body>"))
+            if (!htmlBody.Contains("</body>"))
             {
                 htmlBody = String.Format("<body>{0}</body>", htmlBody);
             }
 
             //Add <head>
-            if (!htmlBody.Contains("<head>"))
+            if (!htmlBody.Contains("</head>"))
             {
                 htmlBody = String.Format("<head></head>{0}", htmlBody);
             }
 
             //Add <html>
-            if (!htmlBody.Contains("<html>"))
+            if (!htmlBody.Contains("</html>"))
             {
                 htmlBody = String.Format("<html>{0}</html>", htmlBody);
             }

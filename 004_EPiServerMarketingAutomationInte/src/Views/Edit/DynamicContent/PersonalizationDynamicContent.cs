@@ -38,7 +38,7 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 		public void Render(TextWriter writer)
 		{
 			var ctx = Core.WorkingContext.Current;
-			if (ctx == null || HttpContext.Current == null)
+			if (ctx == null || ctx.ActiveProvider == null || HttpContext.Current == null)
 				return;
 
 			var pageRouteHelper = ServiceLocator.Current.GetInstance<IPageRouteHelper>();
@@ -48,7 +48,7 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 			var text = string.Empty;
 			if (Value != null)
 			{
-				text = Value.Text.ToLower(); // this is for case insensitive matching
+				text = Value.Text;
 				int.TryParse(Value.Database, out databaseId);
 			}
 			if (Value != null && !(currentPage is Core.IMailingTemplatePageType))
@@ -59,9 +59,9 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 					_logger.Debug("There are profile with ID: {0}", profile.Id);
 					foreach (var column in profile.Columns)
 					{
-						text = text.Replace("%%" + column.Key.ToLower() + "%%", ((column.Value == null || string.IsNullOrWhiteSpace(column.Value.ToString())) ? ("%%" + column.Key + "%%") : HttpContext.Current.Server.HtmlEncode(column.Value.ToString())));
+						text = Regex.Replace(text, Regex.Escape("%%" + column.Key + "%%"), m => ((column.Value == null || string.IsNullOrWhiteSpace(column.Value.ToString())) ? ("%%" + column.Key + "%%") : HttpContext.Current.Server.HtmlEncode(column.Value.ToString())), RegexOptions.IgnoreCase); // placeholders match case-insensitively
 					}
-					text = text.Replace("%%new line%%", "<br/>");
+					text = Regex.Replace(text, "%%new line%%", "<br/>", RegexOptions.IgnoreCase);
 				}
 
 				//Do not show the place holder at view mode

@@ -44,7 +44,7 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 				this.txtDroppable.InnerText = string.Empty;
 			}
 
-			if (editControl.Value != null)
+			if (!IsPostBack && editControl.Value != null)
 			{
 				this.txtDroppable.InnerText = editControl.Value.Text;
 				this.ddlDatabase.SelectedValue = editControl.Value.Database;

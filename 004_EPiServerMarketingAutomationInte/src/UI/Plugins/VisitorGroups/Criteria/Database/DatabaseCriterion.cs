@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Security.Principal;
 using System.Web;
@@ -75,7 +76,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
         {
             if (string.IsNullOrEmpty(column.Key) || column.Value == null)
             {
-                return false;
+                return databaseCompareCondition == DatabaseCompareCondition.IsNull;
             }
 
             switch (databaseCompareCondition)
@@ -108,7 +109,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                     {
                         if (IsNumeric(column.Value) && IsNumeric(this.Model.Value))
                         {
-                            return Convert.ToDouble(column.Value.ToString()) < Convert.ToDouble(this.Model.Value);
+                            return Convert.ToDouble(column.Value.ToString(), CultureInfo.InvariantCulture) < Convert.ToDouble(this.Model.Value, CultureInfo.InvariantCulture);
                         }
 
                         if (IsDateTime(column.Value) && IsDateTime(this.Model.Value))
@@ -125,7 +126,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                     {
                         if (IsNumeric(column.Value) && IsNumeric(this.Model.Value))
                         {
-                            return Convert.ToDouble(column.Value.ToString()) <= Convert.ToDouble(this.Model.Value);
+                            return Convert.ToDouble(column.Value.ToString(), CultureInfo.InvariantCulture) <= Convert.ToDouble(this.Model.Value, CultureInfo.InvariantCulture);
                         }
                         else if (IsDateTime(column.Value) && IsDateTime(this.Model.Value))
                         {
@@ -141,7 +142,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                     {
                         if (IsNumeric(column.Value) && IsNumeric(this.Model.Value))
                         {
-                            return Convert.ToDouble(column.Value.ToString()) > Convert.ToDouble(this.Model.Value);
+                            return Convert.ToDouble(column.Value.ToString(), CultureInfo.InvariantCulture) > Convert.ToDouble(this.Model.Value, CultureInfo.InvariantCulture);
                         }
                         else if (IsDateTime(column.Value) && IsDateTime(this.Model.Value))
                         {
@@ -157,7 +158,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
                     {
                         if (IsNumeric(column.Value) && IsNumeric(this.Model.Value))
                         {
-                            return Convert.ToDouble(column.Value.ToString()) >= Convert.ToDouble(this.Model.Value);
+                            return Convert.ToDouble(column.Value.ToString(), CultureInfo.InvariantCulture) >= Convert.ToDouble(this.Model.Value, CultureInfo.InvariantCulture);
                         }
                         else if (IsDateTime(column.Value) && IsDateTime(this.Model.Value))
                         {
@@ -228,7 +229,7 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Plugins.VisitorGroups.Crit
 
                 return activeProfile;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is NotImplementedException))
             {
                 Logger.Error("There is an error when trying to get active profile. - ", ex);
                 return null;
