@@ -48,6 +48,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop
 			context.InitComplete -= InitializationEngine_InitComplete;
 
 			var contentEvents = ServiceLocator.Current.GetInstance<IContentEvents>();
+			contentEvents.PublishingContent -= Instance_PublishingContent;
 			contentEvents.PublishedContent -= Instance_PublishedPage;
 		}
 
@@ -149,8 +150,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop
 					var currentVisitorKey = Helpers.CookieHelper.GetCurrentVisitorKey();
 					_logger.Debug("we have a GUID passed in, so we need to set the cookie. currentVisitorKey:{0}", currentVisitorKey);
 
-					var authority = context.Request.Url.Authority;
-					if(authority.Contains(".") && !authority.StartsWith("."))
+					var authority = context.Request.Url.Host;
+					if(context.Request.Url.HostNameType == UriHostNameType.Dns && authority.IndexOf(".") != authority.LastIndexOf(".") && !authority.StartsWith("."))
 					{
 						_logger.Debug("make the cookie generic across all computers in this domain. authority:{0}", authority);
 						authority = authority.Substring(authority.IndexOf("."));

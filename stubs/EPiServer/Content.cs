@@ -142,6 +142,7 @@ namespace EPiServer
     public interface IContentLoader
     {
         T Get<T>(ContentReference contentLink) where T : IContentData;
+        T Get<T>(ContentReference contentLink, CultureInfo language) where T : IContentData;
     }
 
     public interface IContentRepository : IContentLoader
@@ -168,6 +169,9 @@ namespace EPiServer
 
         public T Get<T>(ContentReference contentLink) where T : IContentData =>
             _contents.TryGetValue(contentLink.ID, out var content) ? (T)content : throw new KeyNotFoundException("No content " + contentLink);
+
+        /// <summary>The stand-in keeps one language version of a content: the one saved last.</summary>
+        public T Get<T>(ContentReference contentLink, CultureInfo language) where T : IContentData => Get<T>(contentLink);
 
         public T GetDefault<T>(ContentReference parentLink) where T : IContentData
         {

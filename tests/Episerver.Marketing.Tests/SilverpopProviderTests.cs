@@ -65,9 +65,9 @@ namespace Episerver.Marketing.Tests
         private static SilverpopProvider Provider => (SilverpopProvider)WorkingContext.Current.ActiveProvider;
 
         /// <summary>Starts a request of the CMS 11 site, with the visitor's Engage tracking cookie when given.</summary>
-        private static HttpContext Request(string query = "", string visitorKey = null)
+        private static HttpContext Request(string query = "", string visitorKey = null, string host = "www.example.com")
         {
-            HttpContext.Current = new HttpContext(new HttpRequest("", "http://www.example.com/", query), new HttpResponse(new StringWriter()));
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://" + host + "/", query), new HttpResponse(new StringWriter()));
             if (visitorKey != null)
                 HttpContext.Current.Request.Cookies.Add(new HttpCookie(CookieHelper.COOKIE_TRACKING_NAME, visitorKey));
             return HttpContext.Current;
@@ -169,15 +169,16 @@ namespace Episerver.Marketing.Tests
             Assert.Equal(refused ? new[] { "The name \"" + name + "\" is already used by another Silverpop mailing template." } : new string[0], errors);
         }
 
-        [Theory] // P3: ?sp_guid= sets the tracking cookie for the site's domain, unless the visitor already has that key
+        [Theory] // P3: ?sp_guid= sets the tracking cookie for the site's domain (the host itself when it has no subdomain), unless the visitor already has that key
         [InlineData(null, "sp_guid=6f9619ff-8b86-d011-b42d-00c04fc964ff", "6f9619ff-8b86-d011-b42d-00c04fc964ff")]
         [InlineData("6a2f41a3-c54c-fce8-32d2-0324e1c32e22", "sp_guid=6f9619ff-8b86-d011-b42d-00c04fc964ff", "6f9619ff-8b86-d011-b42d-00c04fc964ff")]
         [InlineData("6f9619ff-8b86-d011-b42d-00c04fc964ff", "sp_guid=6f9619ff-8b86-d011-b42d-00c04fc964ff", null)]
         [InlineData(null, "sp_guid=not-a-guid", null)]
-        public void ARequestWithSpGuid_SetsTheTrackingCookie(string visitorKey, string query, string cookie)
+        [InlineData(null, "sp_guid=6f9619ff-8b86-d011-b42d-00c04fc964ff", "6f9619ff-8b86-d011-b42d-00c04fc964ff", "example.com:8080", "example.com")]
+        public void ARequestWithSpGuid_SetsTheTrackingCookie(string visitorKey, string query, string cookie, string host = "www.example.com", string domain = ".example.com")
         {
             // The site's application hooks the module to its events and raises BeginRequest for the request; Mono's HttpApplication keeps both private.
-            var context = Request(query, visitorKey);
+            var context = Request(query, visitorKey, host);
             var application = new HttpApplication();
             typeof(HttpApplication).GetField("context", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(application, context);
             _site.Engine.Modules.OfType<SilverpopModule>().Single().InitializeHttpEvents(application);
@@ -189,7 +190,7 @@ namespace Episerver.Marketing.Tests
             Assert.Equal(cookie, set?.Value);
             Assert.Equal(cookie ?? visitorKey, CookieHelper.GetCurrentVisitorKey());
             if (set != null)
-                Assert.Equal(".example.com", set.Domain);
+                Assert.Equal(domain, set.Domain);
         }
 
         /// <summary>Renders the mailing pages at the site's address, as the CMS 11 site's template page does.</summary>

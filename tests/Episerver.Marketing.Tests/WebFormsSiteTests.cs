@@ -42,6 +42,8 @@ namespace Episerver.Marketing.Tests
             Assert.Contains("<h1>Admin</h1>", admin.GetStringAsync("/cms/login").Result);
             if (addOns == "MaiSilverpop") // the provider's settings, saved on its settings control as the administrator does
                 Assert.Contains("the connection to Engage works", SaveSilverpopSettings(admin));
+            if (addOns == "ConnectorAdmin") // a connector saved, then edited with credentials Engage refuses: the form keeps what was entered
+                Assert.Contains("value=\"34\" name=\"ConnectorControl0$txtDatabaseFolderId\"", SaveSilverpopConnector(admin, page));
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             var text = response.Headers + response.Content.ReadAsStringAsync().Result;
@@ -59,6 +61,27 @@ namespace Episerver.Marketing.Tests
                 ["ctl02$txtClientId"] = _services.Options.SilverpopClientId, ["ctl02$txtClientSecret"] = _services.Options.SilverpopClientSecret,
                 ["ctl02$txtRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ctl02$rblScriptOption"] = "DefaultScripts", ["ctl02$btnSave"] = "Save"
             })).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private string SaveSilverpopConnector(HttpClient admin, string settings)
+        {
+            string PostBack(string page, Dictionary<string, string> fields)
+            {
+                string Hidden(string name) => Regex.Match(page, $"name=\"{name}\" id=\"{name}\" value=\"([^\"]*)\"").Groups[1].Value;
+                fields["__VIEWSTATE"] = Hidden("__VIEWSTATE");
+                fields["__EVENTVALIDATION"] = Hidden("__EVENTVALIDATION");
+                return admin.PostAsync(settings, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+            }
+            var connector = new Dictionary<string, string>
+            {
+                ["ConnectorControl0$uxConnectorName"] = "Engage", ["ConnectorControl0$ddlEngagePodNumber"] = "3", ["ConnectorControl0$txtDatabaseFolderId"] = "12",
+                ["ConnectorControl0$txtClientId"] = _services.Options.SilverpopClientId, ["ConnectorControl0$txtClientSecret"] = _services.Options.SilverpopClientSecret,
+                ["ConnectorControl0$txtoAuthRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ConnectorControl0$rbScriptOption"] = "NoScripts", ["ConnectorControl0$uxSave"] = "Save"
+            };
+            var edited = PostBack(PostBack(admin.GetStringAsync(settings).Result, new Dictionary<string, string>(connector)), new Dictionary<string, string> { ["ConnectorControl0$uxEdit"] = "Edit" });
+            connector["ConnectorControl0$txtClientSecret"] = "wrong-secret";
+            connector["ConnectorControl0$txtDatabaseFolderId"] = "34";
+            return PostBack(edited, connector);
         }
 
         private string Start(string addOns)

@@ -63,8 +63,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
             result = HtmlModifier.SetLinkTitlesAsNames(result);
 
             // Modify <img> and <a href> addredd to full url
-            result = Regex.Replace(result, "<img(.*?)src=\"/", "<img$1src=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
-            result = Regex.Replace(result, "<a(.*?)href=\"/", "<a$1href=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            result = Regex.Replace(result, "<img(.*?)src=\"/(?!/)", "<img$1src=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            result = Regex.Replace(result, "<a(.*?)href=\"/(?!/)", "<a$1href=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             return result;
         }
 
@@ -94,6 +94,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
 
                 using (var httpResponse = (HttpWebResponse)res.GetResponse())
                 {
+                    statusCode = httpResponse.StatusCode;
                     using (var resStream = httpResponse.GetResponseStream())
                     {
                         using (var sr = new StreamReader(resStream, Encoding.UTF8))
@@ -123,6 +124,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
                         StatusCode = statusCode
                     };
                 }
+                return new ApiCallWebResponse { Content = String.Empty, Exception = exc, ErrorMessage = exc.Message };
             }
 
             return new ApiCallWebResponse

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Web;
 using System.Xml;
@@ -199,7 +200,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Implementation
             {
                 try
                 {
-                    if (SilverpopHelper.SendMailingTemplate(repository.Get<SilverpopMailingPageBase>(new ContentReference(model.ContentId)), false))
+                    if (SilverpopHelper.SendMailingTemplate(repository.Get<SilverpopMailingPageBase>(new ContentReference(model.ContentId), CultureInfo.GetCultureInfo(model.LanguageName)), false))
                     {
                         store.Delete(model);
                         sent++;

@@ -17,6 +17,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             get { return (int)Visibility; }
             set { Visibility = (Visibility)value; }
         }
+        [XmlIgnore]
         public Visibility Visibility { get; set; }
 
         [XmlElement("DATABASE_ID")]

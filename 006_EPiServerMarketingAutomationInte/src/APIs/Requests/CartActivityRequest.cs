@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
 {
@@ -122,7 +123,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
 
             xml= string.Format(@"<Envelope><Body><InsertUpdateRelationalTable><TABLE_ID>{0}</TABLE_ID><ROWS><ROW>", TableId.ToString());
 
-            xml += string.Format(@"<COLUMN name=""EMAIL""><![CDATA[{0}]]></COLUMN>", "");
+            xml += string.Format(@"<COLUMN name=""EMAIL""><![CDATA[{0}]]></COLUMN>", Email);
             xml += string.Format(@"<COLUMN name=""LineItemId""><![CDATA[{0}]]></COLUMN>", LineItemId);
             xml += string.Format(@"<COLUMN name=""OrderFormId""><![CDATA[{0}]]></COLUMN>", OrderFormId);
             xml += string.Format(@"<COLUMN name=""OrderGroupId""><![CDATA[{0}]]></COLUMN>", OrderGroupId);
@@ -130,19 +131,19 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             xml += string.Format(@"<COLUMN name=""CatalogNode""><![CDATA[{0}]]></COLUMN>", CatalogNode);
             xml += string.Format(@"<COLUMN name=""ParentCatalogEntryId""><![CDATA[{0}]]></COLUMN>", ParentCatalogEntryId);
             xml += string.Format(@"<COLUMN name=""CatalogEntryId""><![CDATA[{0}]]></COLUMN>", CatalogEntryId);
-            xml += string.Format(@"<COLUMN name=""Quantity""><![CDATA[{0}]]></COLUMN>", Quantity.ToString("f0"));
-            xml += string.Format(@"<COLUMN name=""PlacedPrice""><![CDATA[{0}]]></COLUMN>", PlacedPrice);
-            xml += string.Format(@"<COLUMN name=""ListPrice""><![CDATA[{0}]]></COLUMN>", ListPrice);
-            xml += string.Format(@"<COLUMN name=""LineItemDiscountAmount""><![CDATA[{0}]]></COLUMN>", LineItemDiscountAmount);
-            xml += string.Format(@"<COLUMN name=""ExtendedPrice""><![CDATA[{0}]]></COLUMN>", ExtendedPrice);
+            xml += string.Format(@"<COLUMN name=""Quantity""><![CDATA[{0}]]></COLUMN>", Quantity.ToString("f0", CultureInfo.InvariantCulture));
+            xml += string.Format(CultureInfo.InvariantCulture, @"<COLUMN name=""PlacedPrice""><![CDATA[{0}]]></COLUMN>", PlacedPrice);
+            xml += string.Format(CultureInfo.InvariantCulture, @"<COLUMN name=""ListPrice""><![CDATA[{0}]]></COLUMN>", ListPrice);
+            xml += string.Format(CultureInfo.InvariantCulture, @"<COLUMN name=""LineItemDiscountAmount""><![CDATA[{0}]]></COLUMN>", LineItemDiscountAmount);
+            xml += string.Format(CultureInfo.InvariantCulture, @"<COLUMN name=""ExtendedPrice""><![CDATA[{0}]]></COLUMN>", ExtendedPrice);
             xml += string.Format(@"<COLUMN name=""Description""><![CDATA[{0}]]></COLUMN>", Description);
             xml += string.Format(@"<COLUMN name=""Status""><![CDATA[{0}]]></COLUMN>", Status);
             xml += string.Format(@"<COLUMN name=""DisplayName""><![CDATA[{0}]]></COLUMN>", DisplayName);
 
-            xml += string.Format(@"<COLUMN name=""SP_ID""><![CDATA[{0}]]></COLUMN>", "YOUR_SP_ID");
-            xml += string.Format(@"<COLUMN name=""ActivityDate""><![CDATA[{0}]]></COLUMN>", ActivityDate.ToShortDateString());
+            xml += string.Format(@"<COLUMN name=""SP_ID""><![CDATA[{0}]]></COLUMN>", SP_ID);
+            xml += string.Format(@"<COLUMN name=""ActivityDate""><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString("d", CultureInfo.InvariantCulture));
 
-            xml += string.Format(@"<COLUMN name=""ActivityDateTime""><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString());
+            xml += string.Format(@"<COLUMN name=""ActivityDateTime""><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString(CultureInfo.InvariantCulture));
 
             xml += string.Format(@"<COLUMN name=""ActivityType""><![CDATA[{0}]]></COLUMN>", ActivityType);
             xml += string.Format(@"<COLUMN name=""ImageUrl""><![CDATA[{0}]]></COLUMN>", ImageUrl);

@@ -17,7 +17,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
         [XmlElement("MODEL_ID")]
         public int ModelId { get; set; }
 
-        public bool ShouldSerializeContactId()
+        public bool ShouldSerializeRecipientId()
         {
             return RecipientId != 0;
         }

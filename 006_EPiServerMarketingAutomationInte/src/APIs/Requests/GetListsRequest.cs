@@ -24,7 +24,9 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             get { return (int)ListType; }
             set { ListType = (ListType)value; }
         }
+        [XmlIgnore]
         public Visibility Visibility { get; set; }
+        [XmlIgnore]
         public ListType ListType { get; set; }
 
         [XmlElement("FOLDER_ID")]

@@ -24,6 +24,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
         [XmlElement("INCLUDE_INACTIVE")]
         public bool IncludeInactive { get; set; }
 
+        [XmlElement("CREATED_DATE_RANGE")]
         public CreatedDateRange CreatedDateRange { get; set; }
 
         [XmlElement("INCLUDE_TAGS")]

@@ -1,6 +1,7 @@
 using EPiServer.MarketingAutomationIntegration.Silverpop.APIs.XMLResultModel;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
@@ -23,8 +24,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
         [XmlElement("SYNC_DATE")]
         public string SyncDateXMLHelper
         {
-            get { return SyncDate.ToString("MM/dd/yyyy HH:mm:ss"); }
-            set { SyncDate = DateTime.Parse(value); }
+            get { return SyncDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            set { SyncDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         private List<RecipientResult> _recipients;

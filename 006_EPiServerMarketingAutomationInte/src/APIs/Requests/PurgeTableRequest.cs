@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
@@ -26,7 +27,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             set
             {
                 _deleteBefore = value;
-                DeleteBeforeString = _deleteBefore.ToString("MM/dd/yyyy HH:mm:ss");
+                DeleteBeforeString = _deleteBefore.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             }
         }
 

@@ -1,8 +1,8 @@
 using EPiServer.MarketingAutomationIntegration.Silverpop.APIs.XMLResultModel;
 using EPiServer.MarketingAutomationIntegration.Helpers;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
@@ -31,9 +31,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             return "<Envelope><Body>" + xmlRaw + "</Body></Envelope>";
         }
 
-        protected void SetColumnValue(string value)
+        protected void SetColumnValue(string value, [CallerMemberName] string propertyName = null)
         {
-            var propertyName = new StackTrace().GetFrame(1).GetMethod().Name.Substring(4);
             var foundColumn = Columns.FirstOrDefault(col => col.Name == propertyName);
             if (foundColumn == null)
             {
@@ -45,9 +44,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.APIs.Requests
             }
         }
 
-        protected string GetColumnValue()
+        protected string GetColumnValue([CallerMemberName] string propertyName = null)
         {
-            var propertyName = new StackTrace().GetFrame(1).GetMethod().Name.Substring(4);
             var foundColumn = Columns.FirstOrDefault(col => col.Name == propertyName);
             return foundColumn == null ? null : foundColumn.Value;
         }

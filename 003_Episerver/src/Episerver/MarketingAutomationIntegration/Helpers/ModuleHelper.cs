@@ -167,18 +167,18 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         {
             var original = new UriBuilder();
 
-            // Get host header
-            string hostheader = request.Headers["Host"]; // Example hostheader = "www.example.com:8080"
+            // Get host header, as the request's URL holds it (or the server's name when the request has none)
+            var hostheader = request.Url; // Example hostheader = "http://www.example.com:8080/"
 
             // Split host header and port if either exist.
-            if (hostheader.Contains(":"))
+            if (!hostheader.IsDefaultPort)
             {
-                original.Host = hostheader.Split(':')[0];
-                original.Port = Convert.ToInt32(hostheader.Split(':')[1]);
+                original.Host = hostheader.Host;
+                original.Port = hostheader.Port;
             }
             else
             {
-                original.Host = hostheader;
+                original.Host = hostheader.Host;
                 original.Port = -1; // -1 means nothing was specified.
             }     
 

@@ -42,8 +42,8 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
             result = AddEngageClickTracking(result, "SPCLICK");
 
             // Modify <img> and <a href> addredd to full url
-            result = Regex.Replace(result, "<img(.*?)src=\"/", "<img$1src=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
-            result = Regex.Replace(result, "<a(.*?)href=\"/", "<a$1href=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            result = Regex.Replace(result, "<img(.*?)src=\"/(?!/)", "<img$1src=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            result = Regex.Replace(result, "<a(.*?)href=\"/(?!/)", "<a$1href=\"" + baseUrl, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             return result;
         }
 
@@ -76,6 +76,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
                 using (var httpResponse = (HttpWebResponse)res.GetResponse())
                 using (var sr = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
                 {
+                    statusCode = httpResponse.StatusCode;
                     resContent = sr.ReadToEnd();
                 }
             }

@@ -97,11 +97,11 @@ namespace Episerver.Marketing.Connector.Silverpop.Internal
                 credentials.CredentialFields.Add("DatabaseFolderId", model.DatabaseFolderId?.Trim());
             }
 
-            if (model.SelectedScriptOption.Equals(ScriptOption.DefaultScripts.ToString()))
+            if (ScriptOption.DefaultScripts.ToString().Equals(model.SelectedScriptOption))
             {
                 credentials.CredentialFields.Add("TrackingScript", model.DefaultTrackingScript);
             }
-            if (model.SelectedScriptOption.Equals(ScriptOption.CustomScripts.ToString()))
+            if (ScriptOption.CustomScripts.ToString().Equals(model.SelectedScriptOption))
             {
                 credentials.CredentialFields.Add("TrackingScript", model.CustomTrackingScript);
             }

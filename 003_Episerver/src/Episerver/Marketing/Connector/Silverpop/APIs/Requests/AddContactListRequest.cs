@@ -19,6 +19,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
             }
         }
 
+        [XmlIgnore]
         public Visibility Visibility { get; set; }
 
         [XmlElement("DATABASE_ID")]

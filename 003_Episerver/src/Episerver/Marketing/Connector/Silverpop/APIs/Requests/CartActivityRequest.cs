@@ -1,5 +1,6 @@
 using EPiServer.MarketingAutomationIntegration.Helpers;
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
@@ -66,17 +67,17 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
                    + string.Format("<COLUMN name=\"CatalogNode\"><![CDATA[{0}]]></COLUMN>", CatalogNode)
                    + string.Format("<COLUMN name=\"ParentCatalogEntryId\"><![CDATA[{0}]]></COLUMN>", ParentCatalogEntryId)
                    + string.Format("<COLUMN name=\"CatalogEntryId\"><![CDATA[{0}]]></COLUMN>", CatalogEntryId)
-                   + string.Format("<COLUMN name=\"Quantity\"><![CDATA[{0}]]></COLUMN>", Quantity.ToString("f0"))
-                   + string.Format("<COLUMN name=\"PlacedPrice\"><![CDATA[{0}]]></COLUMN>", PlacedPrice)
-                   + string.Format("<COLUMN name=\"ListPrice\"><![CDATA[{0}]]></COLUMN>", ListPrice)
-                   + string.Format("<COLUMN name=\"LineItemDiscountAmount\"><![CDATA[{0}]]></COLUMN>", LineItemDiscountAmount)
-                   + string.Format("<COLUMN name=\"ExtendedPrice\"><![CDATA[{0}]]></COLUMN>", ExtendedPrice)
+                   + string.Format("<COLUMN name=\"Quantity\"><![CDATA[{0}]]></COLUMN>", Quantity.ToString("f0", CultureInfo.InvariantCulture))
+                   + string.Format(CultureInfo.InvariantCulture, "<COLUMN name=\"PlacedPrice\"><![CDATA[{0}]]></COLUMN>", PlacedPrice)
+                   + string.Format(CultureInfo.InvariantCulture, "<COLUMN name=\"ListPrice\"><![CDATA[{0}]]></COLUMN>", ListPrice)
+                   + string.Format(CultureInfo.InvariantCulture, "<COLUMN name=\"LineItemDiscountAmount\"><![CDATA[{0}]]></COLUMN>", LineItemDiscountAmount)
+                   + string.Format(CultureInfo.InvariantCulture, "<COLUMN name=\"ExtendedPrice\"><![CDATA[{0}]]></COLUMN>", ExtendedPrice)
                    + string.Format("<COLUMN name=\"Description\"><![CDATA[{0}]]></COLUMN>", Description)
                    + string.Format("<COLUMN name=\"Status\"><![CDATA[{0}]]></COLUMN>", Status)
                    + string.Format("<COLUMN name=\"DisplayName\"><![CDATA[{0}]]></COLUMN>", DisplayName)
-                   + string.Format("<COLUMN name=\"SP_ID\"><![CDATA[{0}]]></COLUMN>", "7128134")
-                   + string.Format("<COLUMN name=\"ActivityDate\"><![CDATA[{0}]]></COLUMN>", ActivityDate.ToShortDateString())
-                   + string.Format("<COLUMN name=\"ActivityDateTime\"><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString())
+                   + string.Format("<COLUMN name=\"SP_ID\"><![CDATA[{0}]]></COLUMN>", SP_ID)
+                   + string.Format("<COLUMN name=\"ActivityDate\"><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString("d", CultureInfo.InvariantCulture))
+                   + string.Format("<COLUMN name=\"ActivityDateTime\"><![CDATA[{0}]]></COLUMN>", ActivityDate.ToString(CultureInfo.InvariantCulture))
                    + string.Format("<COLUMN name=\"ActivityType\"><![CDATA[{0}]]></COLUMN>", ActivityType)
                    + string.Format("<COLUMN name=\"ImageUrl\"><![CDATA[{0}]]></COLUMN>", ImageUrl)
                    + string.Format("<COLUMN name=\"ProductUrl\"><![CDATA[{0}]]></COLUMN>", ProductUrl)

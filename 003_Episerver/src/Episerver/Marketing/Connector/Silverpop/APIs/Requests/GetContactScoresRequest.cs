@@ -30,7 +30,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
         /// Determines of the ContactID should be serialized
         /// </summary>
         /// <returns><c>True</c> if the value is non-zero, otherwise <c>False</c></returns>
-        public bool ShouldSerializeContactId()
+        public bool ShouldSerializeRecipientId()
         {
             return RecipientId != 0;
         }

@@ -22,9 +22,11 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
 
 
         /// <summary>The visibility of the Lists</summary>
+        [XmlIgnore]
         public Visibility Visibility { get; set; }
 
         /// <summary>The types of Lists to return</summary>
+        [XmlIgnore]
         public ListType ListType { get; set; } 
 
 

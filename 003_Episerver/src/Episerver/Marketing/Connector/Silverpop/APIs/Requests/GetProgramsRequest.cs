@@ -13,6 +13,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
         [XmlElement("INCLUDE_INACTIVE")]
         public bool IncludeInactive { get; set; }
 
+        [XmlElement("CREATED_DATE_RANGE")]
         public CreatedDateRange CreatedDateRange { get; set; }
 
         [XmlElement("INCLUDE_TAGS")]

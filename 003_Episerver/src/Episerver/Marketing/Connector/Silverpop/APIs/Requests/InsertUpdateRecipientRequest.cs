@@ -2,6 +2,7 @@ using Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel;
 using EPiServer.MarketingAutomationIntegration.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
@@ -24,8 +25,8 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
         [XmlElement("SYNC_DATE")]
         public string SyncDateXMLHelper
         {
-            get { return SyncDate.ToString("MM/dd/yyyy HH:mm:ss"); }
-            set { SyncDate = DateTime.Parse(value); }
+            get { return SyncDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            set { SyncDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
         }
 
 

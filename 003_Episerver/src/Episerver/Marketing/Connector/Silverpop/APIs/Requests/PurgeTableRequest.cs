@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
@@ -29,7 +30,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
             set
             {
                 _deleteBefore = value;
-                DeleteBeforeString = _deleteBefore.ToString("MM/dd/yyyy HH:mm:ss");
+                DeleteBeforeString = _deleteBefore.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             }
         }
 

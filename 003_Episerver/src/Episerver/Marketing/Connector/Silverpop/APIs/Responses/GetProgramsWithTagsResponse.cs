@@ -30,6 +30,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Responses
 
             public class Tag
             {
+                [XmlText]
                 public string TAG { get; set; }
             }
         }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Xml.Serialization;
 
 namespace Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel
 {
@@ -7,8 +9,24 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel
     /// </summary>
     public class CreatedDateRange
     {
+        [XmlIgnore]
         public DateTime BeginDate { get; set; }
 
+        [XmlIgnore]
         public DateTime EndDate { get; set; }
+
+        [XmlElement("BEGIN_DATE")]
+        public string BeginDateXMLHelper
+        {
+            get { return BeginDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            set { BeginDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
+        }
+
+        [XmlElement("END_DATE")]
+        public string EndDateXMLHelper
+        {
+            get { return EndDate.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); }
+            set { EndDate = DateTime.Parse(value, CultureInfo.InvariantCulture); }
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
             }
 
             // Checking for the selected script option 
-            if (currentCredentials != null)
+            if (currentCredentials != null && !IsPostBack)
             {
                 var selectedScriptOption = currentCredentials.CredentialFields.ContainsKey("SelectedScriptOption")
                     ? currentCredentials.CredentialFields["SelectedScriptOption"]
@@ -200,6 +200,12 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
                         //Set event args
                         base.SaveClick();
                     }
+                    else
+                    {
+                        pErrorMessage.InnerText = LocalizationService.Current.GetString("/episerver/silverpop/admin/error_saving_config");
+                        pErrorMessage.Visible = true;
+                        pErrorMessage.Style["display"] = "block";
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -306,17 +312,17 @@ namespace Episerver.Marketing.Connector.Silverpop.Views.Admin
                 }
 
                 Object databaseFolderId = null;
-                if (currentCredentials.CredentialFields.TryGetValue("DatabaseFolderId", out databaseFolderId))
+                if (!IsPostBack && currentCredentials.CredentialFields.TryGetValue("DatabaseFolderId", out databaseFolderId))
                 {
                     txtDatabaseFolderId.Text = databaseFolderId.ToString();
                 }
 
                 Object includeallLists = null;
-                if (currentCredentials.CredentialFields.TryGetValue("IncludeAllLists", out includeallLists))
+                if (!IsPostBack && currentCredentials.CredentialFields.TryGetValue("IncludeAllLists", out includeallLists))
                 {
                     chkIncludeAllLists.Checked = bool.Parse(includeallLists.ToString());
                 }
-                else
+                else if (!IsPostBack)
                 {
                     chkIncludeAllLists.Checked = true;
                 }
