@@ -45,6 +45,8 @@ namespace Episerver.Marketing.Tests
                 Assert.Contains("the connection to Engage works", SaveSilverpopSettings(admin));
             if (page == "/cms/page") // the dynamic content written, then changed, on its editor as the editor does
                 EditDynamicContent(admin, "Welcome", "Welcome back");
+            if (addOns == "ConnectorAdmin") // a connector saved, then edited with credentials Engage refuses: the form keeps what was entered
+                Assert.Contains("value=\"34\" name=\"ConnectorControl0$txtDatabaseFolderId\"", SaveSilverpopConnector(admin, page));
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             var text = response.Headers + response.Content.ReadAsStringAsync().Result;
@@ -71,14 +73,29 @@ namespace Episerver.Marketing.Tests
                 Assert.Contains("Saved.", Post(admin, "/DynamicContent.aspx", new Dictionary<string, string> { ["ctl02$ddlDatabase"] = "0", ["ctl02$txtDroppable"] = text, ["save"] = "Save" }));
         }
 
-        /// <summary>Posts the fields to a WebForms page, with the view state of the page as it was just shown.</summary>
-        private static string Post(HttpClient admin, string path, Dictionary<string, string> fields)
+        /// <summary>Posts the fields to a WebForms page, with the view state of the page as it was just shown (or as given).</summary>
+        private static string Post(HttpClient admin, string path, Dictionary<string, string> fields, string page = null)
         {
-            var page = admin.GetStringAsync(path).Result;
+            page = page ?? admin.GetStringAsync(path).Result;
             string Hidden(string name) => Regex.Match(page, $"name=\"{name}\" id=\"{name}\" value=\"([^\"]*)\"").Groups[1].Value;
             fields["__VIEWSTATE"] = Hidden("__VIEWSTATE");
             fields["__EVENTVALIDATION"] = Hidden("__EVENTVALIDATION");
             return admin.PostAsync(path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private string SaveSilverpopConnector(HttpClient admin, string settings)
+        {
+            string PostBack(string page, Dictionary<string, string> fields) => Post(admin, settings, fields, page);
+            var connector = new Dictionary<string, string>
+            {
+                ["ConnectorControl0$uxConnectorName"] = "Engage", ["ConnectorControl0$ddlEngagePodNumber"] = "3", ["ConnectorControl0$txtDatabaseFolderId"] = "12",
+                ["ConnectorControl0$txtClientId"] = _services.Options.SilverpopClientId, ["ConnectorControl0$txtClientSecret"] = _services.Options.SilverpopClientSecret,
+                ["ConnectorControl0$txtoAuthRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ConnectorControl0$rbScriptOption"] = "NoScripts", ["ConnectorControl0$uxSave"] = "Save"
+            };
+            var edited = PostBack(PostBack(admin.GetStringAsync(settings).Result, new Dictionary<string, string>(connector)), new Dictionary<string, string> { ["ConnectorControl0$uxEdit"] = "Edit" });
+            connector["ConnectorControl0$txtClientSecret"] = "wrong-secret";
+            connector["ConnectorControl0$txtDatabaseFolderId"] = "34";
+            return PostBack(edited, connector);
         }
 
         private string Start(string addOns)

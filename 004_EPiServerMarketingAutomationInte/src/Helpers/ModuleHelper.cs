@@ -145,8 +145,8 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         {
             UriBuilder origHost = new UriBuilder();
 
-            //Read the host and optional port from the Host header of the request.
-            string xFwd = request.Headers["Host"];
+            //Read the host and optional port from the Host header of the request (without one, from the URL's authority).
+            string xFwd = request.Headers["Host"] ?? request.Url.Authority;
             if (xFwd.Contains(":"))
             {
                 origHost.Host = xFwd.Split(':')[0];

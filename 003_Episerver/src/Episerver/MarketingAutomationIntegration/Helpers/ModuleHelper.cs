@@ -167,8 +167,8 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         {
             var original = new UriBuilder();
 
-            // Get host header
-            string hostheader = request.Headers["Host"]; // Example hostheader = "www.example.com:8080"
+            // Get host header (a request without one, such as HTTP/1.0, has the URL's authority)
+            string hostheader = request.Headers["Host"] ?? request.Url.Authority; // Example hostheader = "www.example.com:8080"
 
             // Split host header and port if either exist.
             if (hostheader.Contains(":"))
