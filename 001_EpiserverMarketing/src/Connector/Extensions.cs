@@ -72,7 +72,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!DateTime.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!DateTime.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -87,7 +87,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!int.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!int.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -102,7 +102,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!float.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!float.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -117,7 +117,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!decimal.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!decimal.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -132,7 +132,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!bool.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!bool.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -147,7 +147,7 @@ namespace Episerver.Marketing.Connector
         {
             if (!item.CredentialFields.ContainsKey(fieldName))
                 return defaultValue;
-            if (!Guid.TryParse(item.CredentialFields[fieldName].ToString(), out var fieldValue))
+            if (!Guid.TryParse(item.CredentialFields[fieldName]?.ToString(), out var fieldValue))
                 return defaultValue;
 
             return fieldValue;
@@ -185,7 +185,10 @@ namespace Episerver.Marketing.Connector
         public static string GetResources()
         {
             var serializedMessages = string.Empty;
-            if (_synchronizedObjectInstanceCache.Value.TryGet("epi:ma:resources", ReadStrategy.Immediate,
+            var activeUser = ServiceLocator.Current.GetInstance<IHttpContextAccessor>()?.HttpContext.User?.Identity
+                .Name;
+            var cacheKey = "epi:ma:resources:" + ServiceLocator.Current.GetInstance<EPiServer.Shell.Profile.Internal.ICurrentUiCulture>().Get(activeUser).Name;
+            if (_synchronizedObjectInstanceCache.Value.TryGet(cacheKey, ReadStrategy.Immediate,
                 out serializedMessages))
                 return serializedMessages;
 
@@ -193,8 +196,6 @@ namespace Episerver.Marketing.Connector
                 ServiceLocator.Current.GetInstance<EPiServer.Shell.Profile.Internal.ICurrentUiCulture>());
             var packages = new Dictionary<string, object>();
             var requestedPackages = new[] {"episerver"};
-            var activeUser = ServiceLocator.Current.GetInstance<IHttpContextAccessor>()?.HttpContext.User?.Identity
-                .Name;
             foreach (var requestedPackage in requestedPackages)
             {
                 var messagesfromController = controller.GetResources(requestedPackage, activeUser);
@@ -202,7 +203,7 @@ namespace Episerver.Marketing.Connector
             }
 
             serializedMessages = JsonConvert.SerializeObject(packages);
-            _synchronizedObjectInstanceCache.Value.Insert("epi:ma:resources", serializedMessages,
+            _synchronizedObjectInstanceCache.Value.Insert(cacheKey, serializedMessages,
                 new CacheEvictionPolicy(TimeSpan.FromMinutes(20), CacheTimeoutType.Undefined));
             return serializedMessages;
         }

@@ -52,7 +52,7 @@ namespace Episerver.Marketing.Connector.Framework
             {
                 _stopSignaled = true;
                 _logger.Error("An exception occurred while running the job to fetch data from connectors", ex);
-                return "An exception occurred while running the job: " + ex.Message;
+                throw;
             }
         }
     }

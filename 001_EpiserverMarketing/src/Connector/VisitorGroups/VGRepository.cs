@@ -57,7 +57,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups
                     long dbId;
                     if (long.TryParse(DatabaseId, out dbId))
                     {
-                        ConnectorDataSource dataSource = GetDataSources(connector).First(ds => ds.Id == dbId);
+                        ConnectorDataSource dataSource = GetDataSources(connector).FirstOrDefault(ds => ds.Id == dbId);
                         EntityProfile profile = dataSource != null ? this.mcManager.GetCurrentEntity(connector, dataSource) : null;
                         if (profile != null)
                         {
@@ -178,7 +178,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups
                 case DatabaseCompareCondition.LessThan:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(columnValue) < Convert.ToDouble(Value);
+                        return Convert.ToDouble(columnValue, CultureInfo.InvariantCulture) < Convert.ToDouble(Value, CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -191,7 +191,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups
                 case DatabaseCompareCondition.LessThanOrEqualTo:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(columnValue) <= Convert.ToDouble(Value);
+                        return Convert.ToDouble(columnValue, CultureInfo.InvariantCulture) <= Convert.ToDouble(Value, CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -204,7 +204,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups
                 case DatabaseCompareCondition.GreaterThan:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(columnValue) > Convert.ToDouble(Value);
+                        return Convert.ToDouble(columnValue, CultureInfo.InvariantCulture) > Convert.ToDouble(Value, CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -217,7 +217,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups
                 case DatabaseCompareCondition.GreaterThanOrEqualTo:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(columnValue) >= Convert.ToDouble(Value);
+                        return Convert.ToDouble(columnValue, CultureInfo.InvariantCulture) >= Convert.ToDouble(Value, CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {

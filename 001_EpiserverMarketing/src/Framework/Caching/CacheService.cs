@@ -104,9 +104,10 @@ namespace Episerver.Marketing.Framework.Caching
         public virtual TResult GetOrCreate<TResult>(string key, Func<TResult> resultFactory, double absoluteCacheMinutes)
         {
             var cacheKey = BuildCacheKey(key);
-            var item = (TResult)CacheManager.Get(cacheKey);
+            var cached = CacheManager.Get(cacheKey);
+            var item = cached == null ? default(TResult) : (TResult)cached;
 
-            if (item != null)
+            if (cached != null)
             {
                 _logger.Debug("GetOrCreate: cache hit " + cacheKey);
                 return item;
@@ -353,7 +354,10 @@ namespace Episerver.Marketing.Framework.Caching
                 serializer = new XmlSerializer(broadcastResponse.GetType());
                 var content = new StringWriter();
 
-                serializer.Serialize(content, broadcastResponse);
+                lock (_lockKey)
+                {
+                    serializer.Serialize(content, broadcastResponse);
+                }
 
                 Event.Get(CacheEventType.GetCacheKeys).Raise(Guid.NewGuid(), content.ToString());
 

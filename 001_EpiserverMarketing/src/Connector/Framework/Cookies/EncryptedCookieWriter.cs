@@ -24,7 +24,7 @@ namespace Episerver.Marketing.Connector.Framework.Cookies
         /// <param name="sessionCookie">Indicates whether the cookie should be a session cookie.</param>
         public override void Write(string cookie, string value, bool sessionCookie = false)
         {
-            base.Write(cookie, _encryptionService.Encrypt(cookie, value), false);
+            base.Write(cookie, _encryptionService.Encrypt(cookie, value), sessionCookie);
         }
     }
 }

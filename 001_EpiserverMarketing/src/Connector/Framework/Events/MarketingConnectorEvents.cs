@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using EPiServer.ServiceLocation;
@@ -134,7 +135,7 @@ namespace Episerver.Marketing.Connector.Framework.Events
             }
         }
 
-        private readonly Dictionary<string, object> _eventKeys = new Dictionary<string, object>();
+        private readonly ConcurrentDictionary<string, object> _eventKeys = new ConcurrentDictionary<string, object>();
 
         //this will only need to run twice on first time and then the rest of the time is only read thread locks
         private object GetEventKey(string stringKey)

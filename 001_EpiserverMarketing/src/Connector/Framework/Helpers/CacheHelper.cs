@@ -191,7 +191,11 @@ namespace Episerver.Marketing.Connector.Framework.Helpers
             }
             else if (policy.AbsoluteExpiration.HasValue)
             {
-                evictionPolicy = new CacheEvictionPolicy(new TimeSpan(policy.AbsoluteExpiration.Value.Hour, policy.AbsoluteExpiration.Value.Minute, policy.AbsoluteExpiration.Value.Second), CacheTimeoutType.Absolute);
+                evictionPolicy = new CacheEvictionPolicy(policy.AbsoluteExpiration.Value - DateTimeOffset.Now, CacheTimeoutType.Absolute);
+            }
+            else if (policy.AbsoluteExpirationRelativeToNow.HasValue)
+            {
+                evictionPolicy = new CacheEvictionPolicy(policy.AbsoluteExpirationRelativeToNow.Value, CacheTimeoutType.Absolute);
             }
 
             _epiCache.Insert(key, value, evictionPolicy);

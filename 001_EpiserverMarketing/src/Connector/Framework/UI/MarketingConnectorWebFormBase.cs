@@ -216,7 +216,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
                 newConnector.InstanceId = Guid.NewGuid();
 
                 TControl uxControl = GetNewControl(newConnector, "ConnectorControl0");
-                if (GetConnectorList().FindAll(con => con.Id == connector.Id).Count == 0)
+                if (GetConnectorList().FindAll(con => con.Id == newConnector.Id).Count == 0)
                 {
                     uxControl.SetButtonStates(false, true, false);
                     uxAdd.Enabled = false;

@@ -58,7 +58,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                     long dbId;
                     if (long.TryParse(DatabaseId, out dbId))
                     {
-                        var db = GetDataSources(connector).First(ds => ds.Id == dbId);
+                        var db = GetDataSources(connector).FirstOrDefault(ds => ds.Id == dbId);
                         var entity = db != null ? _mcManager.GetCurrentEntity(connector, db) : null;
 
                         if (entity != null)
@@ -187,7 +187,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                 case DatabaseCompareCondition.LessThan:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(val) < Convert.ToDouble(Value);
+                        return Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture) < Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -202,7 +202,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                 case DatabaseCompareCondition.LessThanOrEqualTo:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(val) <= Convert.ToDouble(Value);
+                        return Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture) <= Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -217,7 +217,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                 case DatabaseCompareCondition.GreaterThan:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(val) > Convert.ToDouble(Value);
+                        return Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture) > Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {
@@ -232,7 +232,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                 case DatabaseCompareCondition.GreaterThanOrEqualTo:
                     if (IsNumeric(column.Value) && IsNumeric(Value))
                     {
-                        return Convert.ToDouble(val) >= Convert.ToDouble(Value);
+                        return Convert.ToDouble(val, System.Globalization.CultureInfo.InvariantCulture) >= Convert.ToDouble(Value, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else if (IsDateTime(column.Value) && IsDateTime(Value))
                     {

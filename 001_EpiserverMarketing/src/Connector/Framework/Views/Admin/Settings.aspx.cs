@@ -84,11 +84,11 @@ namespace Episerver.Marketing.Connector.Framework.Views.Admin
                     {
                         chkEnableFormsAutofill.Checked = this.globalSettings.EnableFormAutoFill;
                         chkHideSubmissionError.Checked = this.globalSettings.HideSubmissionError;
+                        uxFormSubmissionFailureMessage.Text = globalSettings.FormSubmissionFailureMessage;
 
                         if (!chkHideSubmissionError.Checked)
                         {
                             divFailureMessage.Attributes["style"] = "display:block";
-                            uxFormSubmissionFailureMessage.Text = globalSettings.FormSubmissionFailureMessage;
                         }
                         else 
                         {
