@@ -159,7 +159,7 @@ namespace WebFormsSite
                 var link = repository.Save(page, request.Form["publish"] != null ? SaveAction.Publish : SaveAction.Save, AccessLevel.NoAccess);
                 var saved = repository.Get<PageData>(link);
                 return string.Format("<p id=\"saved\">Page {0} saved ({1})</p><dl>{2}</dl>", link, saved.Status,
-                    string.Concat(saved.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).Select(p => string.Format("<dt>{0}</dt><dd>{1}</dd>", p.Name, HttpUtility.HtmlEncode(p.GetValue(saved))))));
+                    string.Concat(saved.GetType().GetProperties().Select(p => string.Format("<dt>{0}</dt><dd>{1}</dd>", p.Name, HttpUtility.HtmlEncode(p.GetValue(saved))))));
             }
             catch (ValidationException e)
             {

@@ -30,12 +30,14 @@ namespace Episerver.Marketing.Tests
                 Directory.Delete(_folder, true);
         }
 
-        [Theory] // A6 (the provider's settings control in MAI's admin page), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie), P2 (the mailing page's profile source editor), A4 (the personalization editor)
+        [Theory] // A6 (the provider's settings control in MAI's admin page), C9 (the connectors' global settings), S2 (the Silverpop connector's admin page), P3 (?sp_guid= sets the tracking cookie), P2 (the mailing page's profile source editor), A4 (the personalization editor), K3 (the SOAP test page)
         [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx", "name=\"ctl02$txtEndpoint\"")]
+        [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector/Views/Admin/Settings.aspx", "value=\"Please try again.\"")]
         [InlineData("ConnectorAdmin", "/EPiServer/Episerver.Marketing.Connector.Silverpop/Views/Admin/Settings.aspx", "name=\"ConnectorControl0$txtoAuthRefreshToken\"")]
         [InlineData("MaiSilverpop", "/EPiServer/EPiServer.MarketingAutomationIntegration/Views/Admin/Settings.aspx?sp_guid=0f8fad5b-d9cb-469f-a165-70867728950e", "com.silverpop.iMAWebCookie=0f8fad5b-d9cb-469f-a165-70867728950e", "name=\"ctl02$txtRefreshToken\"")]
         [InlineData("MaiSilverpop", "/cms/mailingpage", "<option value=\"6002\">")]
         [InlineData("MaiMarketo", "/cms/page", "<div class=\"dynamiccontent\">Welcome back</div>")]
+        [InlineData("MaiMarketo", "/EPiServer/EPiServer.MarketingAutomationIntegration.Marketo/Views/Marketo/Admin/SOAPAPITest.aspx", "name=\"cboSourceRequestCampaign\"")]
         public void Site_ServesAPageOfEachAddOnSet(string addOns, string page, params string[] expected)
         {
             var url = Start(addOns);
@@ -45,7 +47,19 @@ namespace Episerver.Marketing.Tests
                 Assert.Contains("the connection to Engage works", SaveSilverpopSettings(admin));
             if (page == "/cms/page") // the dynamic content written, then changed, on its editor as the editor does
                 EditDynamicContent(admin, "Welcome", "Welcome back");
-            if (addOns == "ConnectorAdmin") // a connector saved, then edited with credentials Engage refuses: the form keeps what was entered
+            if (page.EndsWith("SOAPAPITest.aspx")) // a campaign requested, by id and by name, from the source chosen beside it, not the campaign list's
+            {
+                Assert.Contains("connections work", SaveMarketoSettings(admin));
+                foreach (var button in new[] { "btnRequestCampaign", "btnRequestCampaignByName" })
+                    Assert.Contains("<p id=\"pRequestCampaign\">True", Post(admin, page, new Dictionary<string, string>
+                    {
+                        ["cboSource"] = "SALES", ["cboSourceRequestCampaign"] = "MKTOWS", ["txtLeadListRequestCampaign"] = "IDNUM:1", ["txtRequestCampaignId"] = "3001",
+                        ["txtRequestCampaignName"] = "Send Welcome Email", ["txtRequestCampaignProgramName"] = "Newsletter Program", [button] = "Request campaign"
+                    }));
+            }
+            if (page.EndsWith("Connector/Views/Admin/Settings.aspx")) // a failure message saved with the errors hidden is shown back
+                Post(admin, page, new Dictionary<string, string> { ["chkHideSubmissionError"] = "on", ["uxFormSubmissionFailureMessage"] = "Please try again.", ["uxSave"] = "Save" });
+            if (page.Contains("Connector.Silverpop")) // a connector saved, then edited with credentials Engage refuses: the form keeps what was entered
                 Assert.Contains("value=\"34\" name=\"ConnectorControl0$txtDatabaseFolderId\"", SaveSilverpopConnector(admin, page));
             var response = admin.GetAsync(page).Result;
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
@@ -61,14 +75,16 @@ namespace Episerver.Marketing.Tests
             ["ctl02$txtRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ctl02$rblScriptOption"] = "DefaultScripts", ["ctl02$btnSave"] = "Save"
         });
 
+        private string SaveMarketoSettings(HttpClient admin) => Post(admin, MaiSettings, new Dictionary<string, string>
+        {
+            ["ctl02$txtEndpoint"] = _services.MarketoRestUrl, ["ctl02$txtClientId"] = _services.Options.MarketoClientId, ["ctl02$txtClientSecret"] = _services.Options.MarketoClientSecret,
+            ["ctl02$txtEndpointUrl"] = _services.MarketoSoapUrl, ["ctl02$txtUserId"] = _services.Options.SoapUserId, ["ctl02$txtEncryptionKey"] = _services.Options.SoapEncryptionKey,
+            ["ctl02$trackingCode"] = "optNoTrackingCode", ["ctl02$btnSave"] = "Save"
+        });
+
         private void EditDynamicContent(HttpClient admin, params string[] texts)
         {
-            Assert.Contains("connections work", Post(admin, MaiSettings, new Dictionary<string, string>
-            {
-                ["ctl02$txtEndpoint"] = _services.MarketoRestUrl, ["ctl02$txtClientId"] = _services.Options.MarketoClientId, ["ctl02$txtClientSecret"] = _services.Options.MarketoClientSecret,
-                ["ctl02$txtEndpointUrl"] = _services.MarketoSoapUrl, ["ctl02$txtUserId"] = _services.Options.SoapUserId, ["ctl02$txtEncryptionKey"] = _services.Options.SoapEncryptionKey,
-                ["ctl02$trackingCode"] = "optNoTrackingCode", ["ctl02$btnSave"] = "Save"
-            }));
+            Assert.Contains("connections work", SaveMarketoSettings(admin));
             foreach (var text in texts)
                 Assert.Contains("Saved.", Post(admin, "/DynamicContent.aspx", new Dictionary<string, string> { ["ctl02$ddlDatabase"] = "0", ["ctl02$txtDroppable"] = text, ["save"] = "Save" }));
         }
