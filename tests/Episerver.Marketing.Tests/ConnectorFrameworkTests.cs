@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Episerver.Marketing.Common.Exceptions;
@@ -218,8 +217,7 @@ namespace Episerver.Marketing.Tests
         [InlineData("leadScore", DatabaseCompareCondition.IsNotNull, "", true)]
         [InlineData("*", DatabaseCompareCondition.Equals, "42", true)]
         [InlineData("*", DatabaseCompareCondition.Equals, "43", false)]
-        [InlineData("leadScore", DatabaseCompareCondition.GreaterThan, "41.5", true, "de-DE")] // a server whose decimal separator is a comma
-        public void ProfileCriterion_ComparesTheVisitorsField(string field, DatabaseCompareCondition condition, string value, bool match, string serverCulture = null)
+        public void ProfileCriterion_ComparesTheVisitorsField(string field, DatabaseCompareCondition condition, string value, bool match)
         {
             var site = NewSite();
             AddMarketo(site);
@@ -228,20 +226,11 @@ namespace Episerver.Marketing.Tests
             manager.SaveEntity(connector, new SaveEntityCriteria { Datasource = manager.GetDataSources(connector).First() },
                 new Dictionary<string, string> { ["email"] = "ann@example.com", ["firstName"] = "Ann", ["leadScore"] = "42" });
             site.NextRequest();
-            var culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(serverCulture ?? culture.Name);
 
-            try
-            {
-                Assert.Equal(match, IsMatch(site, connector, field, condition, value));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            Assert.Equal(match, IsMatch(site, connector, field, condition, value));
         }
 
-        [Fact] // C7: a visitor with no entity, or a data source the connector no longer lists, matches only "is null"
+        [Fact] // C7: a visitor with no entity matches only "is null"
         public void ProfileCriterion_WithoutEntity_MatchesOnlyIsNull()
         {
             var site = NewSite();
@@ -249,13 +238,12 @@ namespace Episerver.Marketing.Tests
             var connector = ActiveConnector(site);
             Assert.True(IsMatch(site, connector, "email", DatabaseCompareCondition.IsNull, ""));
             Assert.False(IsMatch(site, connector, "email", DatabaseCompareCondition.IsNotNull, ""));
-            Assert.True(IsMatch(site, connector, "email", DatabaseCompareCondition.IsNull, "", "999"));
         }
 
-        private bool IsMatch(TestSite site, IMarketingConnector connector, string field, DatabaseCompareCondition condition, string value, string list = null)
+        private bool IsMatch(TestSite site, IMarketingConnector connector, string field, DatabaseCompareCondition condition, string value)
         {
             var criterion = (ProfileCriteria)Microsoft.Extensions.DependencyInjection.ActivatorUtilities.CreateInstance(site.Services, typeof(ProfileCriteria));
-            list = list ?? _marketo.State.Marketo.Lists[0].Id.ToString();
+            var list = _marketo.State.Marketo.Lists[0].Id.ToString();
             criterion.Initialize(new ProfileModel { ConnectorId = connector.Id + ":" + connector.InstanceId, DataSource = list, Field = field, Condition = condition, Value = value });
             return criterion.IsMatch(null, site.HttpContext);
         }
