@@ -101,17 +101,16 @@ namespace Episerver.Marketing.Tests
 
         private string SaveSilverpopConnector(HttpClient admin, string settings)
         {
-            string PostBack(string page, Dictionary<string, string> fields) => Post(admin, settings, fields, page);
             var connector = new Dictionary<string, string>
             {
                 ["ConnectorControl0$uxConnectorName"] = "Engage", ["ConnectorControl0$ddlEngagePodNumber"] = "3", ["ConnectorControl0$txtDatabaseFolderId"] = "12",
                 ["ConnectorControl0$txtClientId"] = _services.Options.SilverpopClientId, ["ConnectorControl0$txtClientSecret"] = _services.Options.SilverpopClientSecret,
                 ["ConnectorControl0$txtoAuthRefreshToken"] = _services.Options.SilverpopRefreshToken, ["ConnectorControl0$rbScriptOption"] = "NoScripts", ["ConnectorControl0$uxSave"] = "Save"
             };
-            var edited = PostBack(PostBack(admin.GetStringAsync(settings).Result, new Dictionary<string, string>(connector)), new Dictionary<string, string> { ["ConnectorControl0$uxEdit"] = "Edit" });
+            var edited = Post(admin, settings, new Dictionary<string, string> { ["ConnectorControl0$uxEdit"] = "Edit" }, Post(admin, settings, new Dictionary<string, string>(connector)));
             connector["ConnectorControl0$txtClientSecret"] = "wrong-secret";
             connector["ConnectorControl0$txtDatabaseFolderId"] = "34";
-            return PostBack(edited, connector);
+            return Post(admin, settings, connector, edited);
         }
 
         private string Start(string addOns)
