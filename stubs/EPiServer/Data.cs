@@ -176,12 +176,6 @@ namespace EPiServer.Data.Dynamic
     [AttributeUsage(AttributeTargets.Property)]
     public class EPiServerIgnoreDataMemberAttribute : Attribute { }
 
-    /// <summary>The identity of an item the store saved.</summary>
-    public class DynamicDataStoreItem : Identity
-    {
-        public DynamicDataStoreItem(Guid externalId) : base(externalId) { }
-    }
-
     public abstract class DynamicDataStoreFactory
     {
         public static DynamicDataStoreFactory Instance => ServiceLocator.Current.GetInstance<DynamicDataStoreFactory>();
@@ -211,10 +205,10 @@ namespace EPiServer.Data.Dynamic
             LoadAll<T>().Where(o => parameters.All(p => Equals(typeof(T).GetProperty(p.Key)?.GetValue(o), p.Value)));
 
         /// <summary>Saves the item under its own identity, or a new one.</summary>
-        public DynamicDataStoreItem Save(object value) =>
+        public Identity Save(object value) =>
             Save(value, (value as IDynamicData)?.Id ?? Identity.NewIdentity());
 
-        public abstract DynamicDataStoreItem Save(object value, Identity id);
+        public abstract Identity Save(object value, Identity id);
 
         public abstract void Delete(Identity id);
 
@@ -309,7 +303,7 @@ namespace EPiServer.Data.Dynamic.Internal
             return items;
         }
 
-        public override DynamicDataStoreItem Save(object value, Identity id)
+        public override Identity Save(object value, Identity id)
         {
             if (value is IDynamicData data)
                 data.Id = id;
@@ -319,7 +313,7 @@ namespace EPiServer.Data.Dynamic.Internal
                 _factory.Database.CreateParameter("type", value.GetType().AssemblyQualifiedName),
                 _factory.Database.CreateParameter("data", JsonConvert.SerializeObject(value, Settings)),
                 _factory.Database.CreateParameter("created", DateTime.UtcNow));
-            return new DynamicDataStoreItem(id.ExternalId);
+            return new Identity(id.ExternalId);
         }
 
         public override void Delete(Identity id) =>

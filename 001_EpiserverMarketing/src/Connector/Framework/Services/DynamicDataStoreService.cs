@@ -1,3 +1,4 @@
+using EPiServer.Data;
 using EPiServer.Data.Dynamic;
 using System;
 using System.Collections.Generic;
@@ -80,7 +81,7 @@ namespace Episerver.Marketing.Connector.Framework.Services
                 store = _ddsInstance.CreateStore(storeName, data.GetType());
             }
 
-            DynamicDataStoreItem savedData = store.Save(data);
+            Identity savedData = store.Save(data);
 
             return savedData.ExternalId;
         }
