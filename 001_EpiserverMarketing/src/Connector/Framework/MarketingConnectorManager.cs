@@ -80,18 +80,18 @@ namespace Episerver.Marketing.Connector.Framework
         public List<IMarketingConnector> GetConnectors()
         {
             //Check Cache first
-            List<IMarketingConnector> findMarketingConnectors = _cacheHelper.GetCachedValue(installedConnectorCacheKey) as List<IMarketingConnector>;
+            List<IMarketingConnector> installedConnectors = _cacheHelper.GetCachedValue(installedConnectorCacheKey) as List<IMarketingConnector>;
 
             //If not in cache, then search for installed connectors
-            if (findMarketingConnectors == null)
+            if (installedConnectors == null)
             {
-                IEnumerable<Type> cMarketingConnectors = _reflectionHelper.GetImplementations(typeof(IMarketingConnector));
-                findMarketingConnectors = _reflectionHelper.GetInstances<IMarketingConnector>(cMarketingConnectors);
-                _cacheHelper.SetCacheValue(installedConnectorCacheKey, findMarketingConnectors);
-                _marketingConnectorEvents.RaiseMarketingConnectorEvent("CachedConnectorsEvent", new ActiveConnectorEventArgs { ActiveConnectors = findMarketingConnectors });
+                IEnumerable<Type> connectorTypes = _reflectionHelper.GetImplementations(typeof(IMarketingConnector));
+                installedConnectors = _reflectionHelper.GetInstances<IMarketingConnector>(connectorTypes);
+                _cacheHelper.SetCacheValue(installedConnectorCacheKey, installedConnectors);
+                _marketingConnectorEvents.RaiseMarketingConnectorEvent("CachedConnectorsEvent", new ActiveConnectorEventArgs { ActiveConnectors = installedConnectors });
             }
 
-            return findMarketingConnectors;
+            return installedConnectors;
         }
 
         /// <inheritdoc />
@@ -231,17 +231,17 @@ namespace Episerver.Marketing.Connector.Framework
                 activeConnectors = new List<IMarketingConnector>();
                 if (activeConnectorData != null)
                 {
-                    foreach (KeyValuePair<string, object> responsiveConnector in activeConnectorData.ActiveConnectors)
+                    foreach (KeyValuePair<string, object> connectorEntry in activeConnectorData.ActiveConnectors)
                     {
-                        Guid activeConnectorId = Guid.Parse(responsiveConnector.Key.Split(':')[1]);
-                        Guid activeConnectorInstanceId = Guid.Parse(responsiveConnector.Key.Split(':')[0]);
+                        Guid activeConnectorId = Guid.Parse(connectorEntry.Key.Split(':')[1]);
+                        Guid activeConnectorInstanceId = Guid.Parse(connectorEntry.Key.Split(':')[0]);
                         IMarketingConnector installedConnector = installedConnectors.Find(mc => mc.Id == activeConnectorId);
 
                         if (installedConnector != null)
                         {
                             IMarketingConnector activeConnectorInstance = _reflectionHelper.GetInstance<IMarketingConnector>(installedConnector.GetType());
                             activeConnectorInstance.InstanceId = activeConnectorInstanceId;
-                            activeConnectorInstance.Name = responsiveConnector.Value.ToString();
+                            activeConnectorInstance.Name = connectorEntry.Value.ToString();
                             activeConnectors.Add(activeConnectorInstance);
                         }
                     }
@@ -260,11 +260,11 @@ namespace Episerver.Marketing.Connector.Framework
         /// <summary>
         /// Gets the Connector Credential Store Data for a specific Id
         /// </summary>
-        /// <param name="instanceId">The Id string</param>
+        /// <param name="identifier">The Id string</param>
         /// <returns>Credential Store data</returns>
-        private ConnectorCredentialStoreData GetConnectorStoreCredentials(string instanceId)
+        private ConnectorCredentialStoreData GetConnectorStoreCredentials(string identifier)
         {
-            return _dataStoreService.GetAllData<ConnectorCredentialStoreData>(MAICredentialsStoreName).FirstOrDefault(csd => GetCredentialIdentifier(csd) == instanceId);
+            return _dataStoreService.GetAllData<ConnectorCredentialStoreData>(MAICredentialsStoreName).FirstOrDefault(csd => GetCredentialIdentifier(csd) == identifier);
         }
         #endregion
 
