@@ -235,9 +235,9 @@ namespace Episerver.Marketing.Connector.Framework.UI
 
             if (proposedName.Trim() != GetCurrentConnectorName().Trim())
             {
-                MarketingConnectorManager cMan = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
+                MarketingConnectorManager mgr = ServiceLocator.Current.GetInstance<MarketingConnectorManager>();
                 // if not empty, then check to see if there are any matching connecter names
-                if (cMan.GetActiveConnectors().FindIndex(con => con.Name == proposedName.Trim()) != -1)
+                if (mgr.GetActiveConnectors().FindIndex(con => con.Name == proposedName.Trim()) != -1)
                 {
                     errorString = LocalizationService.Current.GetString("/EPiServer/marketing/connectors/common/uniquenameerror");
                     isValid = false;

@@ -52,7 +52,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
             List<IMarketingConnector> connectors = GetConnectorList();
             int iControlCount = connectors.Count;
 
-            bool doesControlCountExist = string.IsNullOrEmpty(Request.Cookies[".MaiTotalControlCount"]?.Value);
+            bool isControlCountEmpty = string.IsNullOrEmpty(Request.Cookies[".MaiTotalControlCount"]?.Value);
 
             // If this is a post back, we want to reference the control count cookie in our update methods
             // Otherwise, set the control count cookie to zero
@@ -61,7 +61,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
                 Response.Cookies[".MaiTotalControlCount"].Value = "";
 
                 // Ensure to clear out any existing request cookies, if they exist
-                if (!doesControlCountExist)
+                if (!isControlCountEmpty)
                 {
                     Request.Cookies[".MaiTotalControlCount"].Value = "";
                 }
@@ -71,7 +71,7 @@ namespace Episerver.Marketing.Connector.Framework.UI
             {
                 // Set the control count to what is indicated in our cookie. This indicates our
                 // true total number of controls, and we will iterate to add the missing ones
-                if (!doesControlCountExist)
+                if (!isControlCountEmpty)
                 {
                     iControlCount = int.Parse(Request.Cookies[".MaiTotalControlCount"].Value);
                 }
