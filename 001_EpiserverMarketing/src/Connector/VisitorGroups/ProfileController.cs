@@ -53,12 +53,12 @@ namespace Episerver.Marketing.Connector.VisitorGroups
         public JsonDataResult GetDatabaseColumnRecords([FromQuery] string connectorId, [FromQuery] string databaseId)
         {
             JsonDataResult result = null;
-            var attributes = _vgRepo.GetConnectorFields(connectorId, databaseId);
-            if (attributes != null)
+            var fields = _vgRepo.GetConnectorFields(connectorId, databaseId);
+            if (fields != null)
             {
                 var columnData = new List<SelectListItem>();
 
-                foreach (Field field in attributes)
+                foreach (Field field in fields)
                 {
                     if (!columnData.Any(x => x.Value.Equals(field.Name)))
                     {

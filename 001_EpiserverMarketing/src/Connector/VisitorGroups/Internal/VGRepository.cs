@@ -69,8 +69,8 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
                             }
                             else // just one field, get first match
                             {
-                                var fields = entity.Fields.FirstOrDefault(f => f.Key == Field);
-                                matched = CompareData(new KeyValuePair<string, object>(fields.Key, fields.Value), CompareCondition, Value);
+                                var field = entity.Fields.FirstOrDefault(f => f.Key == Field);
+                                matched = CompareData(new KeyValuePair<string, object>(field.Key, field.Value), CompareCondition, Value);
                             }
                         }
                         else
@@ -114,9 +114,9 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
         }
 
         ///<inheritdoc/>
-        public IMarketingConnector GetConnectorFromId(string theIdSet)
+        public IMarketingConnector GetConnectorFromId(string identifier)
         {
-            var ids = theIdSet.Split(idSeparator);
+            var ids = identifier.Split(idSeparator);
             string connectorId = ids[0];
             string connectorInstanceId = ids[1];
             return GetConnectors().FirstOrDefault(c => c.Id.ToString() == connectorId && c.InstanceId.ToString() == connectorInstanceId);
@@ -129,14 +129,14 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
         }
 
         ///<inheritdoc/>
-        public List<ConnectorDataSource> GetDataSources(IMarketingConnector theConnector)
+        public List<ConnectorDataSource> GetDataSources(IMarketingConnector connector)
         {
             List<ConnectorDataSource> dsList = new List<ConnectorDataSource>();
 
             try
             {
                 // Gettings datasources 
-                dsList = GetDataSourcesValidForVisitorGroups(theConnector);
+                dsList = GetDataSourcesValidForVisitorGroups(connector);
 
                 // Getting targets 
                 var targetList = GetSubmissionTargetsFromDataSources(dsList);
@@ -147,7 +147,7 @@ namespace Episerver.Marketing.Connector.VisitorGroups.Internal
             catch (Exception ex)
             {
                 dsList = new List<ConnectorDataSource>();
-                _logger.Error("Failed to get datasources from connector " + theConnector.Name, ex);
+                _logger.Error("Failed to get datasources from connector " + connector.Name, ex);
             }
 
             return dsList;
