@@ -48,7 +48,7 @@ namespace Episerver.Marketing.Connector.Framework.SchemaUpdater
             try
             {
                 bool tableFound = false;
-                string validValue = "0.0.0";
+                string storedVersion = "0.0.0";
 
                 tableFound = _databaseHandler.Execute(
                     delegate
@@ -60,7 +60,7 @@ namespace Episerver.Marketing.Connector.Framework.SchemaUpdater
                 {
                     try
                     {
-                        validValue = _databaseHandler.Execute(
+                        storedVersion = _databaseHandler.Execute(
                         delegate
                         {
                             return _databaseHandler.GetScalar(
@@ -75,10 +75,10 @@ namespace Episerver.Marketing.Connector.Framework.SchemaUpdater
                     }
                 }
 
-                Version databaseValidationCheckValue = new Version(validValue);
+                Version databaseVersion = new Version(storedVersion);
                 Version currentApplicationVersion = new Version(Version);
 
-                if (tableFound == true && validValue == Version)
+                if (tableFound == true && storedVersion == Version)
                 {
                     return new SchemaStatus()
                     {
@@ -91,7 +91,7 @@ namespace Episerver.Marketing.Connector.Framework.SchemaUpdater
                 {
                     ConnectionStringOption = (ConnectionStringOptions)connectionString,
                     ApplicationRequiredVersion = currentApplicationVersion,
-                    DatabaseVersion = databaseValidationCheckValue
+                    DatabaseVersion = databaseVersion
                 };
             }
             catch (Exception e)
