@@ -198,8 +198,7 @@ namespace Episerver.Marketing.Connector
             var requestedPackages = new[] {"episerver"};
             foreach (var requestedPackage in requestedPackages)
             {
-                var messagesfromController = controller.GetResources(requestedPackage, activeUser);
-                packages[requestedPackage] = messagesfromController;
+                packages[requestedPackage] = controller.GetResources(requestedPackage, activeUser);
             }
 
             serializedMessages = JsonConvert.SerializeObject(packages);

@@ -50,8 +50,7 @@ namespace Episerver.Marketing.Connector.Framework.Services
             {
                 if (!string.IsNullOrWhiteSpace(data))
                 {
-                    string temp = data.Replace(EncryptionPrefix, "");
-                    result = _epFactory.GetEncrytpionProvider(id).Decrypt(temp);
+                    result = _epFactory.GetEncrytpionProvider(id).Decrypt(data.Replace(EncryptionPrefix, ""));
                 }
             }
             catch (Exception e)
@@ -72,9 +71,7 @@ namespace Episerver.Marketing.Connector.Framework.Services
         {
             var log = EPiServer.Logging.LogManager.GetLogger(typeof(EncryptionService));
 
-            string logInfo = string.Empty;
-            logInfo = string.Format("{0}: {1}", providerName, ex.Message);
-            log.Error(logInfo, ex);
+            log.Error(string.Format("{0}: {1}", providerName, ex.Message), ex);
 
         }
     }

@@ -49,7 +49,7 @@ namespace Episerver.Marketing.Connector.Internal.Controllers
         public ActionResult GetLocalizationResource(string typeName)
         {   
             var resources = GetResources(typeName,this.ControllerContext.HttpContext.User.Identity.Name);
-            return this.Content(JsonConvert.SerializeObject((object)resources), "application/json");
+            return this.Content(JsonConvert.SerializeObject(resources), "application/json");
         }
         
         /// <summary>
