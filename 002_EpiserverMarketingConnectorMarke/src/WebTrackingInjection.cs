@@ -45,9 +45,9 @@ namespace Episerver.Marketing.Connector.Marketo
                 }
 
                 // See if they are one of our picker type idkeep is only appended by the marketing web tracking page picker
-                if (_httpContextAccessor.HttpContext.Request.Query.TryGetValue("idkeep", out var header))
+                if (_httpContextAccessor.HttpContext.Request.Query.TryGetValue("idkeep", out var idKeep))
                 {
-                    return header.Equals("true");
+                    return idKeep.Equals("true");
                 }
             }
 
