@@ -55,8 +55,8 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
 
         private static readonly ILogger _log = LogManager.GetLogger(typeof(MarketoErrorRetryPolicy));
 
-        private bool HasErrorResponse<TResult>(RESTAPIError x)
-                => _detectErrors.Contains(x.Code.ToString());
+        private bool HasErrorResponse(RESTAPIError error)
+                => _detectErrors.Contains(error.Code.ToString());
 
         /// <summary>
         /// Executes an async task and backoff if has error response.
@@ -78,7 +78,7 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
                     var apiResponse = JObject.Parse(response).ToObject<RESTAPIResponse<TResult>>();
 
                     // Detect errors
-                    if (apiResponse.Errors != null && apiResponse.Errors.Any(HasErrorResponse<TResult>))
+                    if (apiResponse.Errors != null && apiResponse.Errors.Any(HasErrorResponse))
                     {
                         if (++currentRetryCount <= Retries)
                         {
