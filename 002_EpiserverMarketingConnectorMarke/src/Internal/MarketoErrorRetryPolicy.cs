@@ -87,8 +87,8 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
                                 "A Error detected, about to do retry {0} of {1}.",
                                 currentRetryCount, Retries));
 
-                            var deltaBackoff = new Random();
-                            await Task.Delay((int)((Math.Pow(2, currentRetryCount) - 1) * deltaBackoff.Next(
+                            var random = new Random();
+                            await Task.Delay((int)((Math.Pow(2, currentRetryCount) - 1) * random.Next(
                                 (int)(RetryDelay.TotalMilliseconds * 0.8),
                                 (int)(RetryDelay.TotalMilliseconds * 1.2))));
                         }
