@@ -66,7 +66,7 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
         {
             try
             {
-                string errorString = string.Empty; ;
+                string errorString = string.Empty;
                 var cred = new ConnectorCredentials
                 {
                     ConnectorId = model.ConnectorId,
