@@ -55,8 +55,8 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
 
         private static readonly ILogger _log = LogManager.GetLogger(typeof(MarketoErrorRetryPolicy));
 
-        private bool HasErrorResponse<TResult>(RESTAPIError x)
-                => _detectErrors.Contains(x.Code.ToString());
+        private bool HasErrorResponse(RESTAPIError error)
+                => _detectErrors.Contains(error.Code.ToString());
 
         /// <summary>
         /// Executes an async task and backoff if has error response.
@@ -78,7 +78,7 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
                     var apiResponse = JObject.Parse(response).ToObject<RESTAPIResponse<TResult>>();
 
                     // Detect errors
-                    if (apiResponse.Errors != null && apiResponse.Errors.Any(HasErrorResponse<TResult>))
+                    if (apiResponse.Errors != null && apiResponse.Errors.Any(HasErrorResponse))
                     {
                         if (++currentRetryCount <= Retries)
                         {
@@ -87,8 +87,8 @@ namespace Episerver.Marketing.Connector.Marketo.Internal
                                 "A Error detected, about to do retry {0} of {1}.",
                                 currentRetryCount, Retries));
 
-                            var deltaBackoff = new Random();
-                            await Task.Delay((int)((Math.Pow(2, currentRetryCount) - 1) * deltaBackoff.Next(
+                            var random = new Random();
+                            await Task.Delay((int)((Math.Pow(2, currentRetryCount) - 1) * random.Next(
                                 (int)(RetryDelay.TotalMilliseconds * 0.8),
                                 (int)(RetryDelay.TotalMilliseconds * 1.2))));
                         }
