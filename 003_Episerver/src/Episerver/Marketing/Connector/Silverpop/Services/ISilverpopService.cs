@@ -8,7 +8,6 @@ using System.Linq;
 using Episerver.Marketing.Connector.Silverpop.Services.Apis;
 using Episerver.Marketing.Connector.Silverpop.Domain;
 using Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel;
-using Data = Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel.Column;
 using Episerver.Marketing.Connector.Silverpop.APIs.Handlers;
 using static Episerver.Marketing.Connector.Silverpop.APIs.XMLResultModel.XMLDocumentResponse;
 using Episerver.Marketing.Connector.Silverpop.APIs;
@@ -33,13 +32,13 @@ namespace Episerver.Marketing.Connector.Silverpop.Services
         /// <param name="instanceId"></param>
         /// <param name="listID"></param>
         /// <returns></returns>
-        IEnumerable<Data> GetColumns(Guid instanceId, long listID);
+        IEnumerable<Column> GetColumns(Guid instanceId, long listID);
 
         /// <summary>
         /// Calls the Silverpop Add Recipient API method to update/insert a human profile in Silverpop
         /// </summary>
         /// <param name="syncFields">The list of SyncFields to map to human profile attributes</param>
-        string SaveObject(Guid instanceId, long databaseId, Dictionary<string, string> profileAttributes, List<Data> syncFields);
+        string SaveObject(Guid instanceId, long databaseId, Dictionary<string, string> profileAttributes, List<Column> syncFields);
         Dictionary<string, string> GetObjectAttributes(Guid instanceId, string id);
         string AddToContactList(Guid instanceId, long contactListId, string profileId, string Email);
 
