@@ -96,11 +96,11 @@ namespace Episerver.Marketing.Connector.Silverpop
 
         private void Instance_CreatedContent(object sender, ContentEventArgs e)
         {
-            var mailingPageType = e.Content as SilverpopMailingPageBase;
-            if (mailingPageType != null)
+            var mailingPage = e.Content as SilverpopMailingPageBase;
+            if (mailingPage != null)
             {
                 // Save the mailing page type when created. Used when publishing. 
-                _cacheHelper.SetCacheValue(mailingPageType.ContentLink.ID.ToString(), mailingPageType);
+                _cacheHelper.SetCacheValue(mailingPage.ContentLink.ID.ToString(), mailingPage);
             }
         }
 
@@ -108,17 +108,17 @@ namespace Episerver.Marketing.Connector.Silverpop
         {
             _logger.Debug("Silverpop Instance_PublishingContent", null);
 
-            var mailingPageType = e.Content as SilverpopMailingPageBase;
+            var mailingPage = e.Content as SilverpopMailingPageBase;
 
-            if (mailingPageType != null)
+            if (mailingPage != null)
             {
                 // If the page was created in this session, reset the mailing template id and forget the cached page
-                var cachedMailingType = _cacheHelper.GetCachedValue(mailingPageType.ContentLink.ID.ToString()) as SilverpopMailingPageBase;
+                var cachedMailingPage = _cacheHelper.GetCachedValue(mailingPage.ContentLink.ID.ToString()) as SilverpopMailingPageBase;
 
-                if(cachedMailingType != null && mailingPageType.ContentLink.ID == cachedMailingType.ContentLink.ID)
+                if(cachedMailingPage != null && mailingPage.ContentLink.ID == cachedMailingPage.ContentLink.ID)
                 {
-                    mailingPageType.MailingTemplateID = 0;
-                    _cacheHelper.Remove(mailingPageType.ContentLink.ID.ToString());
+                    mailingPage.MailingTemplateID = 0;
+                    _cacheHelper.Remove(mailingPage.ContentLink.ID.ToString());
                 }
             }
         }
@@ -195,15 +195,15 @@ namespace Episerver.Marketing.Connector.Silverpop
 						//Check if the page IsAssignableFrom SilverpopMailingPageBase
 						if (typeof(SilverpopMailingPageBase).IsAssignableFrom(type))
 						{
-							var mailingPage = contentTypeRepo.Load(type);
+							var mailingPageType = contentTypeRepo.Load(type);
 
-							if (mailingPage != null)
+							if (mailingPageType != null)
 							{
 								//Make the new page type visible in edit mode
-								mailingPage = mailingPage.CreateWritableClone() as EPiServer.DataAbstraction.ContentType;
-								mailingPage.IsAvailable = isAvailable;
+								mailingPageType = mailingPageType.CreateWritableClone() as EPiServer.DataAbstraction.ContentType;
+								mailingPageType.IsAvailable = isAvailable;
 
-								contentTypeRepo.Save(mailingPage);
+								contentTypeRepo.Save(mailingPageType);
 							}
 						}
 					}
