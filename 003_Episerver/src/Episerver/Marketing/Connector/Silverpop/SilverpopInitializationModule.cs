@@ -181,8 +181,7 @@ namespace Episerver.Marketing.Connector.Silverpop
 		internal void UpdatePageTypeAvailable(bool isAvailable)
 		{
 			// Retrieve the Content types
-			var locator = Locator;
-			var contentTypeRepo = locator.GetInstance<EPiServer.DataAbstraction.IContentTypeRepository>();
+			var contentTypeRepo = Locator.GetInstance<EPiServer.DataAbstraction.IContentTypeRepository>();
 
 			// Need to include the assemblies that we reference
 			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
@@ -200,7 +199,7 @@ namespace Episerver.Marketing.Connector.Silverpop
 							if (mailingPageType != null)
 							{
 								//Make the new page type visible in edit mode
-								mailingPageType = mailingPageType.CreateWritableClone() as EPiServer.DataAbstraction.ContentType;
+								mailingPageType = mailingPageType.CreateWritableClone();
 								mailingPageType.IsAvailable = isAvailable;
 
 								contentTypeRepo.Save(mailingPageType);
