@@ -81,9 +81,8 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
             var providerSettingsElement = frameworkSection.VirtualPathProviders["ProtectedModules"] != null
                 ? frameworkSection.VirtualPathProviders["ProtectedModules"]
                 : frameworkSection.VirtualPathProviders["ProtectedAddons"];
-            ProviderSettings ps = providerSettingsElement;
             return string.Format(HttpRuntime.AppDomainAppPath +
-                ps.Parameters["physicalPath"] + "\\{0}", virtualpath).Replace('/', '\\');
+                providerSettingsElement.Parameters["physicalPath"] + "\\{0}", virtualpath).Replace('/', '\\');
         }
 
         private static string ToPhysicalResource(string relativePath, string virtualPath)

@@ -56,15 +56,13 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
 			private static String UTF8ByteArrayToString(Byte[] characters)
 			{
 				UTF8Encoding encoding = new UTF8Encoding();
-				String constructedString = encoding.GetString(characters);
-				return (constructedString);
+				return encoding.GetString(characters);
 			}
 
 			private static Byte[] StringToUTF8ByteArray(String pXmlString)
 			{
 				UTF8Encoding encoding = new UTF8Encoding();
-				Byte[] byteArray = encoding.GetBytes(pXmlString);
-				return byteArray;
+				return encoding.GetBytes(pXmlString);
 			}
 		}
 	}

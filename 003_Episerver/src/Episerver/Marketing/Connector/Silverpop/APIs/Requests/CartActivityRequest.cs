@@ -57,8 +57,7 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
         /// <returns>String serialized object to XML</returns>
         public override string ToXML()
         {
-            var result = string.Empty;
-            result = string.Format("<Envelope><Body><InsertUpdateRelationalTable><TABLE_ID>{0}</TABLE_ID><ROWS><ROW>", TableId.ToString())
+            return string.Format("<Envelope><Body><InsertUpdateRelationalTable><TABLE_ID>{0}</TABLE_ID><ROWS><ROW>", TableId.ToString())
                    + string.Format("<COLUMN name=\"EMAIL\"><![CDATA[{0}]]></COLUMN>", Email)
                    + string.Format("<COLUMN name=\"LineItemId\"><![CDATA[{0}]]></COLUMN>", LineItemId)
                    + string.Format("<COLUMN name=\"OrderFormId\"><![CDATA[{0}]]></COLUMN>", OrderFormId)
@@ -82,7 +81,6 @@ namespace Episerver.Marketing.Connector.Silverpop.APIs.Requests
                    + string.Format("<COLUMN name=\"ImageUrl\"><![CDATA[{0}]]></COLUMN>", ImageUrl)
                    + string.Format("<COLUMN name=\"ProductUrl\"><![CDATA[{0}]]></COLUMN>", ProductUrl)
                    + "</ROW> </ROWS></InsertUpdateRelationalTable> </Body></Envelope>";
-            return result;
         }
     }
 
