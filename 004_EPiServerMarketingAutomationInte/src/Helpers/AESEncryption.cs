@@ -54,11 +54,11 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
             Buffer.BlockCopy(key, 0, aesKey, 0, KEY_SIZE);
             Buffer.BlockCopy(key, KEY_SIZE, aesIv, 0, KEY_SIZE);
 
-            using (var provider = new AesCryptoServiceProvider().CreateDecryptor(aesKey, aesIv))
+            using (var decryptor = new AesCryptoServiceProvider().CreateDecryptor(aesKey, aesIv))
             using (var cipheredStream = new MemoryStream(ciphered))
             using (var outputStream = new MemoryStream())
             {
-                using (var cryptoStream = new CryptoStream(cipheredStream, provider, CryptoStreamMode.Read))
+                using (var cryptoStream = new CryptoStream(cipheredStream, decryptor, CryptoStreamMode.Read))
                 {
                     cryptoStream.CopyTo(outputStream);
                 }

@@ -146,15 +146,15 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
             UriBuilder origHost = new UriBuilder();
 
             //Read the host and optional port from the Host header of the request (without one, from the URL's authority).
-            string xFwd = request.Headers["Host"] ?? request.Url.Authority;
-            if (xFwd.Contains(":"))
+            string hostHeader = request.Headers["Host"] ?? request.Url.Authority;
+            if (hostHeader.Contains(":"))
             {
-                origHost.Host = xFwd.Split(':')[0];
-                origHost.Port = Convert.ToInt32(xFwd.Split(':')[1]);
+                origHost.Host = hostHeader.Split(':')[0];
+                origHost.Port = Convert.ToInt32(hostHeader.Split(':')[1]);
             }
             else
             {
-                origHost.Host = xFwd;
+                origHost.Host = hostHeader;
                 origHost.Port = -1;
             }
             

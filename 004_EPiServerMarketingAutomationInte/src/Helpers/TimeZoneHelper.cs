@@ -30,9 +30,9 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
         /// </remarks>
         public static double FindRemoteTimeZone(DateTime localServerDateTimeNow, DateTime remoteServerDateTime)
         {
-            var localDutOffset = TimeZone.CurrentTimeZone.GetUtcOffset(localServerDateTimeNow).TotalHours;
+            var localUtcOffset = TimeZone.CurrentTimeZone.GetUtcOffset(localServerDateTimeNow).TotalHours;
             var serverTimeZoneDiff = localServerDateTimeNow.Subtract(remoteServerDateTime);
-            return Math.Round(Math.Ceiling((localDutOffset - (serverTimeZoneDiff.Hours + serverTimeZoneDiff.Minutes / 60d)) * 4.00) / 4.00, 2);
+            return Math.Round(Math.Ceiling((localUtcOffset - (serverTimeZoneDiff.Hours + serverTimeZoneDiff.Minutes / 60d)) * 4.00) / 4.00, 2);
         }
 
         public static double GetCurrentTimeZoneUtcOffset()
