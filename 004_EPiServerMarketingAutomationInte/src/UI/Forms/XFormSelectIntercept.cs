@@ -18,10 +18,10 @@ namespace EPiServer.MarketingAutomationIntegration.UI.Forms
         private static readonly WorkingContext _workingContext = ServiceLocator.Current.GetInstance<WorkingContext>();
         private static readonly string _formFolderValuePrefix = string.Format("/{0}", Constants.FormFolderNamePrefix);
 
-        internal static void Setup(XFormSelectPage XFormSelectPage)
+        internal static void Setup(XFormSelectPage xformSelectPage)
         {
-            XFormSelectPage.Init += XFormSelectPage_Init;
-            XFormSelectPage.PreRender += XFormSelectPage_PreRender;
+            xformSelectPage.Init += XFormSelectPage_Init;
+            xformSelectPage.PreRender += XFormSelectPage_PreRender;
         }
 
         public static void XFormSelectPage_PreRender(object sender, EventArgs e)

@@ -33,7 +33,7 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 		{
 			if (Provider == null) return;
 
-			var editControl = this.DynamicContent as PersonalizationDynamicContent;
+			var dynamicContent = this.DynamicContent as PersonalizationDynamicContent;
 			this.ddlDatabase.DataSource = this.GetSupportedDatabases();
 			this.ddlDatabase.DataTextField = "Name";
 			this.ddlDatabase.DataValueField = "Id";
@@ -44,10 +44,10 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 				this.txtDroppable.InnerText = string.Empty;
 			}
 
-			if (!IsPostBack && editControl.Value != null)
+			if (!IsPostBack && dynamicContent.Value != null)
 			{
-				this.txtDroppable.InnerText = editControl.Value.Text;
-				this.ddlDatabase.SelectedValue = editControl.Value.Database;
+				this.txtDroppable.InnerText = dynamicContent.Value.Text;
+				this.ddlDatabase.SelectedValue = dynamicContent.Value.Database;
 			}
 			else
 			{
@@ -99,8 +99,8 @@ namespace EPiServer.MarketingAutomationIntegration.Views.Edit.DynamicContent
 				return;
 			}
 
-			var editControl = (PersonalizationDynamicContent)this.DynamicContent;
-			editControl.Value = new PersonalizationContentValue
+			var dynamicContent = (PersonalizationDynamicContent)this.DynamicContent;
+			dynamicContent.Value = new PersonalizationContentValue
 			{
 				Text = this.txtDroppable.InnerText,
 				Database = ddlDatabase.SelectedValue
