@@ -33,8 +33,7 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
                     cs.Write(byteData, 0, byteData.Length);
                 }
 
-                var encrypted = ms.ToArray();
-                return Convert.ToBase64String(encrypted);
+                return Convert.ToBase64String(ms.ToArray());
             }
         }
 

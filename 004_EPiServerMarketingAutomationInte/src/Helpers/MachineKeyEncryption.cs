@@ -9,8 +9,6 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
 
         public static string Protect(string providerName, string data)
         {
-            var encryptedData = string.Empty;
-
             if (string.IsNullOrEmpty(data))
             {
                 return string.Empty;
@@ -24,8 +22,6 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
 
         public static string Unprotect(string providerName, string encryptedData)
         {
-            var decrypted = string.Empty;
-
             if (string.IsNullOrWhiteSpace(encryptedData))
             {
                 return string.Empty;

@@ -24,31 +24,27 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
                 ms.Flush();
                 ms.Seek(0, SeekOrigin.Begin);
                 StreamReader sr = new StreamReader(ms);
-                string result = sr.ReadToEnd();
 
-                return result;
+                return sr.ReadToEnd();
             }
 
             public static T Deserialize<T>(string xml)
             {
                 XmlSerializer xs = new XmlSerializer(typeof(T));
                 MemoryStream ms = new MemoryStream(StringToUTF8ByteArray(xml));
-                XmlTextWriter xtw = new XmlTextWriter(ms, Encoding.UTF8);
                 return (T)xs.Deserialize(ms);
             }
 
             private static string UTF8ByteArrayToString(Byte[] characters)
             {
                 UTF8Encoding encoding = new UTF8Encoding();
-                string constructedString = encoding.GetString(characters);
-                return constructedString;
+                return encoding.GetString(characters);
             }
 
             private static Byte[] StringToUTF8ByteArray(string pXmlString)
             {
                 UTF8Encoding encoding = new UTF8Encoding();
-                Byte[] byteArray = encoding.GetBytes(pXmlString);
-                return byteArray;
+                return encoding.GetBytes(pXmlString);
             }
         }
     }
