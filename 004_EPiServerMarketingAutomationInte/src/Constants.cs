@@ -9,7 +9,7 @@ namespace EPiServer.MarketingAutomationIntegration
 
         public const string GlobalSettingsStoreName = "Marketing_Automation_Global_Settings";
 
-        #region CacheKeysi
+        #region CacheKeys
 
         // forms_[Provider Type]_[DataFetched]_[ID]
         public const string CacheKeyDatabasesPrefix = "forms_MAI_Integration_Databases_{0}"; // arg: provider type;
