@@ -1,6 +1,6 @@
 // Message contracts of the Marketo SOAP API (mktows 2_13) operations that MktowsPort declares, in the shape svcutil
 // generates: the AuthenticationHeader in the SOAP header, params{Operation} in the request body, success{Operation}
-// in the response body. syncLeadRequest is in EPiServer/ConnectForMarketo/MarketoAPIBindings/syncLeadRequest.cs.
+// in the response body. syncLeadRequest is in syncLeadRequest.cs.
 namespace EPiServer.MarketingAutomationIntegration.Marketo {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]

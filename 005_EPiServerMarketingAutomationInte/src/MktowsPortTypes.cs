@@ -2,7 +2,7 @@
 // shape svcutil generates from the WSDL (XmlSerializer, namespace http://www.marketo.com/mktows/, unqualified child
 // elements declared in WSDL order), with only the members those callers use. They carry no Order, so an answer's
 // elements are read by name and the WSDL elements left out here are skipped. The rest of the generated types are in
-// IntegrationApi/Marketo/MarketoClient/Reference.cs and the enums in Marketo_SOAP_2_13.cs.
+// Reference.cs and the enums in Marketo_SOAP_2_13.cs.
 namespace EPiServer.MarketingAutomationIntegration.Marketo {
 
     /// <summary>Credentials for authenticating Marketo Web API service request.</summary>
