@@ -150,11 +150,11 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
 
             if (rtn != null && rtn.Any())
             {
-                var leadsRequests = rtn.ToList();
+                var leadResults = rtn.ToList();
 
-                if (leadsRequests[0].Status.ToLower() == "skipped")
+                if (leadResults[0].Status.ToLower() == "skipped")
                 {
-                    var reasons = leadsRequests[0].Reasons;
+                    var reasons = leadResults[0].Reasons;
 
                     if (reasons != null && reasons.Any())
                     {

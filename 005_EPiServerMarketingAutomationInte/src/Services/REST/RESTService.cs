@@ -74,9 +74,9 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST
                 //Example: "3599"
                 //Always check the expires_in value from the Authentication endpoint to determine when to request a new token.
                 //Should schedule 5 minutes earlier than expire time
-                var sconds = loginResult.Expires_In > 300 ? loginResult.Expires_In - 300 : 10; // default to 10s
+                var seconds = loginResult.Expires_In > 300 ? loginResult.Expires_In - 300 : 10; // default to 10s
                 var expireDate = DateTime.Now;
-                expireDate = expireDate.AddSeconds(sconds);
+                expireDate = expireDate.AddSeconds(seconds);
                 var expireTime = expireDate - DateTime.Now;
                 _logger.Debug("Insert Marketo access token into cache, expiration: {0}", expireTime);
                 cache.Insert(TokenCacheKey, loginResult.Access_Token, expireTime.TotalMinutes, null);
@@ -116,8 +116,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST
             {
                 return null;
             }
-            var getLeadByIdRequest = new GetMultipleLeadsByFilterTypeRequest(filterType, filterValues, fields, nextPageToken, batchSize);
-            return SendRequest<GetMultipleLeadsByFilterTypeRequest, LeadResult>(getLeadByIdRequest, out nextPageToken);
+            var getMultipleLeadsByFilterTypeRequest = new GetMultipleLeadsByFilterTypeRequest(filterType, filterValues, fields, nextPageToken, batchSize);
+            return SendRequest<GetMultipleLeadsByFilterTypeRequest, LeadResult>(getMultipleLeadsByFilterTypeRequest, out nextPageToken);
         }
 
         /// <summary>
@@ -132,8 +132,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.REST
                 return null;
             }
 
-            var getLeadByIdRequest = new GetMultipleLeadsByListIdRequest(listId, fields, nextPageToken, batchSize);
-            return SendRequest<GetMultipleLeadsByListIdRequest, LeadResult>(getLeadByIdRequest, out nextPageToken);
+            var getMultipleLeadsByListIdRequest = new GetMultipleLeadsByListIdRequest(listId, fields, nextPageToken, batchSize);
+            return SendRequest<GetMultipleLeadsByListIdRequest, LeadResult>(getMultipleLeadsByListIdRequest, out nextPageToken);
         }
 
         #endregion

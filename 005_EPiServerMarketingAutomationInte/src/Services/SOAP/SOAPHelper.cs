@@ -26,15 +26,15 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
         {
             var bindingsSection = GetBindingsSection(configFilePath);
 
-            var bindingCollections = bindingsSection.BindingCollections.Where(f => f.ConfiguredBindings.Any(c => c.Name.Equals(bindingName, StringComparison.InvariantCultureIgnoreCase)))
+            var bindingCollection = bindingsSection.BindingCollections.Where(f => f.ConfiguredBindings.Any(c => c.Name.Equals(bindingName, StringComparison.InvariantCultureIgnoreCase)))
                                           .FirstOrDefault(); ;
 
-            if (bindingCollections != null)
+            if (bindingCollection != null)
             {
-                var bindingConfigElement = bindingCollections.ConfiguredBindings.FirstOrDefault(c => c.Name.Equals(bindingName, StringComparison.InvariantCultureIgnoreCase));
+                var bindingConfigElement = bindingCollection.ConfiguredBindings.FirstOrDefault(c => c.Name.Equals(bindingName, StringComparison.InvariantCultureIgnoreCase));
                 if (bindingConfigElement != null)
                 {
-                    var answer = (Binding)Activator.CreateInstance(bindingCollections.BindingType);
+                    var answer = (Binding)Activator.CreateInstance(bindingCollection.BindingType);
                     answer.Name = bindingConfigElement.Name;
 
                     bindingConfigElement.ApplyConfiguration(answer);
@@ -54,7 +54,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
         /// <returns></returns>
         public static ChannelEndpointElement ResolveEndPoint(string configFilePath, string bindingName)
         {
-            var ws = ServiceLocator.Current.GetInstance<WorkingContext>();
+            var workingContext = ServiceLocator.Current.GetInstance<WorkingContext>();
 
             var endPoints = GetEndPointsSection(configFilePath);
 
@@ -71,7 +71,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
 
                     if (endPoint != null && endPoint.BindingConfiguration.Equals(bindingName, StringComparison.OrdinalIgnoreCase))
                     {
-                        var settings = ws.ActiveProvider.Settings as MarketoSettings;
+                        var settings = workingContext.ActiveProvider.Settings as MarketoSettings;
 
                         if (settings != null)
                         {

@@ -712,7 +712,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 marketoProviderName = "Marketo";
             }
 
-            var bingding = SOAPHelper.ResolveBinding(_configurationFile, marketoProviderName);
+            var binding = SOAPHelper.ResolveBinding(_configurationFile, marketoProviderName);
             var endpoint = SOAPHelper.ResolveEndPoint(_configurationFile, marketoProviderName);
 
             if (endpoint == null)
@@ -720,7 +720,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 return null;
             }
 
-            var mkpClient = new MktowsPortClient(bingding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
+            var mkpClient = new MktowsPortClient(binding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
 
             return mkpClient;
         }
@@ -754,8 +754,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
             byte[] binaryData = encoding.GetBytes(signatureString);
 
             // generate the signature
-            byte[] paramArray = hmac.ComputeHash(binaryData);
-            requestAuthorizationHeader.requestSignature = BitConverter.ToString(paramArray).Replace("-", string.Empty);
+            byte[] hash = hmac.ComputeHash(binaryData);
+            requestAuthorizationHeader.requestSignature = BitConverter.ToString(hash).Replace("-", string.Empty);
 
             return requestAuthorizationHeader;
         }
