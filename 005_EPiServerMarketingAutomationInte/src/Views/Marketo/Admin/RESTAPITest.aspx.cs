@@ -107,14 +107,14 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
 
         protected void UpdateCampaign_Click(object sender, EventArgs e)
         {
-            var campaignIds = new List<int>();
+            var leadIds = new List<int>();
             var tokens = new List<KeyValuePair<string,string>>();
             foreach (var s in txtLeadIDCollection.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries))
             {
                 int id;
                 if (int.TryParse(s, out id))
                 {
-                    campaignIds.Add(id);
+                    leadIds.Add(id);
                 }
             }
 
@@ -130,7 +130,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
                 }
             }
             
-            var response = _restService.RequestCampaign(campaignID, campaignIds, tokens);
+            var response = _restService.RequestCampaign(campaignID, leadIds, tokens);
             if (response != null)
             {
                 var sb = new StringBuilder();
@@ -152,8 +152,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
         {
             var tokens = new List<KeyValuePair<string, string>>();
 
-            int requestID;
-            int.TryParse(txtCID.Text.Trim(), out requestID);
+            int campaignId;
+            int.TryParse(txtCID.Text.Trim(), out campaignId);
 
             DateTime runAt;
             DateTime.TryParse(txtRunAt.Text.Trim(), out runAt);
@@ -167,7 +167,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
                 }
             }
 
-            var response = _restService.ScheduleCampaign(requestID, runAt, tokens);
+            var response = _restService.ScheduleCampaign(campaignId, runAt, tokens);
             if (response != null)
             {
                 var sb = new StringBuilder();

@@ -292,8 +292,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
         protected void GetLeadChanges_Click(object sender, EventArgs e)
         {
             var actTypeFilter = new[] { "Click Link" };
-            var lastUpdatedAt = new StreamPosition() { activityCreatedAt = cldCreatedAt.SelectedDate };
-            var successGetLeadChanges = _soapService.GetLeadChanges(lastUpdatedAt, actTypeFilter, 0, null);
+            var startPosition = new StreamPosition() { activityCreatedAt = cldCreatedAt.SelectedDate };
+            var successGetLeadChanges = _soapService.GetLeadChanges(startPosition, actTypeFilter, 0, null);
             var sb = new StringBuilder();
             if (successGetLeadChanges != null)
             {
@@ -354,8 +354,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var reqCampSourceType = cboSourceRequestCampaign.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
-            var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
-            foreach (var strLead in leadRecord)
+            var strLeads = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var strLead in strLeads)
             {
                 var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
@@ -388,8 +388,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var reqCampSourceType = cboSourceRequestCampaign.SelectedIndex == 0 ? ReqCampSourceType.MKTOWS : ReqCampSourceType.SALES;
 
             var leadKeys = new List<LeadKey>();
-            var leadRecord = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
-            foreach (var strLead in leadRecord)
+            var strLeads = txtLeadListRequestCampaign.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var strLead in strLeads)
             {
                 var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
@@ -500,8 +500,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Views.Marketo.Admin
             var keyType = Enum.Parse(typeof(ListKeyType), cboKeyType.Text, true);
 
             var leadKeyArray = new List<LeadKey>();
-            var leadRecord = txtListMember.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
-            foreach (var strLead in leadRecord)
+            var strLeads = txtListMember.Text.Split(seperator, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var strLead in strLeads)
             {
                 var keyValuePair = strLead.Split(colonSeperator, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (keyValuePair.Length >= 2)
