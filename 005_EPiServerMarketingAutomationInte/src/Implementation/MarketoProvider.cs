@@ -202,7 +202,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Implementation
 
             var profileAttributes = new Dictionary<string, string>();
 
-            foreach (XmlNode node in ((XmlNode)formData.Data).SelectSingleNode("//instance").ChildNodes)
+            foreach (XmlNode node in formData.Data.SelectSingleNode("//instance").ChildNodes)
             {
                 var modifiedXFormFieldName = node.Name.Replace("__", "~").Replace("_", " ").Replace("~", "_");
 

@@ -303,7 +303,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
         /// <returns><see cref="EmailTemplate"/></returns>
         private EmailTemplate ConvertToEmailTemplate(EmailTemplateResult emailTemplateResult)
         {
-            var template = new EmailTemplate
+            return new EmailTemplate
             {
                 Id = emailTemplateResult.Id,
                 Name = emailTemplateResult.Name,
@@ -314,8 +314,6 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
                 UpdatedAt = emailTemplateResult.UpdatedAt,
                 Status = emailTemplateResult.Status
             };
-
-            return template;
         }
 
         #endregion Email Template

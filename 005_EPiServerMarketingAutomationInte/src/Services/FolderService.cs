@@ -37,14 +37,12 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
             if (result != null && result.Count() > 0)
             {
                 var r = result.FirstOrDefault();
-                var folder = new Folder()
+                return new Folder()
                 {
                     Id = r.Id,
                     Name = r.Name,
                     Description = r.Description
                 };
-
-                return folder;
             }
 
             return null;

@@ -332,14 +332,12 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services
                         }
                     }
 
-                    var profile = new Profile
+                    return new Profile
                     {
-                        Id = (long)leadRecord.Id.Value,
+                        Id = leadRecord.Id.Value,
                         Email = leadRecord.Email,
                         Columns = columns,
                     };
-
-                    return profile;
 
                 }
             }

@@ -52,9 +52,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 // Make the request
                 AuthenticationHeaderInfo authHeader = GetAuthenticationHeader();
                 var mkpClient = GetAPIClient();
-                SuccessDescribeMObject response = mkpClient.describeMObject(authHeader, request);
-
-                return response;
+                return mkpClient.describeMObject(authHeader, request);
             }
             catch (Exception ex)
             {
@@ -720,9 +718,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 return null;
             }
 
-            var mkpClient = new MktowsPortClient(binding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
-
-            return mkpClient;
+            return new MktowsPortClient(binding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
         }
 
         #endregion Get MktowsPortClient
@@ -743,7 +739,6 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
             AuthenticationHeaderInfo requestAuthorizationHeader = new AuthenticationHeaderInfo();
 
             // setup the signature string
-            string resultString = string.Empty;
             ASCIIEncoding encoding = new ASCIIEncoding();
             HMACSHA1 hmac = new HMACSHA1(encoding.GetBytes(apiKey));
             requestAuthorizationHeader.mktowsUserId = _settings.SOAPUserId;
