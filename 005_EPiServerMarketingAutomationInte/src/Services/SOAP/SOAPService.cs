@@ -52,9 +52,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 // Make the request
                 AuthenticationHeaderInfo authHeader = GetAuthenticationHeader();
                 var mkpClient = GetAPIClient();
-                SuccessDescribeMObject response = mkpClient.describeMObject(authHeader, request);
-
-                return response;
+                return mkpClient.describeMObject(authHeader, request);
             }
             catch (Exception ex)
             {
@@ -712,7 +710,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 marketoProviderName = "Marketo";
             }
 
-            var bingding = SOAPHelper.ResolveBinding(_configurationFile, marketoProviderName);
+            var binding = SOAPHelper.ResolveBinding(_configurationFile, marketoProviderName);
             var endpoint = SOAPHelper.ResolveEndPoint(_configurationFile, marketoProviderName);
 
             if (endpoint == null)
@@ -720,9 +718,7 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
                 return null;
             }
 
-            var mkpClient = new MktowsPortClient(bingding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
-
-            return mkpClient;
+            return new MktowsPortClient(binding, new EndpointAddress(new Uri(endpoint.Address.OriginalString)));
         }
 
         #endregion Get MktowsPortClient
@@ -743,7 +739,6 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
             AuthenticationHeaderInfo requestAuthorizationHeader = new AuthenticationHeaderInfo();
 
             // setup the signature string
-            string resultString = string.Empty;
             ASCIIEncoding encoding = new ASCIIEncoding();
             HMACSHA1 hmac = new HMACSHA1(encoding.GetBytes(apiKey));
             requestAuthorizationHeader.mktowsUserId = _settings.SOAPUserId;
@@ -754,8 +749,8 @@ namespace EPiServer.MarketingAutomationIntegration.Marketo.Services.SOAP
             byte[] binaryData = encoding.GetBytes(signatureString);
 
             // generate the signature
-            byte[] paramArray = hmac.ComputeHash(binaryData);
-            requestAuthorizationHeader.requestSignature = BitConverter.ToString(paramArray).Replace("-", string.Empty);
+            byte[] hash = hmac.ComputeHash(binaryData);
+            requestAuthorizationHeader.requestSignature = BitConverter.ToString(hash).Replace("-", string.Empty);
 
             return requestAuthorizationHeader;
         }
