@@ -70,29 +70,29 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
 
         public static ApiCallWebResponse MakeHttpWebRequest(string url, string content, string accessToken, string contentType)
         {
-            var res = WebRequest.Create(url);
+            var request = WebRequest.Create(url);
             String resContent = String.Empty;
             HttpStatusCode statusCode = 0;
 
             if (!String.IsNullOrWhiteSpace(accessToken))
             {
-                res.Headers["access_token"] = accessToken;
+                request.Headers["access_token"] = accessToken;
             }
 
 
             byte[] bytes = Encoding.UTF8.GetBytes(content);
-            res.Method = "POST";
-            res.ContentType = String.IsNullOrEmpty(contentType) ? "text/xml;charset=utf-8" : contentType;
-            res.ContentLength = bytes.Length;
+            request.Method = "POST";
+            request.ContentType = String.IsNullOrEmpty(contentType) ? "text/xml;charset=utf-8" : contentType;
+            request.ContentLength = bytes.Length;
             _logger.Debug($"MakeHttpWebRequest: url: {url} - content: {content} - accessToken: {(String.IsNullOrWhiteSpace(accessToken) ? "none" : "***")} - contentType: {contentType}");
             try
             {
-                using (Stream os = res.GetRequestStream())
+                using (Stream os = request.GetRequestStream())
                 {
                     os.Write(bytes, 0, bytes.Length); //Push it out there
                 }
 
-                using (var httpResponse = (HttpWebResponse)res.GetResponse())
+                using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
                     statusCode = httpResponse.StatusCode;
                     using (var resStream = httpResponse.GetResponseStream())
