@@ -16,7 +16,6 @@ using System.Xml.Serialization;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Domain.Mailings;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Services;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Implementation;
-using EPiServer.MarketingAutomationIntegration.Core;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
 {
@@ -138,8 +137,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
         public static T DeserializeResponse<T>(XmlDocument resDoc) where T : ResponseBase, new()
         {
             var resultNode = resDoc.GetElementsByTagName("RESULT")[0];
-            T responseObj = SerializationHelper.XML.Deserialize<T>(resultNode.OuterXml);
-            return responseObj;
+            return SerializationHelper.XML.Deserialize<T>(resultNode.OuterXml);
         }
 
         public static bool SendMailingTemplate(SilverpopMailingPageBase mailingPage, bool forceToSend)
@@ -148,7 +146,6 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
             lock (_lockObject)
             {
 
-                var provider = WorkingContext.Current.ActiveProvider as SilverpopProvider;
                 // New rules according to Engage Campaigns team: one session can send maximum 1 mailingTemplate to Silverpop 
                 // this cannot be controlled in most-cases, anyway we should make sure that the minimum interval is equivalent to 1 minute 
                 if (!forceToSend && SilverpopProvider.LastTimePublishMailingTemplate.AddMinutes(SendMailingMinInterval) > DateTime.UtcNow)

@@ -116,8 +116,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Services
 
         public LoginResponse Login(LoginRequest request)
         {
-            var result = CallAPIMethod<LoginResponse>(request);
-            return result;
+            return CallAPIMethod<LoginResponse>(request);
         }
     }
 }

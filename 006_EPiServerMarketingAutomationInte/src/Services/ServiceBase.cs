@@ -112,13 +112,11 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Services
             }
 
             // otherwise, set the fault and let the message trickle back up to the caller
-            var result = new T
+            return new T
                              {
                                  Fault = response.Fault,
                                  Success = response.WasSuccessful.ToString()
                              };
-
-            return result;
         }
     }
 }
