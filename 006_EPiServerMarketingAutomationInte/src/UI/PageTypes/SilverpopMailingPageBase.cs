@@ -67,7 +67,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.UI.PageTypes
 
             ProfileSource = String.Empty;
             Subject = "Connect for Marketing Automation";
-            MessageEncoding = ((int)Silverpop.MessageEncoding.UTF8).ToString();
+            MessageEncoding = ((int)Enums.MailingEncoding.Unicode).ToString();
             FromName = silverpopSettings.FromName;
             FromAddress = silverpopSettings.FromAddress;
             ReplyTo = silverpopSettings.ReplyToAddress;
