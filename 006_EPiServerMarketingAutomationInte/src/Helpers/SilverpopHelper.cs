@@ -16,7 +16,6 @@ using System.Xml.Serialization;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Domain.Mailings;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Services;
 using EPiServer.MarketingAutomationIntegration.Silverpop.Implementation;
-using EPiServer.MarketingAutomationIntegration.Core;
 
 namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
 {
@@ -70,29 +69,29 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
 
         public static ApiCallWebResponse MakeHttpWebRequest(string url, string content, string accessToken, string contentType)
         {
-            var res = WebRequest.Create(url);
+            var request = WebRequest.Create(url);
             String resContent = String.Empty;
             HttpStatusCode statusCode = 0;
 
             if (!String.IsNullOrWhiteSpace(accessToken))
             {
-                res.Headers["access_token"] = accessToken;
+                request.Headers["access_token"] = accessToken;
             }
 
 
             byte[] bytes = Encoding.UTF8.GetBytes(content);
-            res.Method = "POST";
-            res.ContentType = String.IsNullOrEmpty(contentType) ? "text/xml;charset=utf-8" : contentType;
-            res.ContentLength = bytes.Length;
+            request.Method = "POST";
+            request.ContentType = String.IsNullOrEmpty(contentType) ? "text/xml;charset=utf-8" : contentType;
+            request.ContentLength = bytes.Length;
             _logger.Debug($"MakeHttpWebRequest: url: {url} - content: {content} - accessToken: {(String.IsNullOrWhiteSpace(accessToken) ? "none" : "***")} - contentType: {contentType}");
             try
             {
-                using (Stream os = res.GetRequestStream())
+                using (Stream os = request.GetRequestStream())
                 {
                     os.Write(bytes, 0, bytes.Length); //Push it out there
                 }
 
-                using (var httpResponse = (HttpWebResponse)res.GetResponse())
+                using (var httpResponse = (HttpWebResponse)request.GetResponse())
                 {
                     statusCode = httpResponse.StatusCode;
                     using (var resStream = httpResponse.GetResponseStream())
@@ -138,8 +137,7 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
         public static T DeserializeResponse<T>(XmlDocument resDoc) where T : ResponseBase, new()
         {
             var resultNode = resDoc.GetElementsByTagName("RESULT")[0];
-            T responseObj = SerializationHelper.XML.Deserialize<T>(resultNode.OuterXml);
-            return responseObj;
+            return SerializationHelper.XML.Deserialize<T>(resultNode.OuterXml);
         }
 
         public static bool SendMailingTemplate(SilverpopMailingPageBase mailingPage, bool forceToSend)
@@ -148,7 +146,6 @@ namespace EPiServer.MarketingAutomationIntegration.Silverpop.Helpers
             lock (_lockObject)
             {
 
-                var provider = WorkingContext.Current.ActiveProvider as SilverpopProvider;
                 // New rules according to Engage Campaigns team: one session can send maximum 1 mailingTemplate to Silverpop 
                 // this cannot be controlled in most-cases, anyway we should make sure that the minimum interval is equivalent to 1 minute 
                 if (!forceToSend && SilverpopProvider.LastTimePublishMailingTemplate.AddMinutes(SendMailingMinInterval) > DateTime.UtcNow)
