@@ -199,7 +199,7 @@ namespace Episerver.Marketing.Connector.Silverpop
 							if (mailingPageType != null)
 							{
 								//Make the new page type visible in edit mode
-								mailingPageType = mailingPageType.CreateWritableClone();
+								mailingPageType = mailingPageType.CreateWritableClone() as EPiServer.DataAbstraction.ContentType;
 								mailingPageType.IsAvailable = isAvailable;
 
 								contentTypeRepo.Save(mailingPageType);
