@@ -49,7 +49,6 @@ namespace EPiServer.MarketingAutomationIntegration.Helpers
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(T));
 				MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(xml));
-				XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, System.Text.Encoding.UTF8);
 				return (T)serializer.Deserialize(memoryStream);
 			}
 
